@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Serializable so Unity can show and store it; links an item code to its price.
+/// </summary>
+[Serializable]
+public class ODKGoodsDBItemInfo
+{
+    public string code;
+    public int price;
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Serializable price entry keyed by item name, for offline play.
+/// </summary>
+[Serializable]
+public class OfflineGoodsDBItemInfo
+{
+    public string item;
+    public int price;
+}
