@@ -1,5 +1,4 @@
 using UnityEngine;
-using GarreTro;
 
 /// <summary>
 /// Stationary target whose death grants a kill reward; fire and HP multipliers are ignored.

@@ -382,7 +382,7 @@ using System.Linq;
 			public float TimeToIdle;
 			
 			public float FireAngleMinimum = 5;
-			public global::MothershipTurretClass WeaponClass = global::MothershipTurretClass.Standart;
+			public MothershipTurretClass WeaponClass = MothershipTurretClass.Standart;
 			[Range(0,10)]
 			public float TurretTranslateSpeed = 1;
 			Vector3 targetPoint = Vector3.zero;
@@ -456,10 +456,10 @@ using System.Linq;
 			bool fire = false;
 			switch(WeaponClass)
 			{
-			case global::MothershipTurretClass.Reilgun:
+			case MothershipTurretClass.Reilgun:
 				break;
 				
-			case global::MothershipTurretClass.Standart:
+			case MothershipTurretClass.Standart:
 				if (Mathf.Abs(diffRotation.y) > FireAngleMinimum )
 				{
 					TurretPlace.transform.Rotate(0, Orientation_Y * TurretTranslateSpeed, 0, Space.Self);
@@ -475,7 +475,7 @@ using System.Linq;
 				}
 				break;
 				
-			case global::MothershipTurretClass.Missiles:
+			case MothershipTurretClass.Missiles:
 				if (Mathf.Abs(diffRotation.y) < 80 && tTarget != null)
 				{
 					VehShip _missle = tTarget.GetComponentSafe<VehShip>();

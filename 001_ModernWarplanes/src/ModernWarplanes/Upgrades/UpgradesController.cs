@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Easyflow;
 using ModernWarplanes.Definitions;
 using DraviBex.ServerClientUtils;
 using DraviBex.SharedLogic.Modules;
