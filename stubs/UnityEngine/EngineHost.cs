@@ -132,6 +132,7 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             RunDestroys();
             RunSceneLoads();
+            Input.Pressed.Clear();
         }
 
         private static void Broadcast(string method)
@@ -150,11 +151,6 @@ namespace UnityEngine
         internal static void Track(GameObject go)
         {
             if (!_objects.Contains(go)) _objects.Add(go);
-        }
-
-        internal static bool IsAsset(GameObject go)
-        {
-            return !go.InScene;
         }
 
         internal static IEnumerable<GameObject> SceneObjects()

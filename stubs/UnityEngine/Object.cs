@@ -161,7 +161,7 @@ namespace UnityEngine
             if (parent != null) copy.transform.SetParent(parent, false);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            if (!EngineHost.IsAsset(copy)) copy.EnterScene();
+            if (!copy.transform.root.gameObject._isAsset) copy.EnterScene();
             return map[original];
         }
 

@@ -130,6 +130,7 @@ namespace UnityEngine
     {
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         public static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
+        /// <summary>Keys pressed this frame; cleared at the end of each frame.</summary>
         public static readonly HashSet<KeyCode> Pressed = new HashSet<KeyCode>();
         public static readonly HashSet<int> MouseButtons = new HashSet<int>();
         public static Touch[] touches { get; set; } = new Touch[0];
