@@ -1,0 +1,11 @@
+namespace ModernWarplanes.Definitions
+{
+    /// <summary>
+    /// One named number of the game's settings.
+    /// </summary>
+    public class Settings
+    {
+        public string id;
+        public float value;
+    }
+}

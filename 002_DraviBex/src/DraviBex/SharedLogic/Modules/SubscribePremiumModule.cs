@@ -1,0 +1,27 @@
+using System;
+using MessagePack;
+
+namespace DraviBex.SharedLogic.Modules
+{
+    [MessagePackObject(false)]
+    public class SubscribePremiumModuleState
+    {
+        [Key(0)] public long FinishTime { get; set; }
+    }
+
+    /// <summary>
+    /// The premium subscription: active until its finish time (ticks).
+    /// </summary>
+    public class SubscribePremiumModule : WarplanesModule<SubscribePremiumModuleState>
+    {
+        public bool IsActive
+        {
+            get { return Now.Ticks < State.FinishTime; }
+        }
+
+        public void SetFinishTime(long finishTime)
+        {
+            State.FinishTime = finishTime;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the engine's platform services: Social (sign-in, which fails here: no user is
+// ever signed in), AndroidJavaClass (no Android device: a static call returns nothing) and the
+// WWW helpers.
+using System;
+
+namespace UnityEngine
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        string id { get; }
+        string userName { get; }
+    }
+
+    public static class Social
+    {
+        private class LocalUser : ILocalUser
+        {
+            public bool authenticated { get { return false; } }
+            public string id { get { return ""; } }
+            public string userName { get { return ""; } }
+        }
+
+        public static ILocalUser localUser { get; } = new LocalUser();
+    }
+
+    public class AndroidJavaClass
+    {
+        public AndroidJavaClass(string className)
+        {
+        }
+
+        /// <summary>No Java code runs here: arrays come back empty, anything else as its default.</summary>
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            return typeof(T).IsArray ? (T)(object)Array.CreateInstance(typeof(T).GetElementType(), 0) : default(T);
+        }
+    }
+
+    public class WWW
+    {
+        public static string UnEscapeURL(string s)
+        {
+            return Uri.UnescapeDataString(s);
+        }
+    }
+}
