@@ -1,6 +1,6 @@
 // Stand-in for the engine's platform services: Social (sign-in, which fails here: no user is
-// ever signed in), AndroidJavaClass (no Android device: a static call returns nothing) and the
-// WWW helpers.
+// ever signed in), SystemInfo, AndroidJavaClass (no Android device: a static call returns
+// nothing) and the WWW helpers.
 using System;
 
 namespace UnityEngine
@@ -22,6 +22,11 @@ namespace UnityEngine
         }
 
         public static ILocalUser localUser { get; } = new LocalUser();
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
     }
 
     public class AndroidJavaClass
