@@ -52,7 +52,7 @@ public class GooglePlayLogin : MonoBehaviour
 
     public static string ExpKey
     {
-        get { return CURRENCY_SAVE_PREFIX + CurrencyType.Exp; }
+        get { return CURRENCY_SAVE_PREFIX + CurrencyType.EXP; }
     }
 
     void OnDestroy()

@@ -61,7 +61,7 @@ public static class SaveConverter
             Debug.LogError("Failed to find currency behaviour");
             return false;
         }
-        ObscuredInt exp = currencyB.GetCurency(CurrencyType.PilotoPro).Value;
+        ObscuredInt exp = currencyB.GetCurency(CurrencyType.EXP).Value;
         float rankNormalized = 0.5f;
         int levelBase = 0;
         // Scans from the top so the first match is the highest rank reached. Below 0 nothing
@@ -101,7 +101,7 @@ public static class SaveConverter
 
             int newExp = (int)Mathf.Lerp(prev, next, rankNormalized);
             if (newExp > (int)exp)
-                currencyB.AddCurrency(CurrencyType.PilotoPro, newExp - (int)exp);
+                currencyB.AddCurrency(CurrencyType.EXP, newExp - (int)exp);
         }
         return true;
     }
