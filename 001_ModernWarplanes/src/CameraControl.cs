@@ -136,6 +136,14 @@ public class CameraControl : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The pulse of RepeatImpulse: a short, light shake.
+    /// </summary>
+    private void RepeatImpulseUpdate()
+    {
+        _cameraShaker.Shake(CameraShaker.ShakePower.low, CameraShaker.ShakeTime.low);
+    }
+
     public void AssignLook(Transform nTarget = null)
     {
         FrontalVeiwObject = nTarget;

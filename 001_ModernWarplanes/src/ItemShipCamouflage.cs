@@ -21,10 +21,10 @@ public class ItemShipCamouflage : MonoBehaviour
 
     public Sprite CamoIcon {
         get {
-            if (_camouflage == null) {
-                // With no camouflage the icon falls back to the item icon, fetched again on every
-                // read.
-                _chacedCamoIcon = SafeGetComponent.GetComponentSafe<BB_Item>(gameObject).GetIcon();
+            if (_camouflage == null || _camouflage.Texture == null) {
+                // With no camouflage the icon falls back to the item's own icon, read again on
+                // every read.
+                _chacedCamoIcon = SafeGetComponent.GetComponentSafe<BB_Item>(gameObject)._icon;
             }
             else if (_chacedCamoIcon == null) {
                 // The icon covers only the lower half of the texture (height / 2), centred pivot;

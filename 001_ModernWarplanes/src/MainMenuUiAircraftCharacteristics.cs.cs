@@ -277,7 +277,7 @@ public class MainMenuUiAircraftCharacteristics : MonoBehaviour
     /// </summary>
     private void OnItemChanged(ItemClass itemClass, string id)
     {
-        if (itemClass == ItemClass.PLANE)
+        if (itemClass == ItemClass.SHIP)
         {
             OnPlaneChanged(id);
         }

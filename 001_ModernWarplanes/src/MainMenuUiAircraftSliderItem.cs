@@ -112,7 +112,7 @@ public class MainMenuUiAircraftSliderItem : MainMenuUiScrollViewItem
             abilityTransform.localScale = abilityTransform.localScale / 1.8f;
         }
 
-        if (_ship._unique == ItemUniqueType.UNIQUE)
+        if (_ship._unique == ItemUniqueType.COLLECTION)
         {
             _backgroundOfRect.color = Color.cyan;
         }      

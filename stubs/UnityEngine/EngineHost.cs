@@ -21,6 +21,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
         private static readonly List<AsyncOperation> _sceneLoads = new List<AsyncOperation>();
         private static int _suspended;
+
+        /// <summary>The scene whose objects are being built, while a load runs its builder.</summary>
+        internal static Scene? BuildingScene { get; private set; }
         private static int _creatingAssets;
 
         internal static bool Suspended
@@ -360,7 +363,9 @@ namespace UnityEngine
                 Scene previous = SceneManager.GetActiveScene();
                 Scene scene = SceneManager.Loaded(op.SceneName, index, op.Mode);
                 Time.LevelLoaded();
-                Build(_scenes[index].Value);
+                BuildingScene = scene;
+                try { Build(_scenes[index].Value); }
+                finally { BuildingScene = null; }
                 op.Done();
                 SendToAll("OnLevelWasLoaded", index);
                 SceneManager.RaiseLoaded(scene, op.Mode, previous);

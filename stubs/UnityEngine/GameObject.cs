@@ -52,10 +52,8 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public Scene scene
-        {
-            get { return SceneManager.GetActiveScene(); }
-        }
+        /// <summary>The scene the object was built in.</summary>
+        public Scene scene { get; internal set; } = EngineHost.BuildingScene ?? SceneManager.GetActiveScene();
 
         public bool activeSelf
         {

@@ -73,6 +73,12 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect };
+        }
     }
 
     public class Shader : Object
@@ -115,7 +121,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
+        public Material material { get; set; } = new Material(null);
         public Material sharedMaterial { get; set; }
         public Material[] materials { get; set; } = new Material[0];
         public int lightmapIndex { get; set; } = -1;
@@ -156,6 +162,19 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
+        public float length { get; set; }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
     }
 
     public sealed class Animator : Behaviour
@@ -167,6 +186,8 @@ namespace UnityEngine
         public void SetTrigger(string name) { _parameters[name] = true; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public void SetInteger(string name, int value) { _parameters[name] = value; }
+        public void SetLayerWeight(int layerIndex, float weight) { _parameters["layer " + layerIndex] = weight; }
+        public float GetLayerWeight(int layerIndex) { object v; return _parameters.TryGetValue("layer " + layerIndex, out v) ? (float)v : 0f; }
     }
 
     public sealed class ParticleSystem : Component

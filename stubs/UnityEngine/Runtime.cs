@@ -109,20 +109,15 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Space,
-        Return,
-        Backspace,
-        Tab,
-        UpArrow,
-        DownArrow,
-        LeftArrow,
-        RightArrow,
-        LeftShift,
-        LeftControl,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Mouse0, Mouse1,
-        JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5
+        Q,
+        E,
+        C,
+        F,
+        V,
+        Plus,
+        Minus,
+        KeypadPlus,
+        KeypadMinus
     }
 
     /// <summary>Input as the host sets it: axes, held and pressed keys, touches, mouse.</summary>

@@ -195,7 +195,7 @@ namespace ModernWarplanes.Upgrades
             if (bbItem == null)
                 return false;
             Info info = null;
-            if (bbItem._itemClass == ItemClass.PLANE)
+            if (bbItem._itemClass == ItemClass.SHIP)
             {
                 List<PlaneInfo> list = null;
                 if(DefinitionsContainer.instance.data != null && DefinitionsContainer.instance.data.planesData != null)
@@ -716,7 +716,7 @@ namespace ModernWarplanes.Upgrades
                 return null;
             }
 
-            if (item._itemClass == ItemClass.PLANE)
+            if (item._itemClass == ItemClass.SHIP)
             {
                 if(DefinitionsContainer.instance == null || DefinitionsContainer.instance.data == null || DefinitionsContainer.instance.data.planesData == null)
                     return null;

@@ -96,7 +96,7 @@ namespace ModernWarplanes.Upgrades {
 			Limits limitMin = DefinitionsContainer.instance.data.limits[0];
             Limits limitMax = DefinitionsContainer.instance.data.limits[1];
 
-			if (data.productItem._itemClass == ItemClass.AIRPLANE ) {
+			if (data.productItem._itemClass == ItemClass.SHIP ) {
 				PlaneInfo info = data.info as PlaneInfo;
 				PlaneInfo infoNext = data.infoNext as PlaneInfo;
 				// A missing next-level info becomes 0, which AddParameter reads as no next level

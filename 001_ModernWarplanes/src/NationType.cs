@@ -1,0 +1,7 @@
+public enum NationType
+{
+    AMERICAN,
+    RUSSIAN,
+    EUROPEAN,
+    CHINESE
+}
