@@ -209,7 +209,7 @@ public class AssetBundleManager : MonoBehaviour {
     }
 
     static string GetXmlSource() {
-        return null;
+        return Resources.Load<TextAsset>("BundleData").text;
     }
 
     public static void AssetDebugLog(string msg) {

@@ -38,11 +38,13 @@ public class AssetLoader : MonoBehaviour
 			yield return www;
 			if (www == null)
 			{
-				yield return false;
+				Kill();
+				yield break;
 			}
 			if (www.error != null)
 			{
-				yield return false;
+				Kill();
+				yield break;
 			}
 			AssetBundleManager.loadedObjects[texture.name] = www.texture;
 		}
@@ -72,7 +74,8 @@ public class AssetLoader : MonoBehaviour
 			yield return www;
 			if (www == null)
 			{
-				yield return false;
+				Kill();
+				yield break;
 			}
 			AssetBundleManager.loadedObjects[texture.name] = www.assetBundle;
 		}
@@ -107,7 +110,8 @@ public class AssetLoader : MonoBehaviour
 			yield return www;
 			if (www == null)
 			{
-				yield return false;
+				Kill();
+				yield break;
 			}
 			AssetBundleManager.loadedObjects[elName] = www.assetBundle;
 		}

@@ -345,7 +345,7 @@ public class BB_PlayerInfo : MonoBehaviour {
 
 	public string GetLastEquip()
 	{
-		if (GlobalSettings.DatabaseMode == DatabaseMode.PhpVersion && Kostyl.I != null) {
+		if (GlobalSettings.DatabaseMode == DatabaseMode.ONLINE && Kostyl.I != null) {
 			return Kostyl.profile_from_json.smx;
 		}
 

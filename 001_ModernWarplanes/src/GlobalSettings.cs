@@ -4,6 +4,15 @@ public enum DatabaseMode
     OFFLINE,
 }
 
+/// <summary>
+/// How the game is played; kept in GlobalSettings.Mode.
+/// </summary>
+public enum GlobalMode
+{
+    SINGLE,
+    MULTIPLAYER
+}
+
 public class GlobalSettings 
 {
     /// <summary>

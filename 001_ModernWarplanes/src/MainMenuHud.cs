@@ -131,7 +131,7 @@ public class MainMenuHud : MonoBehaviour {
     private void EndConnection() {
 
         // A banned PHP profile shows only the ban window and never enters the menu.
-        if (GlobalSettings.DatabaseMode == DatabaseMode.PhpDataBase && PhpVersionTest.I.profile_banned)
+        if (GlobalSettings.DatabaseMode == DatabaseMode.ONLINE && PhpVersionTest.I.profile_banned)
         {
             if (_connectionWindow != null)
             {
@@ -160,7 +160,7 @@ public class MainMenuHud : MonoBehaviour {
 		// The wait comes before the profile check; in PHP mode it waits with no timeout until the
 		// profile loads.
 		yield return new WaitForSeconds(1.5f);
-        if (GlobalSettings.DatabaseMode == DatabaseMode.PhpDataBase) {
+        if (GlobalSettings.DatabaseMode == DatabaseMode.ONLINE) {
             while (!PhpVersionTest.I.profile_loaded) {
                 yield return null;
             }

@@ -5,7 +5,7 @@ using System;
 /// Serializable price entry keyed by item name.
 /// </summary>
 [Serializable]
-public class MobileGoodsDBItemInfo
+public class MobileGoodsDBItemInfo : GoodsDBItemInfo
 {
     public string item;
     public int price;

@@ -4,7 +4,7 @@ using System;
 /// Serializable so Unity can show and store it; links an item code to its price.
 /// </summary>
 [Serializable]
-public class ODKGoodsDBItemInfo
+public class ODKGoodsDBItemInfo : GoodsDBItemInfo
 {
     public string code;
     public int price;

@@ -4,7 +4,7 @@ using System;
 /// Serializable price entry keyed by item name, for offline play.
 /// </summary>
 [Serializable]
-public class OfflineGoodsDBItemInfo
+public class OfflineGoodsDBItemInfo : GoodsDBItemInfo
 {
     public string item;
     public int price;

@@ -61,7 +61,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		if (!DbgMode || 
 			UnityEngine.Application.isEditor)
 		{
-			while (SocialNetwork.Status != SocialNetworkStatus.Initialized) 
+			while (SocialNetwork.Status != SocialAPIStatus.Initialized) 
 				yield return null;
 
 			while (SocialNetwork.Instance.CurrentUser == null) 
@@ -223,14 +223,14 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 			UnityEngine.Debug.Log("RESPONSE: " + response);
 
 		LeadsFromServer[] result = JsonFx.Json.JsonReader.Deserialize<LeadsFromServer[]>(response);
-		for (int i = 0; i < result.Length - 1; i++)
+		for (int i = 0; i < result.Length; i++)
 		{
 			Kostyl.leads_from_json[i] = result[i];
 		}
 
 		if (BB_Customizer.instance != null)
 		{
-			BB_Customizer.instance.SendMessage("OnGetLeaders");
+			BB_Customizer.instance.SendMessage("OnGetLeaders", UnityEngine.SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -289,9 +289,9 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		var result = JsonFx.Json.JsonReader.Deserialize<FleetsFromServer>(response);
 		Kostyl.fleets_from_json = result;
 
-		if (BB_Customizer.instance != null)
+		if (BB_FleetSystem.instance != null)
 		{
-			BB_Customizer.instance.SendMessage("OnFleetUpdated");
+			BB_FleetSystem.instance.SendMessage("OnFleetUpdate");
 		}
 	}
 
@@ -446,7 +446,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 
 		form.AddField("user_id", uid);
 		form.AddField("sn", SN);
-		form.AddField("item_rkit", ban);
+		form.AddField("ban", ban);
 
 		int rnd = GetRandomValue();
 		form.AddField("rnd", rnd);
@@ -502,7 +502,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 
 		if (BB_Customizer.instance != null)
 		{
-			BB_Customizer.instance.SendMessage("OnNameChanged");
+			BB_Customizer.instance.SendMessage("OnNameChanged", UnityEngine.SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -536,7 +536,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 
 		if (BB_Customizer.instance != null)
 		{
-			BB_Customizer.instance.SendMessage("OnPremiumGeted");
+			BB_Customizer.instance.SendMessage("OnPremiumGeted", UnityEngine.SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

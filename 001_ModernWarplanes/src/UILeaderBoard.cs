@@ -102,7 +102,7 @@ public class UILeaderboard : MonoBehaviour
         LeadersList.Add(gm);
 		// The local player is matched by uid only in SelteTra mode; in other modes no row is
 		// marked and the method returns false.
-		if (GlobalSettings.DatabaseMode == DataBaseMode.SelteTra) {
+		if (GlobalSettings.DatabaseMode == DatabaseMode.ONLINE) {
 			if (uid == Kostyl.profile_from_json.uid.ToString ()) {
 				uiBoardPlayer.Me.SetActive (true);
 				return true;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Serializable lets Unity store these public fields and show them in the inspector.
 /// </summary>
 [System.Serializable]
-public class VKGoodsDBItemInfo
+public class VKGoodsDBItemInfo : GoodsDBItemInfo
 {
     public string item;
     public int price;

@@ -46,6 +46,11 @@ public class VehShip : MonoBehaviour
         [Key(4)] public ItemInfo trap;
     }
 
+    /// <summary>
+    /// Set on the plane the local player flies.
+    /// </summary>
+    public bool _isGlobalPlayer;
+
     public Ship _ship;
     public GameObject[] PrimaryWeapons = new GameObject[0];
     public GameObject[] SecondaryWeapons = new GameObject[0];

@@ -1,12 +1,18 @@
-// Stand-in for the game's server behind the framework's RequestQueue: listens on 127.0.0.1 at
-// the URL it is given, keeps the commands each player sends and the server log, and answers the
-// requests the game makes. It does not run the game's logic.
+// Stand-in for the game's servers, on 127.0.0.1 at the URL it is given: the framework's request
+// server behind RequestQueue (keeps the commands each player sends and the server log), the
+// legacy PHP server (keeps each player's profile, answers from it) and the content server (serves
+// what it was given). It does not run the game's logic.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text;
 using System.Threading;
+using System.Web;
 using MessagePack;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
@@ -42,6 +48,12 @@ namespace GameServer
             get { lock (_lock) return new List<string>(_log); }
         }
 
+        /// <summary>What the content server serves, by path (such as "/game/bundle/menu_01.pdf").</summary>
+        public readonly Dictionary<string, byte[]> Content = new Dictionary<string, byte[]>();
+
+        /// <summary>The PHP server's players, by user id: each profile field by its name.</summary>
+        public readonly Dictionary<string, Dictionary<string, string>> PhpProfiles = new Dictionary<string, Dictionary<string, string>>();
+
         public void Dispose()
         {
             _listener.Close();
@@ -66,36 +78,112 @@ namespace GameServer
                     context.Request.InputStream.CopyTo(memory);
                     body = memory.ToArray();
                 }
-                byte[] answer = Answer(context.Request.Url.AbsolutePath.Trim('/'), context.Request.Headers["X-Player-Id"], body);
+                byte[] answer;
+                lock (_lock) answer = Answer(context.Request.Url.AbsolutePath, context.Request.Headers["X-Player-Id"], body);
+                if (answer == null)
+                {
+                    context.Response.StatusCode = 404;
+                    answer = new byte[0];
+                }
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
                 context.Response.Close();
             }
         }
 
-        private byte[] Answer(string name, string playerId, byte[] body)
+        private byte[] Answer(string path, string playerId, byte[] body)
         {
-            lock (_lock)
+            if (path.EndsWith(".php")) return Encoding.UTF8.GetBytes(Php(Path.GetFileName(path), HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body))));
+            switch (path)
             {
-                switch (name)
-                {
-                    case "Log":
-                        _log.Add(System.Text.Encoding.UTF8.GetString(body));
-                        return new byte[0];
-                    case "Commands":
-                        if (!_commands.ContainsKey(playerId)) _commands[playerId] = new List<int>();
-                        // The request is an array whose third field holds the commands, each [id, payload].
-                        foreach (object command in (object[])((object[])MessagePackSerializer.Deserialize<object>(body))[2])
-                            _commands[playerId].Add(Convert.ToInt32(((object[])command)[0]));
-                        return Response(OK, "", new byte[0]);
-                    default:
-                        return Response(UNKNOWN_REQUEST, "unknown request " + name, new byte[0]);
-                }
+                case "/Log":
+                    _log.Add(Encoding.UTF8.GetString(body));
+                    return new byte[0];
+                case "/Commands":
+                    if (!_commands.ContainsKey(playerId)) _commands[playerId] = new List<int>();
+                    // The request is an array whose third field holds the commands, each [id, payload].
+                    foreach (object command in (object[])((object[])MessagePackSerializer.Deserialize<object>(body))[2])
+                        _commands[playerId].Add(Convert.ToInt32(((object[])command)[0]));
+                    return Response(OK, "", new byte[0]);
             }
+            byte[] content;
+            if (Content.TryGetValue(path, out content)) return content;
+            return path.Contains(".") ? null : Response(UNKNOWN_REQUEST, "unknown request " + path.Trim('/'), new byte[0]);
         }
 
         private static byte[] Response(int code, string debugInfo, byte[] data)
         {
             return MessagePackSerializer.Serialize<object>(new object[] { code, debugInfo, data });
+        }
+
+        private Dictionary<string, string> Profile(string uid)
+        {
+            Dictionary<string, string> profile;
+            if (!PhpProfiles.TryGetValue(uid, out profile))
+            {
+                profile = new Dictionary<string, string> { { "uid", uid }, { "nick", "" }, { "fleet", "" }, { "money", "0" }, { "gold", "0" }, { "frags", "0" } };
+                PhpProfiles[uid] = profile;
+            }
+            return profile;
+        }
+
+        private static void Add(Dictionary<string, string> profile, string field, long amount)
+        {
+            string value;
+            profile[field] = ((profile.TryGetValue(field, out value) ? long.Parse(value) : 0) + amount).ToString();
+        }
+
+        /// <summary>The legacy PHP requests: each changes the sender's profile and answers as the game reads it.</summary>
+        private string Php(string name, System.Collections.Specialized.NameValueCollection form)
+        {
+            JObject args = form["args"] != null ? JObject.Parse(Encoding.ASCII.GetString(Convert.FromBase64String(form["args"]))) : null;
+            string uid = args != null ? (string)args["user_id"] : form["user_id"] ?? form["fleet_id"];
+            Dictionary<string, string> profile = Profile(uid);
+            switch (name)
+            {
+                case "leads50.php":
+                    return JsonConvert.SerializeObject(PhpProfiles.Values.OrderByDescending(p => long.Parse(p["frags"])).Take(50)
+                        .Select(p => new { user_id = p["uid"], nick = p["nick"], fleet = p["fleet"], frags = p["frags"], status_vip = p.ContainsKey("status_vip") ? p["status_vip"] : "0" }));
+                case "createfleet.php":
+                    profile["fleet"] = form["name"];
+                    return "ok";
+                case "getfleet.php":
+                    return JsonConvert.SerializeObject(new { fleet_id = uid, name = profile["fleet"], user0 = uid });
+                case "setprofile_new_end3.php":
+                    Add(profile, "money", (long)args["money_plus"]);
+                    Add(profile, "gold", (long)args["gold_plus"]);
+                    Add(profile, "frags", (long)args["frags"]);
+                    Add(profile, "deaths", (long)args["deaths"]);
+                    return "ok";
+                case "buyitem_new.php":
+                    Add(profile, "money", -(long)args["price"]);
+                    Add(profile, "gold", -(long)args["priceGold"]);
+                    Add(profile, (string)args["itemidx"], (long)args["cnt"]);
+                    return "ok";
+                case "setconsumable.php":
+                    Add(profile, "item_rkit", long.Parse(form["item_rkit"]));
+                    return "ok";
+                case "banself.php":
+                    profile["status_ban"] = form["ban"];
+                    return "ok";
+                case "setname.php":
+                    profile["nick"] = form["nick"];
+                    return "ok";
+                case "setpremium.php":
+                    Add(profile, "gold", -long.Parse(form["gold"]));
+                    profile["status_vip"] = "1";
+                    return "ok";
+                case "seteq.php":
+                    profile["smx"] = form["smx"];
+                    return "ok";
+                case "convmng.php":
+                    Add(profile, "money", long.Parse(form["cnvmoney"]));
+                    Add(profile, "gold", -long.Parse(form["cnvgold"]));
+                    return "ok";
+                case "findplayer.php":
+                    return PhpProfiles.Values.Any(p => p["nick"] == form["nick"]) ? form["nick"] : "";
+                default:
+                    return "unknown request";
+            }
         }
     }
 }

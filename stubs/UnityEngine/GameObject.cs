@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return InScene && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         [Obsolete("active is deprecated")]

@@ -1,6 +1,6 @@
 // Stand-in for the engine's platform services: Social (sign-in, which fails here: no user is
-// ever signed in), SystemInfo, AndroidJavaClass (no Android device: a static call returns
-// nothing) and the WWW helpers.
+// ever signed in), SystemInfo and AndroidJavaClass (no Android device: a static call returns
+// nothing).
 using System;
 
 namespace UnityEngine
@@ -24,6 +24,12 @@ namespace UnityEngine
         public static ILocalUser localUser { get; } = new LocalUser();
     }
 
+    /// <summary>The engine's old networking: only its message-queue switch.</summary>
+    public static class Network
+    {
+        public static bool isMessageQueueRunning { get; set; } = true;
+    }
+
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
@@ -39,14 +45,6 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args)
         {
             return typeof(T).IsArray ? (T)(object)Array.CreateInstance(typeof(T).GetElementType(), 0) : default(T);
-        }
-    }
-
-    public class WWW
-    {
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s);
         }
     }
 }

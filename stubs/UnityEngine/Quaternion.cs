@@ -107,6 +107,13 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
+        /// <summary>The Euler angles in radians.</summary>
+        [Obsolete("Use eulerAngles")]
+        public Vector3 ToEuler()
+        {
+            return eulerAngles * Mathf.Deg2Rad;
+        }
+
         public static Quaternion LookRotation(Vector3 forward)
         {
             return LookRotation(forward, Vector3.up);

@@ -1,0 +1,6 @@
+public enum PaymentsDialogStatus
+{
+    Success,
+    Canceled,
+    Failed
+}

@@ -1,0 +1,6 @@
+public enum SocialAPIStatus
+{
+    NotInitialized,
+    Initialized,
+    Failed
+}

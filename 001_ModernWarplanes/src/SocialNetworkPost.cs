@@ -1,0 +1,6 @@
+/// <summary>
+/// A post for the player's wall.
+/// </summary>
+public class SocialNetworkPost
+{
+}
