@@ -1,17 +1,21 @@
 using System;
+using DraviBex.Localization;
 using DraviBex.ServerClientUtils;
 using DraviBex.SharedLogic;
 using DraviBex.SharedLogic.Modules;
 using DraviBex.SharedLogicBase;
 using DraviBex.SharedLogicClient;
+using DraviBex.UI;
+using ModernWarplanes;
 using ModernWarplanes.Definitions;
 using UnityDI;
 using UnityEngine;
 
 /// <summary>
 /// The game's start: creates the framework's services (the shared logic over the saved profile or
-/// a new one, the request queue to the game server, the command processor, the shared time) and
-/// registers them in the container. It lives in the boot scene and is kept across scenes.
+/// a new one, the request queue to the game server, the command processor, the shared time, the
+/// screens, the localization) and registers them in the container. It lives in the boot scene and
+/// is kept across scenes.
 /// </summary>
 public class GameBootstrap : MonoBehaviour
 {
@@ -43,7 +47,9 @@ public class GameBootstrap : MonoBehaviour
             .RegisterInstance(sharedLogic.GetModule<PlayerIdentityModule>())
             .RegisterInstance(sharedLogic.GetModule<MoneyModule>())
             .RegisterInstance(sharedLogic.GetModule<PropertyModule>())
-            .RegisterInstance(sharedLogic.GetModule<UpgradesModule>());
+            .RegisterInstance(sharedLogic.GetModule<UpgradesModule>())
+            .RegisterInstance(gameObject.AddComponent<Gui>())
+            .RegisterInstance<ILocalization>(gameObject.AddComponent<ModernWarplanesLocalization>());
     }
 
     void Update()

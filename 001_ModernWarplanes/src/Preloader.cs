@@ -55,7 +55,7 @@ public class Preloader : MonoBehaviour {
         isFirstEnter = !_trainingWasCompleted;
         // The flag is stored before the load, so the offline tutorial opens on the first FullGame
         // launch only.
-        if (!_trainingWasCompleted && TournamentBuildType.Type == TournamentBuildType.BuildType.FullGame) {
+        if (!_trainingWasCompleted && TournamentBuildType.Type == TournamentBuildTypeEnum.FullGame) {
             PlayerPrefsProxy.SetInt("TrainingCompleted", 1);
             PhotonNetwork.offlineMode = true;
             Application.LoadLevelAsync(Utilities.TrainingLevelName);

@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 public static class Utilities
 {
     public const string MainMenuLevelName = "MainMenu";
+    public const string TrainingLevelName = "Training";
 
     /// <summary>
     /// Frees what the last scene or loadout change left behind.

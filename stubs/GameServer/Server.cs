@@ -1,5 +1,6 @@
 // Stand-in for the game's servers, on 127.0.0.1 at the URL it is given: the framework's request
-// server behind RequestQueue (keeps the commands each player sends and the server log), the
+// server behind RequestQueue (keeps the commands each player sends, the profiles it is given,
+// the sign-in ids bound to players, and the server log), the
 // legacy PHP server (keeps each player's profile, answers from it) and the content server (serves
 // what it was given). It does not run the game's logic.
 using System;
@@ -25,6 +26,26 @@ namespace GameServer
         private readonly object _lock = new object();
         private readonly Dictionary<string, List<int>> _commands = new Dictionary<string, List<int>>();
         private readonly List<string> _log = new List<string>();
+        private readonly Dictionary<string, string> _facebookIds = new Dictionary<string, string>();
+
+        /// <summary>Each player's profile as the game last sent it (MessagePack), by player id.</summary>
+        public readonly Dictionary<string, byte[]> Profiles = new Dictionary<string, byte[]>();
+
+        /// <summary>The player a sign-in id is bound to, or null.</summary>
+        public string BoundPlayer(string facebookId)
+        {
+            lock (_lock)
+            {
+                string player;
+                return _facebookIds.TryGetValue(facebookId, out player) ? player : null;
+            }
+        }
+
+        /// <summary>Binds a sign-in id to a player, as an earlier SetFacebookId did.</summary>
+        public void BindFacebookId(string facebookId, Guid playerId)
+        {
+            lock (_lock) _facebookIds[facebookId] = playerId.ToString();
+        }
 
         public Server(string url)
         {
@@ -93,15 +114,38 @@ namespace GameServer
         private byte[] Answer(string path, string playerId, byte[] body)
         {
             if (path.EndsWith(".php")) return Encoding.UTF8.GetBytes(Php(Path.GetFileName(path), HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body))));
+            object[] request = path == "/Log" || path.Contains(".") ? null : (object[])MessagePackSerializer.Deserialize<object>(body);
             switch (path)
             {
+                case "/SetFacebookId":
+                    {
+                        // The request's first field is [FacebookId, Forced]; the answer is [Success, NewPlayerId].
+                        object[] set = (object[])request[0];
+                        string facebookId = (string)set[0], bound;
+                        if (_facebookIds.TryGetValue(facebookId, out bound) && bound != playerId && !(bool)set[1])
+                            return Response(OK, "", MessagePackSerializer.Serialize<object>(new object[] { false, bound }));
+                        _facebookIds[facebookId] = playerId;
+                        return Response(OK, "", MessagePackSerializer.Serialize<object>(new object[] { true, playerId }));
+                    }
+                case "/GetProfileByFacebookId":
+                    {
+                        // The request's second field is [FacebookId]; the answer is [ResultCode, Profile, FacebookId].
+                        string facebookId = (string)((object[])request[1])[0], bound;
+                        byte[] profile;
+                        if (_facebookIds.TryGetValue(facebookId, out bound) && Profiles.TryGetValue(bound, out profile))
+                            return Response(OK, "", MessagePackSerializer.Serialize<object>(new object[] { 0, profile, facebookId }));
+                        return Response(OK, "", MessagePackSerializer.Serialize<object>(new object[] { 1, null, facebookId }));
+                    }
+                case "/ReplaceProfile":
+                    Profiles[playerId] = (byte[])request[3];
+                    return Response(OK, "", new byte[0]);
                 case "/Log":
                     _log.Add(Encoding.UTF8.GetString(body));
                     return new byte[0];
                 case "/Commands":
                     if (!_commands.ContainsKey(playerId)) _commands[playerId] = new List<int>();
                     // The request is an array whose third field holds the commands, each [id, payload].
-                    foreach (object command in (object[])((object[])MessagePackSerializer.Deserialize<object>(body))[2])
+                    foreach (object command in (object[])request[2])
                         _commands[playerId].Add(Convert.ToInt32(((object[])command)[0]));
                     return Response(OK, "", new byte[0]);
             }

@@ -126,7 +126,8 @@ namespace UnityEngine
                 if (!mb._started && mb._onEnabled)
                 {
                     mb._started = true;
-                    Call(mb, "Start");
+                    IEnumerator routine = Call(mb, "Start") as IEnumerator;
+                    if (routine != null) StartCoroutine(mb, routine);
                 }
             Broadcast("FixedUpdate");
             Broadcast("Update");

@@ -8,6 +8,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1
+    }
+
     public class Object
     {
         private static int _nextId = 1;
@@ -15,6 +22,8 @@ namespace UnityEngine
         internal bool _destroyed;
 
         public virtual string name { get; set; }
+
+        public HideFlags hideFlags { get; set; }
 
         internal void AssignNewId()
         {

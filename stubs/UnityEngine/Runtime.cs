@@ -86,6 +86,12 @@ namespace UnityEngine
         public static void DeleteKey(string key) { _values.Remove(key); }
         public static void DeleteAll() { _values.Clear(); }
         public static void Save() { }
+
+        internal static IEnumerable<string> KeysOf(string kind)
+        {
+            Type type = kind == "Integer" ? typeof(int) : kind == "Float" ? typeof(float) : typeof(string);
+            return _values.Where(pair => pair.Value.GetType() == type).Select(pair => pair.Key).ToList();
+        }
     }
 
     public enum TouchPhase
@@ -245,9 +251,18 @@ namespace UnityEngine
             return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
 
+        /// <summary>A ScriptableObject asset is read from its JSON file of the same name.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            return Load(path) as T;
+            Object found = Load(path);
+            if (found is TextAsset && typeof(ScriptableObject).IsAssignableFrom(typeof(T)))
+            {
+                T asset = (T)Activator.CreateInstance(typeof(T), true);
+                Newtonsoft.Json.JsonConvert.PopulateObject(((TextAsset)found).text, asset);
+                asset.name = Path.GetFileName(path);
+                return asset;
+            }
+            return found as T;
         }
 
         public static AsyncOperation UnloadUnusedAssets()

@@ -13,6 +13,7 @@ namespace S
         [Key(0)] public SetFacebookIdRequest SetFacebookIdRequest { get; set; }
         [Key(1)] public GetProfileByFacebookIdRequest GetProfileByFacebookIdRequest { get; set; }
         [Key(2)] public List<CommandContainer> Commands { get; set; }
+        [Key(3)] public byte[] Profile { get; set; }
     }
 
     [MessagePackObject(false)]

@@ -1,0 +1,5 @@
+public enum TournamentBuildTypeEnum
+{
+    HouseTournament,
+    FullGame
+}
