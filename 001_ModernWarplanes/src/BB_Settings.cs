@@ -138,11 +138,9 @@ public class BB_Settings : MonoBehaviour
         return _soundTrackEnable;
     }
 
-    /// <summary>
-    /// Only marks the settings as changed; the state argument is not stored.
-    /// </summary>
     public void ChangeVoiceState(bool state)
     {
+        _voicesEnable = state;
         TriggerOption();
     }
 
@@ -212,8 +210,8 @@ public class BB_Settings : MonoBehaviour
     }
 
     /// <summary>
-    /// change is matched against the three display labels in order High, Medium, Low; an unmatched
-    /// label falls back to High, and later matches win when labels repeat.
+    /// change is a preset name or one of the three display labels (High, Medium, Low in order); an
+    /// unmatched label falls back to High, and later matches win when labels repeat.
     /// </summary>
     public void OnGraphicsPresetChange(string change)
     {
@@ -223,7 +221,8 @@ public class BB_Settings : MonoBehaviour
             return;
         }
 
-        string preset = "High";
+        // A preset name (as saved) is taken as it is; a display label picks its preset.
+        string preset = change == "Medium" || change == "Low" ? change : "High";
         if (GraphicsPresetsLabel[0] == change) preset = "High";
         if (GraphicsPresetsLabel[1] == change) preset = "Medium";
         if (GraphicsPresetsLabel[2] == change) preset = "Low";
@@ -263,7 +262,8 @@ public class BB_Settings : MonoBehaviour
     /// </summary>
     public void OnPostFxPresetChange(string change)
     {
-        string preset = "High";
+        // A preset name (as saved) is taken as it is; a display label picks its preset.
+        string preset = change == "Medium" || change == "Low" ? change : "High";
         if (GraphicsPresetsLabel[0] == change) preset = "High";
         if (GraphicsPresetsLabel[1] == change) preset = "Medium";
         if (GraphicsPresetsLabel[2] == change) preset = "Low";
@@ -368,19 +368,9 @@ public class BB_Settings : MonoBehaviour
         PlayerPrefsProxy.SetInt("intro", System.Convert.ToInt32(_introEnable));
 
         //Graphics
-        string preset = string.Empty;
-        // The stored values are compared with the display labels, so the mapping only holds when a
-        // label and its preset name match.
-        if (GraphicsPresetsLabel[0] == _graphicSettings) preset = "High";
-        if (GraphicsPresetsLabel[1] == _graphicSettings) preset = "Medium";
-        if (GraphicsPresetsLabel[2] == _graphicSettings) preset = "Low";
-        PlayerPrefsProxy.SetString("graphics", preset);
-
-        string preset2 = "High";
-        if (GraphicsPresetsLabel[0] == _graphicPostFxSettings) preset2 = "High";
-        if (GraphicsPresetsLabel[1] == _graphicPostFxSettings) preset2 = "Medium";
-        if (GraphicsPresetsLabel[2] == _graphicPostFxSettings) preset2 = "Low";
-        PlayerPrefsProxy.SetString("graphicsPost", preset2);
+        // The presets are kept by name (High, Medium, Low), as the preset changes store them.
+        PlayerPrefsProxy.SetString("graphics", _graphicSettings);
+        PlayerPrefsProxy.SetString("graphicsPost", _graphicPostFxSettings);
 
 
         OffTriggers();

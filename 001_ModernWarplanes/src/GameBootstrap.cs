@@ -48,6 +48,8 @@ public class GameBootstrap : MonoBehaviour
             .RegisterInstance(sharedLogic.GetModule<MoneyModule>())
             .RegisterInstance(sharedLogic.GetModule<PropertyModule>())
             .RegisterInstance(sharedLogic.GetModule<UpgradesModule>())
+            .RegisterInstance(sharedLogic.GetModule<SubscribePremiumModule>())
+            .RegisterInstance(new PremiumSubscription())
             .RegisterInstance(gameObject.AddComponent<Gui>())
             .RegisterInstance<ILocalization>(gameObject.AddComponent<ModernWarplanesLocalization>());
     }

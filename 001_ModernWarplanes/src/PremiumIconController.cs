@@ -23,6 +23,6 @@ public class PremiumIconController : MonoBehaviour
         // instead of throwing every frame.
         if (premiumSubscription == null) return;
 
-        img.enabled = premiumSubscription.IsActive;
+        img.enabled = PremiumSubscription.IsActive;
     }
 }

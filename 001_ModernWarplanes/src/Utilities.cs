@@ -18,6 +18,16 @@ public static class Utilities
         System.GC.Collect();
     }
 
+    /// <summary>
+    /// A duration as the timers show it: "h:mm:ss", or "m:ss" under an hour.
+    /// </summary>
+    public static string TimeStampToTime(System.TimeSpan time)
+    {
+        return time.TotalHours >= 1
+            ? string.Format("{0}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds)
+            : string.Format("{0}:{1:00}", time.Minutes, time.Seconds);
+    }
+
     public static bool IsMainMenu()
     {
         return SceneManager.GetActiveScene().name == MainMenuLevelName;

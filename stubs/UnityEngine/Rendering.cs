@@ -49,6 +49,21 @@ namespace UnityEngine
         }
     }
 
+    public static class QualitySettings
+    {
+        private static int _level = 2;
+
+        public static void SetQualityLevel(int index)
+        {
+            _level = index;
+        }
+
+        public static int GetQualityLevel()
+        {
+            return _level;
+        }
+    }
+
     public sealed class LightmapData
     {
         public Texture2D lightmapColor { get; set; }

@@ -123,7 +123,8 @@ namespace UnityEngine
         Plus,
         Minus,
         KeypadPlus,
-        KeypadMinus
+        KeypadMinus,
+        F8
     }
 
     /// <summary>Input as the host sets it: axes, held and pressed keys, touches, mouse.</summary>

@@ -14,6 +14,8 @@ namespace ModernWarplanes.Definitions
         public List<CannonInfo> cannonsData = new List<CannonInfo>();
         public List<MissleInfo> misslesData = new List<MissleInfo>();
         public List<TrapInfo> trapsData = new List<TrapInfo>();
+        public List<CamouflageInfo> camouflageData = new List<CamouflageInfo>();
+        public List<Limits> limits = new List<Limits>();
         public List<Settings> Settingss = new List<Settings>();
         public List<PropertyCost> properties = new List<PropertyCost>();
         public List<TraderProduct> traderProducts = new List<TraderProduct>();

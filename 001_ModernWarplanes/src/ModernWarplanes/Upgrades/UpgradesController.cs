@@ -520,7 +520,7 @@ namespace ModernWarplanes.Upgrades
             }
             else
             {
-                transfer.OnAcceptGoingToBank(CurrencyType.Platinum);
+                transfer.OnAcceptGoingToBank(CurrencyType.Greens);
                 HideAllDialogs();
             }
         }
@@ -544,7 +544,7 @@ namespace ModernWarplanes.Upgrades
             }
             else
             {
-                transfer.OnAcceptGoingToBank(CurrencyType.Platinum);
+                transfer.OnAcceptGoingToBank(CurrencyType.Greens);
                 HideAllDialogs();
             }
         }

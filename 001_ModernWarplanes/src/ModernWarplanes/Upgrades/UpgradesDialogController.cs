@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Modules.General.Definitions;
 using UnityEngine;
 
 namespace ModernWarplanes.Upgrades {

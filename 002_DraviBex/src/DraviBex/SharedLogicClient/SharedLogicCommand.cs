@@ -66,6 +66,14 @@ namespace DraviBex.SharedLogicClient
             }
         }
 
+        public static class WarplanesPremiumShop
+        {
+            public static RewardItemSharedLogic GiveRewardForWatchingAds(string itemName)
+            {
+                return Run<RewardItemSharedLogic, WarplanesPremiumShop_GiveRewardForWatchingAds>(-1950416737, new WarplanesPremiumShop_GiveRewardForWatchingAds { itemName = itemName });
+            }
+        }
+
         public static class UpgradesModule
         {
             public static bool BuyUpgrade(string itemId, int level)
