@@ -28,10 +28,21 @@ namespace DraviBex.SharedLogic.Modules
     }
 
     /// <summary>
-    /// Timed upgrades of owned items: one at a time, paid when bought, sped up with hard currency
-    /// or ads; a finished upgrade adds its level's property.
+    /// The upgrade in progress, and the one it set aside when an upgrade was bought and finished
+    /// at once beside it.
     /// </summary>
-    public class UpgradesModule : WarplanesModule<UpgradesModuleState>
+    [MessagePackObject(false)]
+    public class UpgradesModuleData
+    {
+        [Key(0)] public UpgradesModuleState Current = new UpgradesModuleState();
+        [Key(1)] public UpgradesModuleState SetAside;
+    }
+
+    /// <summary>
+    /// Timed upgrades of owned items: one at a time, paid when bought, sped up with hard currency
+    /// or ads; a finished upgrade adds its level's property when it is cleaned.
+    /// </summary>
+    public class UpgradesModule : WarplanesModule<UpgradesModuleData>
     {
         public enum UpgradesState
         {
@@ -42,7 +53,7 @@ namespace DraviBex.SharedLogic.Modules
 
         public UpgradesModuleState CurrentState
         {
-            get { return State; }
+            get { return State.Current; }
         }
 
         /// <summary>The hard-currency price of finishing the current upgrade at once.</summary>
@@ -50,15 +61,15 @@ namespace DraviBex.SharedLogic.Modules
         {
             get
             {
-                Info info = Find(State.itemId, State.level);
+                Info info = Find(CurrentState.itemId, CurrentState.level);
                 return info != null ? info.hardCost : 0;
             }
         }
 
         public UpgradesState GetCurrentState(DateTime now)
         {
-            if (string.IsNullOrEmpty(State.itemId)) return UpgradesState.none;
-            return now.Ticks >= State.upgradeStartTime + TimeSpan.FromSeconds(State.upgradingTime).Ticks
+            if (string.IsNullOrEmpty(CurrentState.itemId)) return UpgradesState.none;
+            return now.Ticks >= CurrentState.upgradeStartTime + TimeSpan.FromSeconds(CurrentState.upgradingTime).Ticks
                 ? UpgradesState.upgrading_finished
                 : UpgradesState.upgrading;
         }
@@ -66,15 +77,18 @@ namespace DraviBex.SharedLogic.Modules
         public bool BuyUpgrade(string itemId, int level)
         {
             Info info = Find(itemId, level);
-            if (info == null || !string.IsNullOrEmpty(State.itemId) || !Pay(info)) return false;
-            State.itemId = itemId;
-            State.level = level;
-            State.upgradeStartTime = Now.Ticks;
-            State.upgradingTime = info.upgradeTime;
+            if (info == null || !string.IsNullOrEmpty(CurrentState.itemId) || !Pay(info)) return false;
+            CurrentState.itemId = itemId;
+            CurrentState.level = level;
+            CurrentState.upgradeStartTime = Now.Ticks;
+            CurrentState.upgradingTime = info.upgradeTime;
             return true;
         }
 
-        /// <summary>Buys an upgrade and finishes it at once, beside the one in progress.</summary>
+        /// <summary>
+        /// Buys an upgrade and finishes it at once; the one in progress is set aside and comes
+        /// back when the finished one is cleaned.
+        /// </summary>
         public bool BuyAndForceUpgrade(string itemId, int level)
         {
             Info info = Find(itemId, level);
@@ -85,40 +99,45 @@ namespace DraviBex.SharedLogic.Modules
             if (money.GetAmount(CurrencyType.Greens) < greens || money.GetAmount(cost.CurrencyType) < cost.Amount) return false;
             money.TrySpend(cost.CurrencyType, cost.Amount);
             money.TrySpend(CurrencyType.Greens, info.hardCost);
-            GetModule<PropertyModule>().AddProperty(info.propertyId);
+            State.SetAside = string.IsNullOrEmpty(CurrentState.itemId) ? null : State.Current;
+            State.Current = new UpgradesModuleState { itemId = itemId, level = level, upgradeStartTime = Now.Ticks };
             return true;
         }
 
         public bool Force()
         {
             if (GetCurrentState(Now) != UpgradesState.upgrading || !GetModule<MoneyModule>().TrySpend(CurrencyType.Greens, ForceCost)) return false;
-            State.upgradingTime = 0;
-            State.upgradeStartTime = Now.Ticks;
+            CurrentState.upgradingTime = 0;
+            CurrentState.upgradeStartTime = Now.Ticks;
             return true;
         }
 
         public void ForceByAds()
         {
             if (GetCurrentState(Now) != UpgradesState.upgrading) return;
-            State.upgradingTime = Math.Max(0, State.upgradingTime - (long)Defs.Setting("adsForceTime", 1800));
+            CurrentState.upgradingTime = Math.Max(0, CurrentState.upgradingTime - (long)Defs.Setting("adsForceTime", 1800));
         }
 
-        /// <summary>Ends the current upgrade; a finished one adds its level's property first.</summary>
+        /// <summary>
+        /// Ends the current upgrade; a finished one adds its level's property first. An upgrade
+        /// set aside becomes the current one again.
+        /// </summary>
         public void CleanCurrentUpgrade()
         {
-            Info info = Find(State.itemId, State.level);
+            Info info = Find(CurrentState.itemId, CurrentState.level);
             if (info != null && GetCurrentState(Now) == UpgradesState.upgrading_finished) GetModule<PropertyModule>().AddProperty(info.propertyId);
-            State.Reset();
+            State.Current = State.SetAside ?? new UpgradesModuleState();
+            State.SetAside = null;
         }
 
         /// <summary>Takes the upgrade in progress from the legacy save, where it was kept as JSON.</summary>
         public void ImportLegacyUpgradeState(string json)
         {
             UpgradesModuleState legacy = JsonReader.Deserialize<UpgradesModuleState>(json);
-            State.itemId = legacy.itemId;
-            State.level = legacy.level;
-            State.upgradeStartTime = legacy.upgradeStartTime;
-            State.upgradingTime = legacy.upgradingTime;
+            CurrentState.itemId = legacy.itemId;
+            CurrentState.level = legacy.level;
+            CurrentState.upgradeStartTime = legacy.upgradeStartTime;
+            CurrentState.upgradingTime = legacy.upgradingTime;
         }
 
         private Info Find(string itemId, int level)
