@@ -68,6 +68,7 @@ namespace UnityEngine
                     Stop();
                     return;
                 }
+                if (_stack.Count == 0) return;
                 if (!more)
                 {
                     _stack.Pop();

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 namespace ModernWarplanes.Upgrades
 {
     /// <summary>
-    /// The popup that tells an upgrade has finished: the item's name and its new level.
+    /// The popup that tells an upgrade has finished: the item's name and its new level (callers
+    /// pass the level the upgrade started from).
     /// </summary>
     public class UpgradeFinishedDialog : MonoBehaviour
     {
@@ -17,7 +18,7 @@ namespace ModernWarplanes.Upgrades
         public void Show(string itemName, int level)
         {
             _name.text = itemName;
-            _level.text = level.ToString();
+            _level.text = (level + 1).ToString();
         }
 
         public void OnHidePressed()

@@ -7,8 +7,9 @@ using ModernWarplanes.Definitions;
 namespace DraviBex.SharedLogic.Modules
 {
     /// <summary>
-    /// The upgrade in progress: the item, the level it goes to, when it started (ticks) and how
-    /// long it takes (seconds). An empty item id means none.
+    /// The upgrade in progress: the item, its level before the upgrade (the upgrade takes it to
+    /// level + 1), when it started (ticks) and how long it takes (seconds). An empty item id means
+    /// none.
     /// </summary>
     [MessagePackObject(false)]
     public class UpgradesModuleState
@@ -61,7 +62,7 @@ namespace DraviBex.SharedLogic.Modules
         {
             get
             {
-                Info info = Find(CurrentState.itemId, CurrentState.level);
+                Info info = Find(CurrentState.itemId, CurrentState.level + 1);
                 return info != null ? info.hardCost : 0;
             }
         }
@@ -74,12 +75,13 @@ namespace DraviBex.SharedLogic.Modules
                 : UpgradesState.upgrading;
         }
 
+        /// <summary>Starts the upgrade of the item to the level, paid at once.</summary>
         public bool BuyUpgrade(string itemId, int level)
         {
             Info info = Find(itemId, level);
             if (info == null || !string.IsNullOrEmpty(CurrentState.itemId) || !Pay(info)) return false;
             CurrentState.itemId = itemId;
-            CurrentState.level = level;
+            CurrentState.level = level - 1;
             CurrentState.upgradeStartTime = Now.Ticks;
             CurrentState.upgradingTime = info.upgradeTime;
             return true;
@@ -100,7 +102,7 @@ namespace DraviBex.SharedLogic.Modules
             money.TrySpend(cost.CurrencyType, cost.Amount);
             money.TrySpend(CurrencyType.Greens, info.hardCost);
             State.SetAside = string.IsNullOrEmpty(CurrentState.itemId) ? null : State.Current;
-            State.Current = new UpgradesModuleState { itemId = itemId, level = level, upgradeStartTime = Now.Ticks };
+            State.Current = new UpgradesModuleState { itemId = itemId, level = level - 1, upgradeStartTime = Now.Ticks };
             return true;
         }
 
@@ -124,7 +126,7 @@ namespace DraviBex.SharedLogic.Modules
         /// </summary>
         public void CleanCurrentUpgrade()
         {
-            Info info = Find(CurrentState.itemId, CurrentState.level);
+            Info info = Find(CurrentState.itemId, CurrentState.level + 1);
             if (info != null && GetCurrentState(Now) == UpgradesState.upgrading_finished) GetModule<PropertyModule>().AddProperty(info.propertyId);
             State.Current = State.SetAside ?? new UpgradesModuleState();
             State.SetAside = null;
