@@ -42,8 +42,12 @@ namespace UnityEngine
             _stack.Clear();
         }
 
+        private int _lastFrame = -1;
+
+        /// <summary>Ready to go on: not already run this frame, and what it waits for is done.</summary>
         internal bool Ready()
         {
+            if (_lastFrame == Time.frameCount) return false;
             object w = _waitingOn;
             if (w is WaitForSeconds) return Time.time >= _resumeAt;
             if (w is Coroutine) return ((Coroutine)w).IsDone;
@@ -53,6 +57,7 @@ namespace UnityEngine
 
         internal void Resume()
         {
+            _lastFrame = Time.frameCount;
             _waitingOn = null;
             while (_stack.Count > 0)
             {
