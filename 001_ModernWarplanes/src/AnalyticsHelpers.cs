@@ -3,6 +3,11 @@
 /// </summary>
 public static class AnalyticsHelpers
 {
+    /// <summary>
+    /// Which start of the game on this device this is; the bootstrap counts them.
+    /// </summary>
+    public static int SessionNumber { get; set; }
+
     public static MainMenuUiState.UserInterfaceState CurrentMenu { get; private set; }
 
     public static float MenuOpenedTime { get; private set; }

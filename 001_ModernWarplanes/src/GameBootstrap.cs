@@ -24,6 +24,8 @@ public class GameBootstrap : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
+        AnalyticsHelpers.SessionNumber = PlayerPrefs.GetInt("SessionNumber") + 1;
+        PlayerPrefs.SetInt("SessionNumber", AnalyticsHelpers.SessionNumber);
 
         var sharedTime = new SharedTime();
         string saved = PlayerPrefs.GetString(CommandProcessor.ProfileKey, "");
@@ -50,6 +52,7 @@ public class GameBootstrap : MonoBehaviour
             .RegisterInstance(sharedLogic.GetModule<UpgradesModule>())
             .RegisterInstance(sharedLogic.GetModule<SubscribePremiumModule>())
             .RegisterInstance(new PremiumSubscription())
+            .RegisterInstance(new IngameEventController(DefinitionsContainer.instance.data.ingameEvent, sharedTime))
             .RegisterInstance(gameObject.AddComponent<Gui>())
             .RegisterInstance<ILocalization>(gameObject.AddComponent<ModernWarplanesLocalization>());
     }

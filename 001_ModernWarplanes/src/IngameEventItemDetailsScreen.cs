@@ -80,6 +80,17 @@ public class IngameEventItemDetailsScreen : MonoBehaviour
         SetSlidersInfo();
     }
 
+    private Action _onBuy;
+
+    /// <summary>
+    /// The special store's form: the item by id and its price; Buy calls onBuy.
+    /// </summary>
+    public void Init(Gui gui, string itemId, int price, CurrencyType currency, Action onBuy)
+    {
+        _onBuy = onBuy;
+        Init(new IngameEventShopItem { Category = PremiumRewardCategory.Ships, DbItemId = itemId, Price = price }, gui, null);
+    }
+
     public void SetUiData(string caption, Sprite icon)
     {
         _caption.text = caption;
@@ -418,7 +429,8 @@ public class IngameEventItemDetailsScreen : MonoBehaviour
     /// </summary>
     public void Buy()
     {
-        _ingameEventController.RequestBuyItem(_item);
+        if (_onBuy != null) _onBuy();
+        else _ingameEventController.RequestBuyItem(_item);
         _gui.Close(gameObject);
     }
 

@@ -187,6 +187,7 @@ namespace UnityEngine
                 Component clone;
                 if (c is Transform)
                 {
+                    if (c is RectTransform) go.transform.BecomeRect();
                     clone = go.transform;
                     go.transform.CopyLocalFrom((Transform)c);
                 }

@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        internal void CopyLocalFrom(Transform other)
+        internal virtual void CopyLocalFrom(Transform other)
         {
             localPosition = other.localPosition;
             localRotation = other.localRotation;
@@ -278,6 +278,20 @@ namespace UnityEngine
         public Vector2 anchorMax { get; set; }
 
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+
+        internal override void CopyLocalFrom(Transform other)
+        {
+            base.CopyLocalFrom(other);
+            RectTransform rect = other as RectTransform;
+            if (rect == null) return;
+            sizeDelta = rect.sizeDelta;
+            anchoredPosition = rect.anchoredPosition;
+            anchorMin = rect.anchorMin;
+            anchorMax = rect.anchorMax;
+            pivot = rect.pivot;
+            offsetMin = rect.offsetMin;
+            offsetMax = rect.offsetMax;
+        }
 
         public Vector2 offsetMin { get; set; }
 

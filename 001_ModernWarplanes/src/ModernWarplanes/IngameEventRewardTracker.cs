@@ -88,7 +88,7 @@ namespace ModernWarplanes
 
             for (int i = 0; i < item._EarningMoney.Count; i++)
             {
-                if (item._EarningMoney[i].Type == CurrencyType.EXP)
+                if (item._EarningMoney[i].Type == CurrencyType.CNYCOINS)
                 {
                     item._EarningMoney[i].Cost = count;
                     hasExpReward = true;
@@ -101,7 +101,7 @@ namespace ModernWarplanes
                 item._EarningMoney.Add(new CurrencyCost 
                 { 
                     Cost = count,
-                    Type = CurrencyType.EXP 
+                    Type = CurrencyType.CNYCOINS 
                 });
             }
         }

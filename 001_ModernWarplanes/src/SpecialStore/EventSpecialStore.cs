@@ -4,7 +4,6 @@ using UnityDI;
 
 using UnityEngine;
 
-using DraviBex.Serialization;
 using DraviBex.SharedLogic.Modules;
 using DraviBex.UI;
 

@@ -4,8 +4,6 @@ using UnityDI;
 
 using UnityEngine;
 
-using DraviBex.ServerShared;
-using DraviBex.Serialization;
 using DraviBex.SharedLogic;
 using DraviBex.SharedLogic.Modules;
 using DraviBex.SharedLogicClient;
@@ -166,7 +164,7 @@ namespace SpecialStore
                     },
                     ButtonALabel = I2.Loc.ScriptLocalization.Get("YES"),
                     Caption = I2.Loc.ScriptLocalization.Get("WARNING"),
-                    Description = I2.Loc.ScriptLocalization.Get(I2.Loc.ScriptLocalization.Get(_descriptionKey)),
+                    Description = I2.Loc.ScriptLocalization.Get(_descriptionKey),
                 });
             }
         }

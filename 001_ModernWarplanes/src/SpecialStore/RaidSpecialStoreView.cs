@@ -1,4 +1,3 @@
-using HQRaid;
 
 using UnityDI;
 

@@ -24,6 +24,7 @@ namespace ModernWarplanes.Definitions
         public Dictionary<string, List<string>> dailyRewards = new Dictionary<string, List<string>>();
         public List<PropertyCost> raidProducts = new List<PropertyCost>();
         public Dictionary<string, string> premiumShopRewards = new Dictionary<string, string>();
+        public IngameEventDefinition ingameEvent = new IngameEventDefinition();
 
         /// <summary>Every upgrade level of every kind of item.</summary>
         public IEnumerable<Info> Upgrades

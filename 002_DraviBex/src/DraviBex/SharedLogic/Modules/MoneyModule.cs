@@ -22,8 +22,8 @@ namespace DraviBex.SharedLogic.Modules
     }
 
     /// <summary>
-    /// A currency pack of the trader: paid with Cost of its currency, it gives soft (Money), hard
-    /// (Greens) and VIP (Platinum) currency.
+    /// A currency pack of the trader: paid with Cost of its currency, it gives soft (Money) and
+    /// hard (Greens) currency and VIP (premium subscription) minutes.
     /// </summary>
     public class TraderProduct
     {
@@ -89,7 +89,7 @@ namespace DraviBex.SharedLogic.Modules
             if (product == null || !TrySpend(product.currency, product.Cost)) return false;
             Add(CurrencyType.Money, product.SoftReward);
             Add(CurrencyType.Greens, product.HardReward);
-            Add(CurrencyType.Platinum, product.VipReward);
+            if (product.VipReward > 0) GetModule<SubscribePremiumModule>().Extend(product.VipReward);
             return true;
         }
     }

@@ -23,5 +23,11 @@ namespace DraviBex.SharedLogic.Modules
         {
             State.FinishTime = finishTime;
         }
+
+        /// <summary>Adds minutes to the subscription, from now if it has run out.</summary>
+        public void Extend(int minutes)
+        {
+            State.FinishTime = Math.Max(State.FinishTime, Now.Ticks) + TimeSpan.FromMinutes(minutes).Ticks;
+        }
     }
 }

@@ -1,0 +1,12 @@
+using GameAnalyticsSDK;
+
+/// <summary>
+/// The game's analytics events.
+/// </summary>
+public static class Analytic
+{
+    public static void CurrencySpent(string currency, string store, string itemId, string cost, string session)
+    {
+        GameAnalytics.NewDesignEvent("CurrencySpent:" + store + ":" + itemId + ":" + currency + ":" + cost + ":" + session);
+    }
+}
