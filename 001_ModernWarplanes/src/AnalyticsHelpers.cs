@@ -10,6 +10,17 @@ public static class AnalyticsHelpers
 
     public static MainMenuUiState.UserInterfaceState CurrentMenu { get; private set; }
 
+    /// <summary>
+    /// When the current battle began (game time); 0 outside a battle.
+    /// </summary>
+    public static float MatchStartTimeStamp { get; set; }
+
+    public static void TrackQuitFromBattle(string reason)
+    {
+        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Battle:Quit:" + reason, UnityEngine.Time.time - MatchStartTimeStamp);
+        MatchStartTimeStamp = 0;
+    }
+
     public static float MenuOpenedTime { get; private set; }
 
     public static void ChangeMenu(MainMenuUiState.UserInterfaceState menu, float time)

@@ -28,6 +28,22 @@ public static class Utilities
             : string.Format("{0}:{1:00}", time.Minutes, time.Seconds);
     }
 
+    /// <summary>
+    /// The kind of round this battle plays; deathmatch without a game mode.
+    /// </summary>
+    public static RoundType GetRounType()
+    {
+        return GameMode.instance != null ? GameMode.instance.DefaulMode : RoundType.BB_DEATHMATCH;
+    }
+
+    /// <summary>
+    /// The crosshair: the middle of the screen, in pixels.
+    /// </summary>
+    public static Vector2 GetAimPoint()
+    {
+        return new Vector2(Screen.width / 2f, Screen.height / 2f);
+    }
+
     public static bool IsMainMenu()
     {
         return SceneManager.GetActiveScene().name == MainMenuLevelName;

@@ -7,7 +7,10 @@ using UnityEngine;
 /// <summary>
 /// The player's plane. It carries a model of every part it can take, each named after its item:
 /// changing a part shows the models named after the new item, hides the ones it replaces, and
-/// tells the listeners.
+/// tells the listeners. In battle the local player's plane flies by its controls (set by the
+/// on-screen sticks or a gamepad): it turns to its orientation and speeds to its afterburner
+/// stage; near a mothership it may land there to be repaired; at zero health its flight ends.
+/// Other players' copies follow the network.
 /// </summary>
 public class VehShip : MonoBehaviour
 {
@@ -50,6 +53,49 @@ public class VehShip : MonoBehaviour
     /// Set on the plane the local player flies.
     /// </summary>
     public bool _isGlobalPlayer;
+    public bool _isNetPlayer;
+
+    [Header("Controls")]
+    public float _controlOrientX;
+    public float _controlOrientY;
+    public int _controlMoveForward = 1;
+    public bool _controlFirePrimary;
+    public bool _controlFireSecodary;
+    public bool _controlAbilityUse;
+    public int _controlRollStates;
+
+    [Header("Flight")]
+    public Vector3 _orient;
+    public float _forwardSpeed = 60f;
+    public float _forsageSpeed = 40f;
+    public float _acceleration = 20f;
+    public float _turnSpeed = 60f;
+    public float _pitchSpeed = 45f;
+    public float _pitchLimit = 60f;
+    public float _landingTime = 3f;
+
+    public bool _enableWeapons = true;
+    public bool _Optimize;
+    public bool _vehicleSearchCollider = true;
+    public GameObject _vehicleTarget;
+    public GameObject EffectImpact;
+    public GameObject Aero;
+    public FireableObjects _fireable;
+    public Player Pilot;
+
+    /// <summary>Over a mothership at cruise speed: the landing button shows.</summary>
+    public bool _landingDetected;
+    public bool _landingPresed;
+
+    /// <summary>Over a mothership with the afterburner on: the player is told to slow down.</summary>
+    public bool LandingInForsageDetected { get; private set; }
+
+    private int _forsageStage;
+    private bool _special;
+    private float _speed;
+    private Mothership _landingOn;
+    private float _landedTime;
+    private InputHandler _input;
 
     public Ship _ship;
     public GameObject[] PrimaryWeapons = new GameObject[0];
@@ -158,5 +204,177 @@ public class VehShip : MonoBehaviour
         {
             cameraControl.CameraTranslateUpdate();
         }
+    }
+
+    void Awake()
+    {
+        _fireable = gameObject.GetComponentSafe<FireableObjects>();
+        Pilot = gameObject.GetComponentSafe<Player>();
+        _orient = transform.eulerAngles;
+        _speed = _forwardSpeed;
+    }
+
+    void Start()
+    {
+        if (_isGlobalPlayer)
+        {
+            _input = FindObjectOfType<InputHandler>();
+            if (_input != null)
+            {
+                _input.SetupVehicle(this);
+            }
+        }
+    }
+
+    void Update()
+    {
+        if (!_isGlobalPlayer || Vehicle_GetDeathStatus())
+        {
+            return;
+        }
+        if (_input != null)
+        {
+            _controlOrientX = _input.Movement.x;
+            _controlOrientY = _input.Movement.y;
+            _forsageStage = _input.ForsageStage;
+        }
+        if (_landingOn != null)
+        {
+            Land();
+            return;
+        }
+        CheckLanding();
+        Fly(Time.deltaTime);
+    }
+
+    private void Fly(float dt)
+    {
+        _orient.y += _controlOrientX * _turnSpeed * dt;
+        _orient.x = Mathf.Clamp(Mathf.DeltaAngle(0f, _orient.x) - _controlOrientY * _pitchSpeed * dt, -_pitchLimit, _pitchLimit);
+        _orient.z = -_controlOrientX * 30f;
+        transform.rotation = Quaternion.Euler(_orient);
+        _speed = Mathf.MoveTowards(_speed, _forwardSpeed + _forsageStage * _forsageSpeed, _acceleration * dt);
+        transform.position += transform.forward * _speed * dt;
+    }
+
+    private void CheckLanding()
+    {
+        Mothership near = Mothership.motherships.Find(m => m.InLandingRange(transform.position));
+        _landingDetected = near != null && _forsageStage == 0;
+        LandingInForsageDetected = near != null && _forsageStage != 0;
+        if (_landingPresed)
+        {
+            _landingPresed = false;
+            if (_landingDetected)
+            {
+                _landingOn = near;
+                _landedTime = -1f;
+                CameraAnimationControl landingCamera = FindObjectOfType<CameraAnimationControl>();
+                if (landingCamera != null && CameraAnimarionRoot != null)
+                {
+                    landingCamera.OnLandingStart();
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Flies onto the deck, stays there until repaired, then takes off the way the ship faces.
+    /// </summary>
+    private void Land()
+    {
+        Transform deck = _landingOn.LandingPoint;
+        if (_landedTime < 0f)
+        {
+            transform.position = Vector3.MoveTowards(transform.position, deck.position, _speed * Time.deltaTime);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, deck.rotation, 90f * Time.deltaTime);
+            if (transform.position == deck.position)
+            {
+                _landedTime = Time.time;
+                _speed = 0f;
+                _fireable.Repair((int)_fireable.GetHealthMax());
+            }
+            return;
+        }
+        if (Time.time - _landedTime < _landingTime)
+        {
+            return;
+        }
+        _orient = deck.eulerAngles;
+        _landingOn = null;
+        _landingDetected = false;
+        CameraAnimationControl landingCamera = FindObjectOfType<CameraAnimationControl>();
+        if (landingCamera != null && CameraAnimarionRoot != null)
+        {
+            landingCamera.OnLandingEnd();
+        }
+    }
+
+    /// <summary>True from the landing's start until the plane takes off again.</summary>
+    public bool GetLanding()
+    {
+        return _landingOn != null;
+    }
+
+    public void Vehicle_Control_Forsage(int stage)
+    {
+        _forsageStage = stage;
+    }
+
+    public bool GetSpecialStatus()
+    {
+        return _special;
+    }
+
+    public void Vehicle_ToogleSpecial_MP(bool state)
+    {
+        _special = state;
+    }
+
+    public bool IsFiring()
+    {
+        return _controlFirePrimary && _enableWeapons;
+    }
+
+    public bool Vehicle_GetDeathStatus()
+    {
+        return _fireable != null && _fireable._health <= 0f;
+    }
+
+    /// <summary>Damages the target (this plane too) by the weapon named.</summary>
+    public void NetworkDamageHim(GameObject target, float damage, string weaponName)
+    {
+        FireableObjects fireable = target.GetComponentSafe<FireableObjects>();
+        if (fireable != null)
+        {
+            fireable.AddDamage(gameObject, new FireableObjects.DamageOptions { dmg = damage, weaponName = weaponName });
+        }
+    }
+
+    /// <summary>
+    /// The flight ends; the local player watches the others through the spectator cameras.
+    /// </summary>
+    void OnFireableDeath(string weaponName)
+    {
+        _speed = 0f;
+        _controlFirePrimary = _controlFireSecodary = false;
+        ObserverBehaviour observer = FindObjectOfType<ObserverBehaviour>();
+        if (_isGlobalPlayer && observer != null)
+        {
+            observer.StartObserver();
+        }
+    }
+
+    /// <summary>The follow camera follows this plane.</summary>
+    public void EnableCameraControl()
+    {
+        CameraControl follow = CameraControl.instance;
+        if (follow == null)
+        {
+            return;
+        }
+        follow.Vehicle = this;
+        cameraControl = follow;
+        follow.AssignToObject(transform);
     }
 }

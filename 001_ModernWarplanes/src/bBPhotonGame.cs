@@ -21,7 +21,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
     public bool OfflineMode = false;
 
     private bool _playerWantsToLeave;
-    private SceneLoader _sceneLoader;
+    private LevelLoader _sceneLoader;
     private bool PlayerWasCreated = false;
 
     public bool[] LeaderBoardActive = new bool[2];
@@ -32,7 +32,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
 
     public void Awake()
     {
-        this._sceneLoader = FindObjectOfType<SceneLoader>();
+        this._sceneLoader = FindObjectOfType<LevelLoader>();
         // The most recently awoken instance replaces any earlier one as the static instance.
         bBPhotonGame.instance = this;
     }

@@ -53,6 +53,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A player of the engine's old networking.</summary>
+    public struct NetworkPlayer
+    {
+    }
+
     /// <summary>The engine's old networking: only its message-queue switch.</summary>
     public static class Network
     {

@@ -217,6 +217,18 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
     }
 
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 origin;
+        public Vector3 direction;
+    }
+
     public static class Physics
     {
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
@@ -224,11 +236,32 @@ namespace UnityEngine
             hitInfo = default(RaycastHit);
             return false;
         }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+        {
+            return Linecast(start, end, out hitInfo);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = default(RaycastHit);
+            return false;
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
+        {
+        }
     }
 
     public struct RaycastHit
     {
         public float distance { get; set; }
+        public Vector3 normal { get; set; }
         public Vector3 point { get; set; }
         public Transform transform { get; set; }
         public Collider collider { get; set; }

@@ -108,6 +108,7 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -158,6 +159,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { float v; return Axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static bool GetKey(KeyCode key) { return Held.Contains(key) || Pressed.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return Pressed.Contains(key); }
+        public static bool GetKeyDown(string name) { return Pressed.Any(k => k.ToString() == name); }
         public static bool GetMouseButton(int button) { return MouseButtons.Contains(button); }
         public static string[] GetJoystickNames() { return JoystickNames; }
     }

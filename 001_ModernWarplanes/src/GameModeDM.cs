@@ -1,0 +1,8 @@
+/// <summary>
+/// Deathmatch: every player for himself, or in teams.
+/// </summary>
+public enum GameModeDM
+{
+    DM,
+    TDM
+}

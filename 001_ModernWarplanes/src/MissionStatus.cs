@@ -1,0 +1,5 @@
+public enum MissionStatus
+{
+    Win,
+    Lose
+}

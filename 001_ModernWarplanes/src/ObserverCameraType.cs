@@ -1,0 +1,6 @@
+public enum ObserverCameraType
+{
+    STANDART,
+    ANIMATION,
+    KILLCAMERA
+}

@@ -1,0 +1,6 @@
+public enum RoundType
+{
+    BB_DEATHMATCH,
+    BB_SURVIVAL,
+    BB_MISSION
+}
