@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MessagePack;
+using ModernWarplanes.Definitions;
 using UnityEngine;
 
 /// <summary>
@@ -123,20 +124,20 @@ public class VehShip : MonoBehaviour
 
     public void Vehicle_ChangeShip(GameObject item, string shipName)
     {
-        GameObject[] models = Mount(_ship != null ? new[] { _ship.gameObject } : new GameObject[0], item);
+        GameObject[] models = Mount(_ship != null ? new[] { _ship.gameObject } : new GameObject[0], item.name);
         _ship = models.Length > 0 ? models[0].GetComponentSafe<Ship>() : null;
         ItemChanged(ItemClass.SHIP, item);
     }
 
     public void Vehicle_ChangePrimaryWeapon(GameObject item)
     {
-        PrimaryWeapons = Mount(PrimaryWeapons, item);
+        PrimaryWeapons = Mount(PrimaryWeapons, item.name);
         ItemChanged(ItemClass.PRIMARYWEAPON, item);
     }
 
     public void Vehicle_ChangeSecondaryWeapon(GameObject item)
     {
-        SecondaryWeapons = Mount(SecondaryWeapons, item);
+        SecondaryWeapons = Mount(SecondaryWeapons, item.name);
         ItemChanged(ItemClass.SECONDARYWEAPON, item);
     }
 
@@ -173,7 +174,7 @@ public class VehShip : MonoBehaviour
         }
     }
 
-    private GameObject[] Mount(GameObject[] mounted, GameObject item)
+    private GameObject[] Mount(GameObject[] mounted, string itemName)
     {
         foreach (GameObject old in mounted)
         {
@@ -182,7 +183,7 @@ public class VehShip : MonoBehaviour
                 old.SetActive(false);
             }
         }
-        GameObject[] models = GetComponentsInChildren<Transform>(true).Where(t => t != transform && t.name == item.name).Select(t => t.gameObject).ToArray();
+        GameObject[] models = GetComponentsInChildren<Transform>(true).Where(t => t != transform && t.name == itemName).Select(t => t.gameObject).ToArray();
         foreach (GameObject model in models)
         {
             model.SetActive(true);
@@ -216,6 +217,11 @@ public class VehShip : MonoBehaviour
 
     void Start()
     {
+        PhotonView view = GetComponent<PhotonView>();
+        if (view != null && view.instantiationData != null)
+        {
+            TakeLoadout(MessagePackSerializer.Deserialize<VehShipInstantiationData>((byte[])view.instantiationData[0]));
+        }
         if (_isGlobalPlayer)
         {
             _input = FindObjectOfType<InputHandler>();
@@ -245,6 +251,24 @@ public class VehShip : MonoBehaviour
         }
         CheckLanding();
         Fly(Time.deltaTime);
+    }
+
+    /// <summary>
+    /// A spawned plane shows the models its loadout names; its health is the plane's at its level.
+    /// </summary>
+    private void TakeLoadout(VehShipInstantiationData data)
+    {
+        GameObject[] models = Mount(_ship != null ? new[] { _ship.gameObject } : new GameObject[0], data.plane.name);
+        _ship = models.Length > 0 ? models[0].GetComponentSafe<Ship>() : null;
+        PrimaryWeapons = Mount(PrimaryWeapons, data.primary.name);
+        SecondaryWeapons = Mount(SecondaryWeapons, data.secondary.name);
+        MaterialItem = data.planeMaterial;
+        TrapItem = data.trap;
+        PlaneInfo plane = DefinitionsContainer.instance.data.planesData.Find(x => x.id == data.plane.itemId && x.level == data.plane.level);
+        if (plane != null && _fireable != null)
+        {
+            _fireable._healthMax = _fireable._health = plane.hp;
+        }
     }
 
     private void Fly(float dt)
