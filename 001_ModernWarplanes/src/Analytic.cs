@@ -9,4 +9,9 @@ public static class Analytic
     {
         GameAnalytics.NewDesignEvent("CurrencySpent:" + store + ":" + itemId + ":" + currency + ":" + cost + ":" + session);
     }
+
+    public static void BattleTutorialStated()
+    {
+        GameAnalytics.NewDesignEvent("BattleTutorial:Started");
+    }
 }

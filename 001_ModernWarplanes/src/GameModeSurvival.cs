@@ -86,7 +86,7 @@ public class GameModeSurvival : GameModeBase
 
 	public override void OnPlayerDestroyTarget()
 	{
-		base.OnPlayerLaunchMissile ();
+		base.OnPlayerDestroyTarget ();
 		string DialogueId = "TargetDestroy" + Random.Range(1,2);
 
 		float Chance = Random.Range (0, 1f);
@@ -253,6 +253,7 @@ public class GameModeSurvival : GameModeBase
 		{
 			yield break;
 		}
+		_waveStarted = true;
 
 		_wave++;
 

@@ -38,6 +38,12 @@ public class Targetable : MonoBehaviour
         get { return gameObject.GetComponentSafe<VehShip>(); }
     }
 
+    /// <summary>The target leaves the game mode's targets, so the HUD no longer marks it.</summary>
+    public void ForceHideHudInfo()
+    {
+        OnDisable();
+    }
+
     void OnEnable()
     {
         if (GameMode.instance != null && !GameMode.instance.Targets.Contains(this))

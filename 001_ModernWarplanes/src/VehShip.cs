@@ -83,6 +83,7 @@ public class VehShip : MonoBehaviour
     public GameObject Aero;
     public FireableObjects _fireable;
     public Player Pilot;
+    public AlertDetector _alertDetector;
 
     /// <summary>Over a mothership at cruise speed: the landing button shows.</summary>
     public bool _landingDetected;
@@ -95,7 +96,10 @@ public class VehShip : MonoBehaviour
     private bool _special;
     private float _speed;
     private Mothership _landingOn;
+    private Transform _deck;
     private float _landedTime;
+    private bool _landingTimeBlock;
+    private bool _landingBlock;
     private InputHandler _input;
 
     public Ship _ship;
@@ -211,6 +215,7 @@ public class VehShip : MonoBehaviour
     {
         _fireable = gameObject.GetComponentSafe<FireableObjects>();
         Pilot = gameObject.GetComponentSafe<Player>();
+        _alertDetector = gameObject.GetComponentSafe<AlertDetector>();
         _orient = transform.eulerAngles;
         _speed = _forwardSpeed;
     }
@@ -251,6 +256,57 @@ public class VehShip : MonoBehaviour
         }
         CheckLanding();
         Fly(Time.deltaTime);
+        AimAndFire();
+    }
+
+    /// <summary>
+    /// Aims at the nearest target on the screen; the guns fire while held, a missile once a press,
+    /// and the ability releases the flares.
+    /// </summary>
+    private void AimAndFire()
+    {
+        Targetable aim = GameMode.instance.Targets
+            .Where(t => t != null && t.gameObject != gameObject && t.IsFitsInCamera)
+            .OrderBy(t => Vector3.Distance(t.transform.position, transform.position))
+            .FirstOrDefault();
+        _vehicleTarget = aim != null ? aim.gameObject : null;
+        if (_controlFirePrimary && _enableWeapons)
+        {
+            FireWeapons(PrimaryWeapons);
+        }
+        if (_controlFireSecodary && _enableWeapons)
+        {
+            _controlFireSecodary = false;
+            GameModeBase mode = FindObjectOfType<GameModeBase>();
+            if (FireWeapons(SecondaryWeapons) && mode != null)
+            {
+                mode.OnPlayerLaunchMissile();
+            }
+        }
+        if (_controlAbilityUse)
+        {
+            _controlAbilityUse = false;
+            HeatTrap trap = gameObject.GetComponentSafe<HeatTrap>();
+            if (trap != null)
+            {
+                trap.Release();
+            }
+        }
+    }
+
+    private bool FireWeapons(GameObject[] weapons)
+    {
+        bool fired = false;
+        foreach (GameObject model in weapons)
+        {
+            VehWeapon weapon = model.GetComponentSafe<VehWeapon>();
+            if (weapon != null && weapon.WeaponBullet != null)
+            {
+                weapon.Vehicle = this;
+                fired |= weapon.Fire(null);
+            }
+        }
+        return fired;
     }
 
     /// <summary>
@@ -284,7 +340,7 @@ public class VehShip : MonoBehaviour
     private void CheckLanding()
     {
         Mothership near = Mothership.motherships.Find(m => m.InLandingRange(transform.position));
-        _landingDetected = near != null && _forsageStage == 0;
+        _landingDetected = near != null && _forsageStage == 0 && !_landingBlock;
         LandingInForsageDetected = near != null && _forsageStage != 0;
         if (_landingPresed)
         {
@@ -292,6 +348,7 @@ public class VehShip : MonoBehaviour
             if (_landingDetected)
             {
                 _landingOn = near;
+                _deck = near.LandingPoint;
                 _landedTime = -1f;
                 CameraAnimationControl landingCamera = FindObjectOfType<CameraAnimationControl>();
                 if (landingCamera != null && CameraAnimarionRoot != null)
@@ -307,7 +364,7 @@ public class VehShip : MonoBehaviour
     /// </summary>
     private void Land()
     {
-        Transform deck = _landingOn.LandingPoint;
+        Transform deck = _deck;
         if (_landedTime < 0f)
         {
             transform.position = Vector3.MoveTowards(transform.position, deck.position, _speed * Time.deltaTime);
@@ -320,7 +377,7 @@ public class VehShip : MonoBehaviour
             }
             return;
         }
-        if (Time.time - _landedTime < _landingTime)
+        if (Time.time - _landedTime < _landingTime || _landingTimeBlock)
         {
             return;
         }
@@ -338,6 +395,45 @@ public class VehShip : MonoBehaviour
     public bool GetLanding()
     {
         return _landingOn != null;
+    }
+
+    public bool GetLandingProcess()
+    {
+        return _landingOn != null;
+    }
+
+    /// <summary>True while the plane stands on the deck.</summary>
+    public bool GetLandingComplete()
+    {
+        return _landingOn != null && _landedTime >= 0f;
+    }
+
+    /// <summary>While blocked, a landed plane does not take off.</summary>
+    public void SetLandingTimeBlock(bool block)
+    {
+        _landingTimeBlock = block;
+    }
+
+    /// <summary>The plane may land again.</summary>
+    public void UnlockLandingBlock()
+    {
+        _landingBlock = false;
+    }
+
+    /// <summary>
+    /// Puts the plane on the mothership's deck at once; blocked, it stays there until the block is
+    /// lifted, and after take-off it may not land until unlocked.
+    /// </summary>
+    public void FastLandingToMothership(Mothership mothership, Transform point, bool block)
+    {
+        _landingOn = mothership;
+        _deck = point;
+        transform.position = point.position;
+        transform.rotation = point.rotation;
+        _landedTime = Time.time;
+        _speed = 0f;
+        _landingTimeBlock = block;
+        _landingBlock = block;
     }
 
     public void Vehicle_Control_Forsage(int stage)
@@ -363,6 +459,42 @@ public class VehShip : MonoBehaviour
     public bool Vehicle_GetDeathStatus()
     {
         return _fireable != null && _fireable._health <= 0f;
+    }
+
+    public Vector3 GetRealVelocity()
+    {
+        return transform.forward * _speed;
+    }
+
+    public bool IsAIPlayer()
+    {
+        return gameObject.GetComponentSafe<AircraftAritifitialInteligence>() != null;
+    }
+
+    /// <summary>A hit of the player's on the target; the battle HUD marks it.</summary>
+    public void HitHighlight(GameObject target, float damage)
+    {
+    }
+
+    /// <summary>Damage from a unit that is not on the network.</summary>
+    public void DamageMeOffline(float damage, string weaponName)
+    {
+        _fireable.AddDamage(null, new FireableObjects.DamageOptions { dmg = damage, weaponName = weaponName });
+    }
+
+    /// <summary>The player killed a unit: its reward is paid and the game mode told.</summary>
+    public void OfflineKill(KillReward reward, string weaponName, GameObject sender, string distance)
+    {
+        if (RewardTracker.instance != null)
+        {
+            RewardTracker.instance.EarnReward(reward._rewardName);
+        }
+        GameModeBase mode = FindObjectOfType<GameModeBase>();
+        if (mode != null)
+        {
+            mode.OnKIllObject();
+            mode.OnPlayerDestroyTarget();
+        }
     }
 
     /// <summary>Damages the target (this plane too) by the weapon named.</summary>

@@ -198,7 +198,7 @@ using System.Linq;
 
 			FireableObjects.DamageOptions d = new FireableObjects.DamageOptions () {
 				dmg = Damage,
-				weaponName = (string)args [3]
+				weaponName = s
 			};
 
 			Fireable.AddDamage(gameObject, d);

@@ -40,5 +40,10 @@ namespace I2.Loc
         {
             return LocalizationManager.Translate(term);
         }
+
+        public static string Get(string term, bool fixForRTL, int maxLineLengthForRTL)
+        {
+            return LocalizationManager.Translate(term);
+        }
     }
 }

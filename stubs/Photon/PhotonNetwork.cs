@@ -248,7 +248,7 @@ namespace ExitGames.Client.Photon
     }
 }
 
-public static class PhotonViewExtensions
+public static class Extensions
 {
     public static PhotonView GetPhotonView(this GameObject go)
     {

@@ -205,13 +205,39 @@ namespace UnityEngine
         public float GetLayerWeight(int layerIndex) { object v; return _parameters.TryGetValue("layer " + layerIndex, out v) ? (float)v : 0f; }
     }
 
+    public sealed class TrailRenderer : Component
+    {
+        public bool autodestruct { get; set; }
+    }
+
     public sealed class ParticleSystem : Component
     {
+        public bool isPlaying { get; private set; }
+        public bool isStopped { get { return !isPlaying; } }
+
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public struct LayerMask
     {
         public int value { get; set; }
+
+        private static readonly List<string> _layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        /// <summary>The layer of the name; a project layer gets the next free number when first named.</summary>
+        public static int NameToLayer(string name)
+        {
+            if (!_layers.Contains(name)) _layers.Add(name);
+            return _layers.IndexOf(name);
+        }
+
+        public static int GetMask(params string[] names)
+        {
+            int mask = 0;
+            foreach (string name in names) mask |= 1 << NameToLayer(name);
+            return mask;
+        }
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
@@ -247,6 +273,11 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo);
         }
 
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            return Raycast(ray, out hitInfo);
+        }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
@@ -277,6 +308,10 @@ namespace UnityEngine
         public bool freezeRotation { get; set; }
         public bool isKinematic { get; set; }
         public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+
+        public void AddForce(Vector3 force) { velocity += force; }
+        public void AddTorque(Vector3 torque) { angularVelocity += torque; }
     }
 
     public class ScriptableObject : Object

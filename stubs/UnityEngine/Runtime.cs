@@ -116,6 +116,7 @@ namespace UnityEngine
     {
         None,
         Escape,
+        F1,
         Q,
         E,
         C,

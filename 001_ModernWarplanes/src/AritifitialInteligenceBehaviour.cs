@@ -1,0 +1,4 @@
+public enum AritifitialInteligenceBehaviour
+{
+    PATROL_AND_ATTACK
+}

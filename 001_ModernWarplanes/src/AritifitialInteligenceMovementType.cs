@@ -1,0 +1,5 @@
+public enum AritifitialInteligenceMovementType
+{
+    DEFAULT,
+    NAVMESH
+}

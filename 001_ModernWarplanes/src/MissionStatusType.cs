@@ -1,0 +1,5 @@
+public enum MissionStatusType
+{
+    INPROGRESS,
+    COMPLETED
+}
