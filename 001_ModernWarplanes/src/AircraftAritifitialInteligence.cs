@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An enemy plane: the AI flies the plane it is on, which is nobody's player.
+/// An enemy plane: the AI flies the plane it is on, which is nobody's player; shot down, it is
+/// removed.
 /// </summary>
 public class AircraftAritifitialInteligence : AritifitialInteligence
 {
@@ -10,5 +11,11 @@ public class AircraftAritifitialInteligence : AritifitialInteligence
         VehShip vehicle = gameObject.GetComponentSafe<VehShip>();
         vehicle._isGlobalPlayer = false;
         vehicle._isNetPlayer = false;
+    }
+
+    protected override void OnDeath()
+    {
+        base.OnDeath();
+        DestroyObject();
     }
 }

@@ -6,7 +6,8 @@ using UnityEngine.AI;
 /// <summary>
 /// An enemy unit. It works through one order at a time (move somewhere, attack a target): on
 /// patrol it moves to random points around where it started, and it attacks the nearest enemy of
-/// the game mode's targets within its range. At zero health it dies.
+/// the game mode's targets within its range. At zero health it dies: its effect shows and its
+/// kill reward is paid.
 /// </summary>
 public abstract class AritifitialInteligence : MonoBehaviour
 {
@@ -110,7 +111,7 @@ public abstract class AritifitialInteligence : MonoBehaviour
         {
             transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(destiny - transform.position), _turnSpeed * Time.deltaTime);
         }
-        transform.position += transform.forward * _speed * Time.deltaTime;
+        transform.position = Vector3.MoveTowards(transform.position, destiny, _speed * Time.deltaTime);
     }
 
     protected virtual void OnChangeCurrentTarget(VehicelTargetibles target)
@@ -186,6 +187,14 @@ public abstract class AritifitialInteligence : MonoBehaviour
             return;
         }
         _isDead = true;
+        if (_deathEffect != null)
+        {
+            Instantiate(_deathEffect, transform.position, transform.rotation);
+        }
+        if (_rewardFromKill != null && GameMode.instance.GlobalPlayer != null)
+        {
+            _rewardFromKill.AddReward(weaponName, gameObject, Vector3.Distance(transform.position, GameMode.instance.GlobalPlayer.transform.position).ToString());
+        }
         OnDeath();
     }
 

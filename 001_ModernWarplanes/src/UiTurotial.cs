@@ -1,28 +1,35 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle tutorial's hint pages: one shown at a time, and the game paused while a pausing one
-/// is open.
+/// The battle tutorial's hint pages: one shown at a time; a page that hides by itself goes after
+/// its show time.
 /// </summary>
 public class UiTurotial : MonoBehaviour
 {
     public GameObject[] _pages = new GameObject[0];
+    public float _showTime = 5f;
 
-    public void EnableTutorial(int page, bool pause)
+    private float _hideTime = float.PositiveInfinity;
+
+    public void EnableTutorial(int page, bool autoHide)
     {
         for (int i = 0; i < _pages.Length; i++)
         {
             _pages[i].SetActive(i == page);
         }
-        Time.timeScale = pause ? 0f : 1f;
+        _hideTime = autoHide ? Time.time + _showTime : float.PositiveInfinity;
     }
 
-    public void CloseTutorial()
+    void Update()
     {
-        foreach (GameObject item in _pages)
+        if (Time.time < _hideTime)
         {
-            item.SetActive(false);
+            return;
         }
-        Time.timeScale = 1f;
+        _hideTime = float.PositiveInfinity;
+        foreach (GameObject page in _pages)
+        {
+            page.SetActive(false);
+        }
     }
 }

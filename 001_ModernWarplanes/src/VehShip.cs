@@ -377,7 +377,7 @@ public class VehShip : MonoBehaviour
             }
             return;
         }
-        if (Time.time - _landedTime < _landingTime || _landingTimeBlock)
+        if (_landingTimeBlock ? _forsageStage == 0 : Time.time - _landedTime < _landingTime)
         {
             return;
         }
@@ -408,7 +408,7 @@ public class VehShip : MonoBehaviour
         return _landingOn != null && _landedTime >= 0f;
     }
 
-    /// <summary>While blocked, a landed plane does not take off.</summary>
+    /// <summary>While blocked, a landed plane stays on deck until the afterburner is opened.</summary>
     public void SetLandingTimeBlock(bool block)
     {
         _landingTimeBlock = block;
@@ -421,8 +421,8 @@ public class VehShip : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the plane on the mothership's deck at once; blocked, it stays there until the block is
-    /// lifted, and after take-off it may not land until unlocked.
+    /// Puts the plane on the mothership's deck at once; blocked, it stays there until the afterburner
+    /// is opened, and after take-off it may not land until unlocked.
     /// </summary>
     public void FastLandingToMothership(Mothership mothership, Transform point, bool block)
     {

@@ -10,7 +10,7 @@ namespace Game.Tests
     public class BattleTests
     {
         /// <summary>The plane prefab as the build holds it: a model of every part, and the battle components.</summary>
-        private static void PlanePrefab()
+        internal static void PlanePrefab()
         {
             EngineHost.RegisterPrefab("Falcon_plr", go =>
             {
@@ -31,7 +31,7 @@ namespace Game.Tests
         }
 
         /// <summary>Enters a battle level from the hangar, as PlayGame does.</summary>
-        private static VehShip EnterBattle(string level = "Battle", System.Action hud = null)
+        internal static VehShip EnterBattle(string level = "Battle", System.Action hud = null)
         {
             Scene.Boot();
             Scene.Hangar();
