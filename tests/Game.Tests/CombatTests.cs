@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class CombatTests
     {
-        private static GameObject Projectile(string id, float speed, bool guided)
+        private static GameObject Projectile(string id, float speed, bool guided, System.Action<WeapBullet> setup = null)
         {
             return EngineHost.RegisterPrefab(id, go =>
             {
@@ -18,6 +18,7 @@ namespace Game.Tests
                 Scene.Set(bullet, "_id", id);
                 bullet._bulletSpeed = speed;
                 bullet._bulletGuidance = guided;
+                setup?.Invoke(bullet);
             });
         }
 
@@ -52,17 +53,37 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMissileFliesToTheTargetOnScreenDamagesItAndGoesBackToThePool()
+        public void AMissileFliesToTheTargetOnScreenWithItsCameraViewDamagesItAndGoesBackToThePool()
         {
             VehShip plane = ArmedPlane(out FireableObjects target);
+            GameObject blast = EngineHost.RegisterPrefab("Blast");
+            plane.SecondaryWeapons.Single().GetComponent<VehWeapon>().WeaponBullet = Projectile("aim9", 200f, true, bullet =>
+            {
+                bullet._BulletEndEffect = blast;
+                bullet._tvCamera = Scene.Part<WeapBulletTVCamera>(bullet, "TV");
+                bullet._tvCamera._tvCamera = bullet._tvCamera.gameObject.AddComponent<Camera>();
+            });
+            UiPlayerTVMissileController view = null;
+            EngineHost.Build(() =>
+            {
+                view = new GameObject("TVView").AddComponent<UiPlayerTVMissileController>();
+                view._view = Scene.Part<RectTransform>(view, "View").gameObject;
+            });
 
             plane._controlFireSecodary = true;
             EngineHost.Step();
             WeapBullet missile = Object.FindObjectOfType<WeapBullet>();
             Assert.Same(target.transform, missile.target);
+            Assert.Same(missile._tvCamera, view.CurrentCamera);
+            Assert.True(view._view.activeSelf);
             Assert.True(EngineHost.StepUntil(() => !missile.gameObject.activeSelf, 5f));
             Assert.Equal(900f, target._health);
             Assert.True(ObjectsPoolsManager.instance.bullets.Contains("aim9", missile));
+            Assert.False(view._view.activeSelf);
+            GameObject effect = Object.FindObjectOfType<TimeOutPool>().gameObject;
+            EngineHost.Step(121);
+            Assert.False(effect.activeSelf);
+            Assert.True(ObjectsPoolsManager.instance.effects.Contains("Blast", effect));
 
             plane._controlFireSecodary = true;
             EngineHost.Step();
