@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The health of something that can be shot: damage lowers it unless invincible, repair raises it
-/// up to the maximum; at zero the owner hears OnFireableDeath.
+/// up to the maximum, and each change is told as the new health and its share of the maximum; at
+/// zero the owner hears OnFireableDeath.
 /// </summary>
 public class FireableObjects : MonoBehaviour
 {
@@ -15,6 +16,20 @@ public class FireableObjects : MonoBehaviour
     public float _healthMax = 1000f;
     public float _health = 1000f;
     public bool Invincible;
+
+    public System.Action<float> onHealthRateChanged;
+    public System.Action<float> onHpChanged;
+
+    public float health
+    {
+        get { return _health; }
+        set
+        {
+            _health = value;
+            if (onHealthRateChanged != null) onHealthRateChanged(GetHealthProc(false));
+            if (onHpChanged != null) onHpChanged(_health);
+        }
+    }
 
     public float GetHealthMax()
     {
@@ -32,7 +47,7 @@ public class FireableObjects : MonoBehaviour
 
     public void Repair(int hp)
     {
-        _health = Mathf.Min(_healthMax, _health + hp);
+        health = Mathf.Min(_healthMax, _health + hp);
     }
 
     public void AddDamage(GameObject attacker, DamageOptions options)
@@ -41,7 +56,7 @@ public class FireableObjects : MonoBehaviour
         {
             return;
         }
-        _health = Mathf.Max(0f, _health - options.dmg);
+        health = Mathf.Max(0f, _health - options.dmg);
         if (_health <= 0f)
         {
             SendMessage("OnFireableDeath", options.weaponName, SendMessageOptions.DontRequireReceiver);

@@ -8,6 +8,10 @@ public class Targetable : MonoBehaviour
 {
     /// <summary>How far the target reaches around its centre, in world units.</summary>
     public float _radius = 5f;
+    public bool _isAllyForLocalPlayer;
+    public HudMark hudMark { get; set; }
+    public System.Action<Targetable> onTargetAdd;
+    public System.Action<Targetable> onTargetRemove;
 
     public bool IsFitsInCamera
     {
@@ -38,7 +42,7 @@ public class Targetable : MonoBehaviour
         get { return gameObject.GetComponentSafe<VehShip>(); }
     }
 
-    /// <summary>The target leaves the game mode's targets, so the HUD no longer marks it.</summary>
+    /// <summary>The target leaves the game mode's targets and its HUD marker hides.</summary>
     public void ForceHideHudInfo()
     {
         OnDisable();
@@ -50,6 +54,10 @@ public class Targetable : MonoBehaviour
         {
             GameMode.instance.Targets.Add(this);
         }
+        if (onTargetAdd != null)
+        {
+            onTargetAdd(this);
+        }
     }
 
     void OnDisable()
@@ -57,6 +65,10 @@ public class Targetable : MonoBehaviour
         if (GameMode.instance != null)
         {
             GameMode.instance.Targets.Remove(this);
+        }
+        if (onTargetRemove != null)
+        {
+            onTargetRemove(this);
         }
     }
 }

@@ -83,6 +83,7 @@ public class UIMatchLeaders : MonoBehaviour
 	public void	SetPlayerCount(int cnt)										  
 	{
 		PlayerCount.text = cnt.ToString ();
+		UIMatchPlayerLead.cnt = cnt;
 	}
 
     public void ResetGrid()

@@ -110,9 +110,9 @@ public class UISingleMessage : UnityEngine.MonoBehaviour
                 {
                     // The remaining time is passed as alpha, so the colour fades as the 2 seconds
                     // run out.
-                    SetOutputLabel(i.GetLabel(0), i.GetLabel(1), i.GetTime());
                     if (i.SetActiveStatus(true))
                     {
+                        SetOutputLabel(i.GetLabel(0), i.GetLabel(1), i.GetTime());
                         AudioPlay();
                     }
 				}

@@ -85,6 +85,9 @@ public class VehShip : MonoBehaviour
     public Player Pilot;
     public AlertDetector _alertDetector;
 
+    /// <summary>The targets on the screen; the one aimed at is locked.</summary>
+    public List<VehicelTargetibles> VehicleTargets = new List<VehicelTargetibles>();
+
     /// <summary>Over a mothership at cruise speed: the landing button shows.</summary>
     public bool _landingDetected;
     public bool _landingPresed;
@@ -234,6 +237,10 @@ public class VehShip : MonoBehaviour
             {
                 _input.SetupVehicle(this);
             }
+            if (Hud.instance != null)
+            {
+                Hud.instance.Vehicle = this;
+            }
         }
     }
 
@@ -265,11 +272,13 @@ public class VehShip : MonoBehaviour
     /// </summary>
     private void AimAndFire()
     {
-        Targetable aim = GameMode.instance.Targets
+        List<Targetable> onScreen = GameMode.instance.Targets
             .Where(t => t != null && t.gameObject != gameObject && t.IsFitsInCamera)
             .OrderBy(t => Vector3.Distance(t.transform.position, transform.position))
-            .FirstOrDefault();
-        _vehicleTarget = aim != null ? aim.gameObject : null;
+            .ToList();
+        VehicleTargets = onScreen.Select(t => VehicleTargets.Find(v => v.target == t) ?? new VehicelTargetibles { target = t }).ToList();
+        VehicleTargets.ForEach(v => v.Locked = v.target == onScreen[0]);
+        _vehicleTarget = onScreen.Count > 0 ? onScreen[0].gameObject : null;
         if (_controlFirePrimary && _enableWeapons)
         {
             FireWeapons(PrimaryWeapons);
@@ -316,6 +325,10 @@ public class VehShip : MonoBehaviour
     {
         GameObject[] models = Mount(_ship != null ? new[] { _ship.gameObject } : new GameObject[0], data.plane.name);
         _ship = models.Length > 0 ? models[0].GetComponentSafe<Ship>() : null;
+        if (_ship != null)
+        {
+            _ship.level = data.plane.level;
+        }
         PrimaryWeapons = Mount(PrimaryWeapons, data.primary.name);
         SecondaryWeapons = Mount(SecondaryWeapons, data.secondary.name);
         MaterialItem = data.planeMaterial;
@@ -348,6 +361,7 @@ public class VehShip : MonoBehaviour
             if (_landingDetected)
             {
                 _landingOn = near;
+                near.SetParkingShip(this);
                 _deck = near.LandingPoint;
                 _landedTime = -1f;
                 CameraAnimationControl landingCamera = FindObjectOfType<CameraAnimationControl>();
@@ -382,6 +396,7 @@ public class VehShip : MonoBehaviour
             return;
         }
         _orient = deck.eulerAngles;
+        _landingOn.SetParkingShip(null);
         _landingOn = null;
         _landingDetected = false;
         CameraAnimationControl landingCamera = FindObjectOfType<CameraAnimationControl>();
@@ -427,6 +442,7 @@ public class VehShip : MonoBehaviour
     public void FastLandingToMothership(Mothership mothership, Transform point, bool block)
     {
         _landingOn = mothership;
+        mothership.SetParkingShip(this);
         _deck = point;
         transform.position = point.position;
         transform.rotation = point.rotation;
@@ -471,9 +487,40 @@ public class VehShip : MonoBehaviour
         return gameObject.GetComponentSafe<AircraftAritifitialInteligence>() != null;
     }
 
-    /// <summary>A hit of the player's on the target; the battle HUD marks it.</summary>
+    /// <summary>A hit of the player's lights the target's marker up.</summary>
     public void HitHighlight(GameObject target, float damage)
     {
+        VehicelTargetibles hit = VehicleTargets.Find(v => v.target != null && v.target.gameObject == target);
+        if (hit != null)
+        {
+            hit.Highlight();
+        }
+        if (Hud.instance != null)
+        {
+            Hud.instance.HitTarget();
+        }
+    }
+
+    /// <summary>A plane shot down gets no HUD marker.</summary>
+    public bool CanDrawHud()
+    {
+        return !Vehicle_GetDeathStatus();
+    }
+
+    public float GetSpeed()
+    {
+        return _speed;
+    }
+
+    /// <summary>A plane lands at cruise speed.</summary>
+    public float GetLandingSpeedOptimal()
+    {
+        return _forwardSpeed;
+    }
+
+    public bool GetLandinBlock()
+    {
+        return _landingBlock;
     }
 
     /// <summary>Damage from a unit that is not on the network.</summary>

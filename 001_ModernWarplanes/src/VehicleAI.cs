@@ -507,6 +507,12 @@ using System.Linq;
 		{
 			return realWeaponName;
 		}
+
+		/// <summary>A turret whose weapon is set up, on a place still shown.</summary>
+		public bool IsEnabled()
+		{
+			return realWeaponName != null && TurretPlace.gameObject.activeInHierarchy;
+		}
 	}
 
 		[System.Serializable]

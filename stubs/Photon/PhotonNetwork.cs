@@ -91,6 +91,9 @@ public class PhotonPlayer
 
     public int ID { get; private set; }
 
+    /// <summary>The only player here is the local one, named as the game names it.</summary>
+    public string name { get { return PhotonNetwork.playerName; } }
+
     public ExitGames.Client.Photon.Hashtable CustomProperties { get; } = new ExitGames.Client.Photon.Hashtable();
 
     public void SetCustomProperties(ExitGames.Client.Photon.Hashtable properties)

@@ -223,6 +223,11 @@ namespace UnityEngine
             return new Color32((byte)Math.Round(Mathf.Clamp01(c.r) * 255f), (byte)Math.Round(Mathf.Clamp01(c.g) * 255f),
                 (byte)Math.Round(Mathf.Clamp01(c.b) * 255f), (byte)Math.Round(Mathf.Clamp01(c.a) * 255f));
         }
+
+        public static Color32 Lerp(Color32 a, Color32 b, float t)
+        {
+            return Color.Lerp(a, b, t);
+        }
     }
 
     public struct Rect

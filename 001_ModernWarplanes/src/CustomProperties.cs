@@ -1,0 +1,7 @@
+/// <summary>
+/// The keys of a player's network properties.
+/// </summary>
+public enum CustomProperties
+{
+    PLAYER_RANK
+}
