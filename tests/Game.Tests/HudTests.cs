@@ -160,5 +160,149 @@ namespace Game.Tests
             Assert.Equal(new Vector2(offset.x, offset.z), enemy);
             Assert.Equal(plane.transform.eulerAngles.y, radar.transform.GetChild(1).eulerAngles.z, 3);
         }
+
+
+        [Fact]
+        public void TheBossBarShowsTheTargetsHealthAndLockedWhileItCannotBeHit()
+        {
+            Scene.Reset();
+            BossHpBar bar = null;
+            EngineHost.Build(() =>
+            {
+                bar = new GameObject("BossBar").AddComponent<BossHpBar>();
+                Scene.Set(bar, "_slider", Scene.Part<Slider>(bar, "Slider"));
+                Scene.Set(bar, "_sliderImage", Scene.Part<Image>(bar, "Fill"));
+                Scene.Set(bar, "_sliderMsg", Scene.Part<Text>(bar, "Text"));
+            });
+            var boss = new GameObject("Stab").AddComponent<FireableObjects>();
+            Slider slider = bar.GetComponentInChildren<Slider>(true);
+            Text text = bar.GetComponentInChildren<Text>(true);
+            Assert.False(bar.gameObject.activeSelf);
+
+            BossHpBar.instance.Subscribe(boss);
+            Assert.True(bar.gameObject.activeSelf);
+            boss.AddDamage(null, new FireableObjects.DamageOptions { dmg = 250f });
+            Assert.Equal("RaidStabHp750", text.text);
+            EngineHost.Step(300);
+            Assert.InRange(slider.value, 0.74f, 0.76f);
+
+            boss.enabled = false;
+            BossHpBar.instance.UpdateState();
+            Assert.Equal("RaidStabHpLocked", text.text);
+            BossHpBar.instance.UnSubscribe(boss);
+            Assert.False(bar.gameObject.activeSelf);
+            boss.AddDamage(null, new FireableObjects.DamageOptions { dmg = 250f });
+            Assert.Equal("RaidStabHpLocked", text.text);
+        }
+
+        [Fact]
+        public void KillsGoToTheFeedAndQueuedMessagesShowOneAtATimeForTwoSeconds()
+        {
+            Scene.Reset();
+            UIKillBox feed = null;
+            UiKillEffect effect = null;
+            EngineHost.Build(() =>
+            {
+                feed = new GameObject("KillFeed").AddComponent<UIKillBox>();
+                feed.UIKillerGrid = Scene.Part<RectTransform>(feed, "Grid").gameObject;
+                feed.UIKillerPrefab = EngineHost.RegisterPrefab("KillRow", go => go.AddComponent<UIKillMessage>().killMessage = go.AddComponent<Text>());
+                feed.KillerList = new List<GameObject>();
+                var hud = new GameObject("AircraftHud").AddComponent<UiPlayerAcircrafthud>();
+                effect = hud._killEffect = Scene.Part<UiKillEffect>(hud, "KillEffect");
+                effect._text = effect.gameObject.AddComponent<Text>();
+                new GameObject("Messages").AddComponent<UISingleMessage>().Stack = new List<UISingleMessageLabel>();
+            });
+            EngineHost.Step();
+
+            UIKillBox.instance.AddKillerToBoard("Ace", "Rookie", "AIM-9");
+            UIKillBox.instance.AddKillerToBoard("Ace", "Bandit", string.Empty);
+            Assert.Equal(new[] { "[ffffff]Ace[ff0000] [AIM-9] [ffffff]Rookie", "[ffffff]Ace[0098ff] Bandit" },
+                feed.UIKillerGrid.GetComponentsInChildren<Text>().Select(t => t.text));
+            UIKillBox.instance.ClearBoard();
+            EngineHost.Step();
+            Assert.Empty(feed.UIKillerGrid.GetComponentsInChildren<Text>());
+
+            UISingleMessage.instance.AddMessage("Double kill");
+            UISingleMessage.instance.AddMessage("Triple kill");
+            EngineHost.Step();
+            Assert.Equal("Double kill", effect._text.text);
+            effect._text.text = "";
+            EngineHost.Step(60);
+            Assert.Equal("", effect._text.text);
+            EngineHost.Step(70);
+            Assert.Equal("Triple kill", effect._text.text);
+        }
+
+        [Fact]
+        public void TheKillerCardShowsTheKillersNameRankAndPlaneWithItsLevel()
+        {
+            VehShip killer = BattleTests.EnterBattle("Battle", () =>
+            {
+                var card = new GameObject("KillerCard").AddComponent<UiKillCamera>();
+                card.KillerName = Scene.Part<Text>(card, "Name");
+                card.KillerRankText = Scene.Part<Text>(card, "Rank");
+                card.KillerPlaneLevel = Scene.Part<Text>(card, "Level");
+                card.KillerPlane = Scene.Part<Text>(card, "Plane");
+                card.KillerRank = Scene.Part<Image>(card, "RankIcon");
+                card.KillerShip = Scene.Part<Image>(card, "PlaneIcon");
+            });
+            PhotonNetwork.playerName = "Ace";
+            PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { CustomProperties.PLAYER_RANK.ToString(), 7 } });
+            killer._ship._shipDisplayName = "F-16";
+            var view = Object.FindObjectOfType<UiKillCamera>();
+
+            view.SetKiller(killer.GetComponent<PhotonView>());
+
+            Assert.Equal("Ace", view.KillerName.text);
+            Assert.Equal("7", view.KillerRankText.text);
+            Assert.Equal("F-16", view.KillerPlane.text);
+            Assert.Equal(killer._ship.level.ToString(), view.KillerPlaneLevel.text);
+            Assert.True(view.KillerShip.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheScoreboardMakesARowAPlayerByModeWithPingKDTagsAndTheOwnRowSortedByFrags()
+        {
+            Scene.Reset();
+            UIMatchLeaders board = null;
+            GameMode mode = null;
+            EngineHost.Build(() =>
+            {
+                mode = new GameObject("GameMode").AddComponent<GameMode>();
+                board = new GameObject("Leaders").AddComponent<UIMatchLeaders>();
+                board.PlayerCount = Scene.Part<Text>(board, "Count");
+                board.DMLeads = Scene.Part<RectTransform>(board, "DM").gameObject;
+                board.TDMLeads = Scene.Part<RectTransform>(board, "TDM").gameObject;
+                board.UILeadersGrid = Scene.Part<RectTransform>(board, "Grid").gameObject;
+                board.UITDMLeadersGrid = new[] { Scene.Part<RectTransform>(board, "Team0").gameObject, Scene.Part<RectTransform>(board, "Team1").gameObject };
+                board.UILeadersPrefab = board.UITDMLeadersPrefab = EngineHost.RegisterPrefab("Lead", go =>
+                {
+                    var row = go.AddComponent<UIMatchPlayerLead>();
+                    foreach (string part in new[] { "_name", "_frags", "_deaths", "_ping", "_level", "_KD" })
+                        Scene.Set(row, part, Scene.Part<Text>(row, part));
+                    row._mePlayer = Scene.Part<RectTransform>(row, "Me").gameObject;
+                });
+                board.LeadersList = new List<GameObject>();
+            });
+            board.SetPlayerCount(3);
+            board.AddPlayerToBoard("Ace", 6, 4, 10, 250, true, true, true, 3, 0);
+            board.AddPlayerToBoard("Rookie", 1, 2, 3, 40, false, true, false, 3, 0);
+            board.ActivateLeads(true);
+
+            UIMatchPlayerLead[] rows = board.UILeadersGrid.GetComponentsInChildren<UIMatchPlayerLead>();
+            Assert.Equal(new[] { "Ace [ADMIN]", "Rookie [VIP]" }, rows.Select(r => r._name.text));
+            Assert.Equal(new[] { "99", "40" }, rows.Select(r => r._ping.text));
+            Assert.Equal(new[] { "[00ff00]1.5", "[ff0000]0.5" }, rows.Select(r => r._KD.text));
+            Assert.Equal(new[] { true, false }, rows.Select(r => r._mePlayer.activeSelf));
+            Assert.Equal(new[] { "Lead(Clone)6", "Lead(Clone)1" }, rows.Select(r => r.name));
+            Assert.True(board.DMLeads.activeSelf);
+
+            mode.Mode = GameModeDM.TDM;
+            board.ClearBoard();
+            EngineHost.Step();
+            board.AddPlayerToBoard("Wingman", 2, 1, 5, 30, false, false, false, 3, 1);
+            Assert.Empty(board.UILeadersGrid.GetComponentsInChildren<UIMatchPlayerLead>());
+            Assert.Single(board.UITDMLeadersGrid[1].GetComponentsInChildren<UIMatchPlayerLead>());
+        }
     }
 }
