@@ -59,6 +59,7 @@ public class BB_PriceMangerControl : MonoBehaviour {
 		{
 			int offset = Check(Input.text);
 			if(offset > 0) {
+				Input.text = Input.text.Remove(offset - 1, 1);
 			}
 		}
 	}

@@ -30,8 +30,8 @@ public class UIRegistration : MonoBehaviour
 
     public void Registration()
     {
-		// Name is cleared before the lookup, so FindPlayer and SetNick get an empty string here.
-		Name = string.Empty;
+		// The nick typed is looked up first; SetNick registers it when it is free.
+		Name = Input.GetComponentSafe<InputField>().text;
         StateWindow(true, false);
 		FailWords.SetActive (false);
 		FailIdenty.SetActive (false);

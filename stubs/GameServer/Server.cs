@@ -224,7 +224,7 @@ namespace GameServer
                     Add(profile, "gold", -long.Parse(form["cnvgold"]));
                     return "ok";
                 case "findplayer.php":
-                    return PhpProfiles.Values.Any(p => p["nick"] == form["nick"]) ? form["nick"] : "";
+                    return PhpProfiles.Values.Any(p => p["nick"] == form["nick"]) ? "founded" : "not founded";
                 default:
                     return "unknown request";
             }

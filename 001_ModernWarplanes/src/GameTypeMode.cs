@@ -1,0 +1,9 @@
+/// <summary>
+/// The kinds of game a level can be played in.
+/// </summary>
+public enum GameTypeMode
+{
+    DEATHMATCH,
+    SURVIVAL,
+    MISSION
+}
