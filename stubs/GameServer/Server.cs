@@ -221,7 +221,7 @@ namespace GameServer
                     return "ok";
                 case "convmng.php":
                     Add(profile, "money", long.Parse(form["cnvmoney"]));
-                    Add(profile, "gold", -long.Parse(form["cnvgold"]));
+                    Add(profile, "gold", long.Parse(form["cnvgold"]));
                     return "ok";
                 case "findplayer.php":
                     return PhpProfiles.Values.Any(p => p["nick"] == form["nick"]) ? "founded" : "not founded";

@@ -75,13 +75,17 @@ namespace UnityEngine
         public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
     }
 
-    /// <summary>Immediate-mode GUI: keeps the colour; draws nothing, and no button is ever pressed.</summary>
+    /// <summary>
+    /// Immediate-mode GUI: keeps the colour and the labels' texts for the host to read; draws
+    /// nothing, and no button is ever pressed.
+    /// </summary>
     public static class GUI
     {
         public static Color color { get; set; } = Color.white;
+        public static readonly List<string> Labels = new List<string>();
 
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect = 0f) { }
-        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text) { Labels.Add(text); }
         public static bool Button(Rect position, string text) { return false; }
     }
 
