@@ -91,6 +91,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePoolsOutliveALevelLoadDroppingWhatItDestroyedAndASecondManagerGoes()
+        {
+            Scene.Reset();
+            EngineHost.RegisterScene("Next", () => new GameObject("Pools").AddComponent<ObjectsPoolsManager>());
+            ObjectsPoolsManager pools = Scene.Make<ObjectsPoolsManager>();
+            GameObject kept = new GameObject("Kept"), dropped = new GameObject("Dropped");
+            Object.DontDestroyOnLoad(kept);
+            pools.effects.Add("Blast", kept);
+            pools.effects.Add("Blast", dropped);
+
+            Application.LoadLevel("Next");
+            EngineHost.Step(2);
+
+            Assert.Same(pools, ObjectsPoolsManager.instance);
+            Assert.Single(Object.FindObjectsOfType<ObjectsPoolsManager>());
+            Assert.Same(kept, pools.effects.Get("Blast"));
+            Assert.Null(pools.effects.Get("Blast"));
+        }
+
+        [Fact]
         public void FlaresDrawTheMissileAwayAndItsWarningEnds()
         {
             VehShip plane = ArmedPlane(out FireableObjects target);
