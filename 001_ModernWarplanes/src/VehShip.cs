@@ -10,7 +10,8 @@ using UnityEngine;
 /// changing a part shows the models named after the new item, hides the ones it replaces, and
 /// tells the listeners. In battle the local player's plane flies by its controls (set by the
 /// on-screen sticks or a gamepad): it turns to its orientation and speeds to its afterburner
-/// stage; near a mothership it may land there to be repaired; at zero health its flight ends.
+/// stage, aims at the nearest target on the screen and fires its guns, missiles and flares; near a
+/// mothership it may land there to be repaired; at zero health its flight ends.
 /// Other players' copies follow the network.
 /// </summary>
 public class VehShip : MonoBehaviour
