@@ -1,14 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// Destroys its object after a time; a pooled effect has it disabled.
+/// Destroys its object after a time, as TimeOutDestroy does; a pooled effect has it disabled.
 /// </summary>
-public class DestroyByTime : MonoBehaviour
+public class DestroyByTime : TimeOutDestroy
 {
-    public float _time = 2f;
-
-    void Start()
-    {
-        Destroy(gameObject, _time);
-    }
 }

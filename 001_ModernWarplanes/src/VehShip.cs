@@ -410,7 +410,7 @@ public class VehShip : MonoBehaviour
     /// <summary>True from the landing's start until the plane takes off again.</summary>
     public bool GetLanding()
     {
-        return _landingOn != null;
+        return GetLandingProcess();
     }
 
     public bool GetLandingProcess()

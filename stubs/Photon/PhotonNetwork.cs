@@ -181,7 +181,7 @@ public class PhotonView : MonoBehaviour
 {
     private static int _nextId = 1001;
 
-    public int viewID { get; set; } = _nextId++;
+    public int viewID { get; set; }
 
     public int ownerId { get; set; } = 1;
 

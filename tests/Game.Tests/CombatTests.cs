@@ -22,7 +22,7 @@ namespace Game.Tests
             });
         }
 
-        private static FireableObjects Target(string name, Vector3 position, float health = 1000f)
+        internal static FireableObjects Target(string name, Vector3 position, float health = 1000f)
         {
             FireableObjects target = null;
             EngineHost.Build(() =>

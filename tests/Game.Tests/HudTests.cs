@@ -41,14 +41,7 @@ namespace Game.Tests
 
         private static Targetable Target(string name, Vector3 position)
         {
-            Targetable target = null;
-            EngineHost.Build(() =>
-            {
-                target = new GameObject(name).AddComponent<Targetable>();
-                target.gameObject.AddComponent<FireableObjects>();
-                target.transform.position = position;
-            });
-            return target;
+            return CombatTests.Target(name, position).GetComponent<Targetable>();
         }
 
         private static List<HudMark> Shown(Hud hud)
