@@ -207,7 +207,7 @@ public class PhotonView : MonoBehaviour
         return UnityEngine.Object.FindObjectsOfType<PhotonView>().FirstOrDefault(v => v.viewID == viewID);
     }
 
-    /// <summary>Runs the [PunRPC] method of the behaviours on this object here, for every target.</summary>
+    /// <summary>Runs the [PunRPC] method of the behaviours on this object here, for every target, with its message info if it takes one.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         RunRpc(methodName, parameters);
@@ -224,7 +224,12 @@ public class PhotonView : MonoBehaviour
         {
             System.Reflection.MethodInfo method = behaviour.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.Name == methodName && m.IsDefined(typeof(PunRPC), true));
-            if (method != null) method.Invoke(behaviour, parameters);
+            if (method == null) continue;
+            System.Reflection.ParameterInfo[] declared = method.GetParameters();
+            object[] args = declared.Length == parameters.Length + 1 && declared[declared.Length - 1].ParameterType == typeof(PhotonMessageInfo)
+                ? parameters.Concat(new object[] { new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time) }).ToArray()
+                : parameters;
+            method.Invoke(behaviour, args);
         }
     }
 }

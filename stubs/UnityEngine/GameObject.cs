@@ -86,8 +86,11 @@ namespace UnityEngine
 
         internal void EnterScene()
         {
-            foreach (Transform t in transform.SelfAndDescendants()) t.gameObject._raw = false;
-            EngineHost.Track(this);
+            foreach (Transform t in transform.SelfAndDescendants())
+            {
+                t.gameObject._raw = false;
+                EngineHost.Track(t.gameObject);
+            }
             RefreshActive();
         }
 

@@ -204,31 +204,41 @@ namespace UnityEngine
             return go.transform;
         }
 
-        private static void RemapFields(Object target, Dictionary<Object, Object> map)
+        /// <summary>Points a copy's references at the copied objects and gives it its own copy of its data.</summary>
+        private static void RemapFields(object target, Dictionary<Object, Object> map, Dictionary<object, object> copied = null)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-            {
+            copied = copied ?? new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            Type stop = target is Component ? typeof(Component) : typeof(object);
+            for (Type t = target.GetType(); t != null && t != stop; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    object value = f.GetValue(target);
-                    if (value is Object o && map.TryGetValue(o, out Object mapped))
-                        f.SetValue(target, mapped);
-                    else if (value is Array array && !f.IsInitOnly)
-                    {
-                        Array cloned = (Array)array.Clone();
-                        for (int i = 0; i < cloned.Length; i++)
-                            if (cloned.GetValue(i) is Object e && map.TryGetValue(e, out Object m)) cloned.SetValue(m, i);
-                        f.SetValue(target, cloned);
-                    }
-                    else if (value is IList list && value.GetType().IsGenericType && !f.IsInitOnly)
-                    {
-                        IList cloned = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (object e in list)
-                            cloned.Add(e is Object eo && map.TryGetValue(eo, out Object m) ? m : e);
-                        f.SetValue(target, cloned);
-                    }
-                }
+                    if (!f.FieldType.IsValueType) f.SetValue(target, CopyData(f.GetValue(target), map, copied));
+        }
+
+        private static object CopyData(object value, Dictionary<Object, Object> map, Dictionary<object, object> copied)
+        {
+            if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            if (value == null || value is string || value is Delegate) return value;
+            if (copied.TryGetValue(value, out object done)) return done;
+            Type type = value.GetType();
+            if (value is Array array)
+            {
+                Array cloned = (Array)array.Clone();
+                copied[value] = cloned;
+                for (int i = 0; i < cloned.Length; i++) cloned.SetValue(CopyData(cloned.GetValue(i), map, copied), i);
+                return cloned;
             }
+            if (value is IList list && type.IsGenericType)
+            {
+                IList cloned = (IList)Activator.CreateInstance(type);
+                copied[value] = cloned;
+                foreach (object e in list) cloned.Add(CopyData(e, map, copied));
+                return cloned;
+            }
+            if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == typeof(object).Assembly) return value;
+            object data = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+            copied[value] = data;
+            RemapFields(data, map, copied);
+            return data;
         }
     }
 }

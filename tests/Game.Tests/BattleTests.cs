@@ -10,7 +10,7 @@ namespace Game.Tests
     public class BattleTests
     {
         /// <summary>The plane prefab as the build holds it: a model of every part, and the battle components.</summary>
-        internal static void PlanePrefab()
+        internal static void PlanePrefab(System.Action<GameObject> parts = null)
         {
             EngineHost.RegisterPrefab("Falcon_plr", go =>
             {
@@ -27,15 +27,16 @@ namespace Game.Tests
                     model.transform.SetParent(go.transform);
                     model.SetActive(false);
                 }
+                parts?.Invoke(go);
             });
         }
 
         /// <summary>Enters a battle level from the hangar, as PlayGame does.</summary>
-        internal static VehShip EnterBattle(string level = "Battle", System.Action hud = null)
+        internal static VehShip EnterBattle(string level = "Battle", System.Action hud = null, System.Action<GameObject> parts = null)
         {
             Scene.Boot();
             Scene.Hangar();
-            PlanePrefab();
+            PlanePrefab(parts);
             EngineHost.RegisterScene("MainMenu", () => { });
             EngineHost.RegisterScene(level, () =>
             {
@@ -97,42 +98,64 @@ namespace Game.Tests
             Assert.Equal(1100, plane._fireable._health);
         }
 
+        /// <summary>The on-screen controls a battle scene holds: the two sticks and the afterburner buttons.</summary>
+        internal static InputHandler OnScreenControls()
+        {
+            var input = new GameObject("Input").AddComponent<InputHandler>();
+            foreach (string side in new[] { "_left", "_right" })
+            {
+                var stick = Scene.Part<RectTransform>(input, side).gameObject.AddComponent<StickControl>();
+                var rect = stick.GetComponent<RectTransform>();
+                rect.anchorMin = side == "_left" ? new Vector2(0, 0) : new Vector2(0.5f, 0);
+                rect.anchorMax = side == "_left" ? new Vector2(0.5f, 1) : new Vector2(1, 1);
+                stick._stick = Scene.Part<RectTransform>(stick, "Stick").gameObject;
+                stick._socle = Scene.Part<RectTransform>(stick, "Socle").gameObject;
+                stick._screenHeightRelativeMaxTravel = 0.2f;
+                stick._sensivity = Vector2.one;
+                Scene.Set(input, side, stick);
+            }
+            input.Sensivity = 1;
+            input.ForsageStateButton1 = Scene.Part<Button>(input, "Stage1");
+            input.ForsageStateButton2 = Scene.Part<Button>(input, "Stage2");
+            input.PressTolandingButton = Scene.Part<Button>(input, "Land");
+            Scene.Set(input, "_forsageLanding", Scene.Part<RectTransform>(input, "ForsageLanding").gameObject);
+            return input;
+        }
+
+        /// <summary>A turret on a child of the plane, aimed by the right stick.</summary>
+        internal static void Turret(GameObject plane)
+        {
+            var turret = new GameObject("Turret");
+            turret.transform.SetParent(plane.transform);
+            var aiming = turret.AddComponent<AimingControl>();
+            aiming._azimuthNode = new GameObject("Azimuth").transform;
+            aiming._azimuthNode.SetParent(turret.transform);
+            aiming._elevationNode = new GameObject("Elevation").transform;
+            aiming._elevationNode.SetParent(aiming._azimuthNode);
+            aiming._elevetaionMinimumDegress = -30;
+            aiming._elevetaionMaximumDegress = 30;
+            aiming._autoAimingRadius = 0.2f;
+            aiming._autoAimingSpeed = 0.5f;
+        }
+
         [Fact]
-        public void TheStickTurnsThePlaneAndTheAfterburnerSpeedsItUp()
+        public void TheSticksTurnThePlaneAndItsTurretAndTheAfterburnerSpeedsItUp()
         {
             InputHandler input = null;
-            VehShip plane = EnterBattle("Battle", () =>
-            {
-                input = new GameObject("Input").AddComponent<InputHandler>();
-                foreach (string side in new[] { "_left", "_right" })
-                {
-                    var stick = Scene.Part<RectTransform>(input, side).gameObject.AddComponent<StickControl>();
-                    var rect = stick.GetComponent<RectTransform>();
-                    rect.anchorMin = side == "_left" ? new Vector2(0, 0) : new Vector2(0.5f, 0);
-                    rect.anchorMax = side == "_left" ? new Vector2(0.5f, 1) : new Vector2(1, 1);
-                    stick._stick = Scene.Part<RectTransform>(stick, "Stick").gameObject;
-                    stick._socle = Scene.Part<RectTransform>(stick, "Socle").gameObject;
-                    stick._screenHeightRelativeMaxTravel = 0.2f;
-                    stick._sensivity = Vector2.one;
-                    Scene.Set(input, side, stick);
-                }
-                input.ForsageStateButton1 = Scene.Part<Button>(input, "Stage1");
-                input.ForsageStateButton2 = Scene.Part<Button>(input, "Stage2");
-                input.PressTolandingButton = Scene.Part<Button>(input, "Land");
-                Scene.Set(input, "_forsageLanding", Scene.Part<RectTransform>(input, "ForsageLanding").gameObject);
-            });
+            VehShip plane = EnterBattle("Battle", () => input = OnScreenControls(), Turret);
             input.OnChangeForsageSpeed(0);
             Vector3 start = plane.transform.position;
 
-            Input.touches = new[] { new Touch { fingerId = 3, position = new Vector2(100, 300), phase = TouchPhase.Began } };
+            Input.touches = new[] { new Touch { fingerId = 3, position = new Vector2(100, 300), phase = TouchPhase.Began }, new Touch { fingerId = 4, position = new Vector2(Screen.width - 300, 300), phase = TouchPhase.Began } };
             EngineHost.Step();
-            Input.touches = new[] { new Touch { fingerId = 3, position = new Vector2(250, 300), phase = TouchPhase.Moved } };
+            Input.touches = new[] { new Touch { fingerId = 3, position = new Vector2(250, 300), phase = TouchPhase.Moved }, new Touch { fingerId = 4, position = new Vector2(Screen.width - 200, 300), phase = TouchPhase.Moved } };
             EngineHost.Step(60);
 
             Assert.True(input.Movement.x > 0);
             Assert.True(plane.transform.eulerAngles.y > 10f);
             float cruise = Vector3.Distance(start, plane.transform.position);
             Assert.True(cruise > 50f && cruise < 70f, cruise.ToString());
+            Assert.True(plane.transform.Find("Turret/Azimuth").localEulerAngles.y > 10f, "the turret on the plane follows the right stick");
 
             input.OnChangeForsageSpeed(1);
             Input.touches = new[] { new Touch { fingerId = 3, position = new Vector2(250, 300), phase = TouchPhase.Ended } };

@@ -223,6 +223,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACruiserTakesDamageByItsRpcDiesHiddenAndComesBackAfterItsRespawnTime()
+        {
+            BattleTests.EnterBattle();
+            VehicleAI cruiser = null;
+            EngineHost.Build(() =>
+            {
+                cruiser = new GameObject("Cruiser").AddComponent<VehicleAI>();
+                cruiser.gameObject.AddComponent<PhotonView>();
+                cruiser.gameObject.AddComponent<FireableObjects>()._health = 1000;
+                cruiser.MothershipWeapons = new List<VehicleAI.MothershipTurret>();
+                cruiser.transform.position = new Vector3(600, 0, 900);
+                Scene.Part<Renderer>(cruiser, "Hull").gameObject.AddComponent<Collider>().gameObject.AddComponent<Rigidbody>();
+            });
+            EngineHost.Step();
+            Renderer hull = cruiser.GetComponentInChildren<Renderer>();
+
+            cruiser.DamageVehicle(250);
+            Assert.Equal(750, cruiser.Fireable._health);
+            cruiser.Death();
+            Assert.True(cruiser.ISDead());
+            Assert.False(hull.enabled);
+            EngineHost.Step(60 * 4);
+            Assert.True(cruiser.ISDead());
+            EngineHost.Step(60 * 2);
+            Assert.False(cruiser.ISDead());
+            Assert.True(hull.enabled);
+            Assert.InRange(cruiser.transform.position.y, 100, 120);
+        }
+
+        [Fact]
         public void ASurvivalWaveSpawnsAfterTheCountdownAndTheNextWhenItIsCleared()
         {
             Text waveText = null;

@@ -224,18 +224,19 @@ namespace Game.Tests
             Widget(view, "Gold pack").OnPressed();
             Answer("NO");
             Assert.Equal(50, Resolve<MoneyModule>().GetAmount(CurrencyType.CNYCOINS));
-            Widget(view, "Gold pack").OnPressed();
-            Answer("YES");
-            Assert.Equal(40, Resolve<MoneyModule>().GetAmount(CurrencyType.Greens));
-            Assert.Equal("Gold pack", effect._name.text);
-            Assert.False(view.gameObject.activeSelf);
-
-            store.Show();
             Widget(view, "item_color1").OnPressed();
             UnityEngine.Object.FindObjectOfType<IngameEventItemDetailsScreen>().Buy();
             Answer("YES");
             Assert.True(Resolve<PropertyModule>().HasProperty("item_color1"));
+            Assert.Equal(0, Resolve<MoneyModule>().GetAmount(CurrencyType.Greens));
+            Assert.Equal(50, Resolve<MoneyModule>().GetAmount(CurrencyType.CNYCOINS));
+            Assert.False(view.gameObject.activeSelf);
+
+            store.Show();
+            Widget(view, "Gold pack").OnPressed();
+            Answer("YES");
             Assert.Equal(20, Resolve<MoneyModule>().GetAmount(CurrencyType.Greens));
+            Assert.Equal("Gold pack", effect._name.text);
             Assert.False(view.gameObject.activeSelf);
 
             store.Show();

@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent listener lists.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -9,6 +10,7 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    [Serializable]
     public class UnityEvent
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
@@ -19,6 +21,7 @@ namespace UnityEngine.Events
         public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
     }
 
+    [Serializable]
     public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
