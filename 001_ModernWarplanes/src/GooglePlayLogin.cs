@@ -40,6 +40,7 @@ public class GooglePlayLogin : MonoBehaviour
     private ILocalization _localizationData;
 
     private Guid _facebookConnectedPlayerId;
+    private byte[] _facebookProgressProfile;
     private int facebookProgressExp;
 
     void Awake()
@@ -227,6 +228,7 @@ public class GooglePlayLogin : MonoBehaviour
                     Description =
                         string.Format(ScriptLocalization.Get("SaveConflictCloudVsDevice"),
                             localExp, cloudDataExp),
+                    AutoHide = true,
                     ButtonALabel = ScriptLocalization.Get("SaveConflictChoseDevice"),
                     ButtonAAction = () =>
                     {
@@ -287,8 +289,35 @@ public class GooglePlayLogin : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Writes the device's progress to the autosave once the cloud save was read and not preferred,
+    /// or when the player chose the device's progress.
+    /// </summary>
     public void SaveDataToCloud()
     {
+        if (!_saveIsAvailable && !_forcedSave)
+        {
+            ServerLog.LogInfo("SaveSystem", "GooglePlayLogin: SaveDataToCloud skipped: cloud data not checked yet");
+            return;
+        }
+        PlayerPrefsData data = PlayerPrefsLoader.PrefsToData();
+        data.Strings[ExpKey] = SavedDataUtils.GetDevicePlayerExp().ToString();
+        byte[] bytes = MessagePackSerializer.Serialize(data);
+        var savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+        savedGameClient.OpenWithManualConflictResolution(AutosaveFilename, DataSource.ReadCacheOrNetwork, true, ConflictCallback,
+            (status, game) =>
+            {
+                if (status != SavedGameRequestStatus.Success)
+                {
+                    ServerLog.LogInfo("SaveSystem", "GooglePlayLogin: can't SAVE cloud data: " + status);
+                    return;
+                }
+                savedGameClient.CommitUpdate(game, new SavedGameMetadataUpdate.Builder().Build(), bytes, (commitStatus, saved) =>
+                {
+                    ServerLog.LogInfo("SaveSystem", "GooglePlayLogin: SaveDataToCloud " + commitStatus + " forced: " + _forcedSave);
+                    _forcedSave = false;
+                });
+            });
     }
 #endif
     private void SetFacebookId()
@@ -335,6 +364,7 @@ public class GooglePlayLogin : MonoBehaviour
         }
 
         var profile = MessagePackSerializer.Deserialize<S.UserProfile>(resp.Profile);
+        _facebookProgressProfile = resp.Profile;
         this.facebookProgressExp = SavedDataUtils.GetExpFromUserProfile(profile);
         if (this.facebookProgressExp == SavedDataUtils.GetDevicePlayerExp())
         {
@@ -383,6 +413,9 @@ public class GooglePlayLogin : MonoBehaviour
         ServerLog.LogInfo("SaveSystem", "GooglePlayLogin: UseFacebookProgress()");
         this._requestQueue.PlayerId = this._facebookConnectedPlayerId;
         this._commandProcessor.WipeCommandsLogAndRequestsInQueue();
+        // The chosen player's profile is the one the game starts with after the restart.
+        PlayerPrefs.SetString(CommandProcessor.ProfileKey, Convert.ToBase64String(_facebookProgressProfile));
+        this._commandProcessor.BlockedUntilGameRestart = true;
 
         GenericMessageBoxScreen.Show(new GenericMessageBoxDef
             {

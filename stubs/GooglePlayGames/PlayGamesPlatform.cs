@@ -1,6 +1,6 @@
 // Stand-in for the Google Play Games plug-in: the platform, its configuration builder and the
 // saved-game client. Sign-in goes through Social.localUser, which fails unless the host signs a
-// user in. The saved games are kept in memory; the host can put a cloud save there.
+// user in. The saved games are kept in memory, a commit replacing a file; the host can put a cloud save there.
 using System;
 using System.Collections.Generic;
 
@@ -60,6 +60,21 @@ namespace GooglePlayGames.BasicApi.SavedGame
             ConflictCallback conflictCallback, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback);
 
         void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+    }
+
+    /// <summary>What a commit changes in a save's metadata: nothing is kept here.</summary>
+    public struct SavedGameMetadataUpdate
+    {
+        public class Builder
+        {
+            public SavedGameMetadataUpdate Build()
+            {
+                return new SavedGameMetadataUpdate();
+            }
+        }
     }
 
     /// <summary>The saved games, by file name; a file never written reads as empty.</summary>
@@ -82,6 +97,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
         {
             byte[] data;
             completedCallback(SavedGameRequestStatus.Success, Files.TryGetValue(metadata.Filename, out data) ? data : new byte[0]);
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            Files[metadata.Filename] = updatedBinaryData;
+            callback(SavedGameRequestStatus.Success, metadata);
         }
     }
 }

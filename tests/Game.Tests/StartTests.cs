@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DraviBex.ServerClientUtils;
 using DraviBex.SharedLogic;
 using DraviBex.SharedLogic.Modules;
@@ -154,6 +155,7 @@ namespace Game.Tests
                 Guid cloudPlayer = Guid.NewGuid();
                 var cloudProfile = new WarplanesDefaultStateFactory().MakeDefaultState(cloudPlayer);
                 cloudProfile.ModuleStates["MoneyModule"] = Serializer.Serialize(new MoneyModuleState { Amounts = { { CurrencyType.EXP, 5000 } } });
+                cloudProfile.ModuleStates["PlayerPrefsModule"] = Serializer.Serialize(new PlayerPrefsModuleState { Strings = { { "agreed_key", "1" }, { "SAVE_VERSION", "2" } } });
                 server.Profiles[cloudPlayer.ToString()] = Serializer.Serialize(cloudProfile);
                 server.BindFacebookId(googleId, cloudPlayer);
                 Social.SetSignIn(googleId, "Maverick");
@@ -174,6 +176,13 @@ namespace Game.Tests
                         Assert.Equal("Restart needed", Box().Caption.text);
                         Box().ButtonA.onClick.Invoke();
                         Assert.True(Application.IsQuitting);
+
+                        int logged = server.Log.Count;
+                        Launch(keepDevice: true);
+                        Assert.True(Scene.WaitFor(() => server.Log.Skip(logged).Any(line => line.Contains("GooglePlayLogin: LoadCloudData"))), string.Join("\n", server.Log.Skip(logged)));
+                        Assert.Null(Box());
+                        Assert.Equal(cloudPlayer, Resolve<RequestQueue>().PlayerId);
+                        Assert.Equal(5000, Resolve<MoneyModule>().GetAmount(CurrencyType.EXP));
                     }
                     else
                     {
@@ -192,33 +201,51 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void ACloudSaveWithMoreExperienceCanReplaceTheProfile()
+        public void ACloudSaveWithMoreExperienceCanReplaceTheProfileOrBeOverwrittenByTheDevice()
         {
             GameServer.Server server = Scene.Server;
-            var cloud = new DraviBex.PlayerPrefsUtils.PlayerPrefsData();
-            cloud.Strings["Currency.EXP"] = "9000";
-            ((GooglePlayGames.BasicApi.SavedGame.SavedGameClient)GooglePlayGames.PlayGamesPlatform.Instance.SavedGame).Files["ModernWarplanesAutosave"] = MessagePack.MessagePackSerializer.Serialize(cloud);
-            Social.SetSignIn("g-" + Guid.NewGuid(), "Maverick");
-            try
+            var files = ((GooglePlayGames.BasicApi.SavedGame.SavedGameClient)GooglePlayGames.PlayGamesPlatform.Instance.SavedGame).Files;
+            foreach (bool chooseCloud in new[] { false, true })
             {
-                Launch(2);
-                UnityEngine.Object.FindObjectOfType<AgreementPopup>().AcceptClick();
-                Assert.True(Scene.WaitFor(() => Box() != null));
-                Assert.Equal("You have 2 experience on this device and 9000 in the cloud. Which progress do you want to keep?", Box().Description.text);
-                Guid player = Resolve<RequestQueue>().PlayerId;
+                var cloud = new DraviBex.PlayerPrefsUtils.PlayerPrefsData();
+                cloud.Strings["Currency.EXP"] = "9000";
+                files["ModernWarplanesAutosave"] = MessagePack.MessagePackSerializer.Serialize(cloud);
+                Social.SetSignIn("g-" + Guid.NewGuid(), "Maverick");
+                try
+                {
+                    Launch(2);
+                    UnityEngine.Object.FindObjectOfType<AgreementPopup>().AcceptClick();
+                    Assert.True(Scene.WaitFor(() => Box() != null));
+                    Assert.Equal("You have 2 experience on this device and 9000 in the cloud. Which progress do you want to keep?", Box().Description.text);
+                    Guid player = Resolve<RequestQueue>().PlayerId;
 
-                Box().ButtonB.onClick.Invoke();
+                    if (!chooseCloud)
+                    {
+                        Box().ButtonA.onClick.Invoke();
+                        EngineHost.Step();
+                        Assert.Null(Box());
+                        var saved = MessagePack.MessagePackSerializer.Deserialize<DraviBex.PlayerPrefsUtils.PlayerPrefsData>(files["ModernWarplanesAutosave"]);
+                        Assert.Equal(2, DraviBex.PlayerPrefsUtils.SavedDataUtils.GetExpFromSave(saved));
 
-                Assert.True(Resolve<CommandProcessor>().BlockedUntilGameRestart);
-                Assert.True(Scene.WaitFor(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<GenericMessageBoxScreen>(), box => box.Caption.text == "Restart needed")));
-                var replaced = Serializer.Deserialize<S.UserProfile>(server.Profiles[player.ToString()]);
-                Assert.Equal(0, replaced.Version);
-                Assert.Equal("9000", Serializer.Deserialize<PlayerPrefsModuleState>(replaced.ModuleStates["PlayerPrefsModule"]).Strings["Currency.EXP"]);
-            }
-            finally
-            {
-                Social.SetSignIn(null, null);
-                ((GooglePlayGames.BasicApi.SavedGame.SavedGameClient)GooglePlayGames.PlayGamesPlatform.Instance.SavedGame).Files.Clear();
+                        int logged = server.Log.Count;
+                        Launch(keepDevice: true);
+                        Assert.True(Scene.WaitFor(() => server.Log.Skip(logged).Any(line => line.Contains("localExp: 2 cloudExp: 2"))));
+                        Assert.Null(Box());
+                        continue;
+                    }
+                    Box().ButtonB.onClick.Invoke();
+
+                    Assert.True(Resolve<CommandProcessor>().BlockedUntilGameRestart);
+                    Assert.True(Scene.WaitFor(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<GenericMessageBoxScreen>(), box => box.Caption.text == "Restart needed")));
+                    var replaced = Serializer.Deserialize<S.UserProfile>(server.Profiles[player.ToString()]);
+                    Assert.Equal(0, replaced.Version);
+                    Assert.Equal("9000", Serializer.Deserialize<PlayerPrefsModuleState>(replaced.ModuleStates["PlayerPrefsModule"]).Strings["Currency.EXP"]);
+                }
+                finally
+                {
+                    Social.SetSignIn(null, null);
+                    files.Clear();
+                }
             }
         }
     }
