@@ -105,6 +105,8 @@ public class VehShip : MonoBehaviour
     private bool _landingTimeBlock;
     private bool _landingBlock;
     private InputHandler _input;
+    private bool _inputSteering;
+    private int _inputForsageStage = -1;
 
     public Ship _ship;
     public GameObject[] PrimaryWeapons = new GameObject[0];
@@ -251,11 +253,17 @@ public class VehShip : MonoBehaviour
         {
             return;
         }
-        if (_input != null)
+        // The on-screen stick steers while held and once more when let go, and the afterburner
+        // buttons act when pressed; in between, a gamepad (PlayerJoystick) drives the controls.
+        if (_input != null && (_input.Movement != Vector2.zero || _inputSteering))
         {
+            _inputSteering = _input.Movement != Vector2.zero;
             _controlOrientX = _input.Movement.x;
             _controlOrientY = _input.Movement.y;
-            _forsageStage = _input.ForsageStage;
+        }
+        if (_input != null && _input.ForsageStage != _inputForsageStage)
+        {
+            _forsageStage = _inputForsageStage = _input.ForsageStage;
         }
         if (_landingOn != null)
         {

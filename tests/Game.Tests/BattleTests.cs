@@ -165,6 +165,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGamepadTurnsThePlaneWithTheOnScreenControlsPresent()
+        {
+            VehShip plane = EnterBattle("Battle", () =>
+            {
+                OnScreenControls();
+                Input.JoystickNames = new[] { "Gamepad" };
+            }, go => go.AddComponent<PlayerJoystick>());
+            Input.Axes["Horizontal"] = 0.8f;
+            EngineHost.Step(60);
+
+            Assert.True(plane.transform.eulerAngles.y > 10f, plane.transform.eulerAngles.y.ToString());
+        }
+
+        [Fact]
         public void DamageLowersHealthRepairIsRefusedAtFullHealthAndZeroHealthEndsTheFlight()
         {
             VehShip plane = EnterBattle();
