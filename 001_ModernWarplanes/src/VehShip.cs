@@ -244,6 +244,11 @@ public class VehShip : MonoBehaviour
             {
                 Hud.instance.Vehicle = this;
             }
+            CameraAnimationControl landingCamera = FindObjectOfType<CameraAnimationControl>();
+            if (landingCamera != null)
+            {
+                landingCamera.Initialization(CameraControl.instance, this, landingCamera._animator);
+            }
         }
     }
 

@@ -204,9 +204,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePlaneLandsOnTheMothershipIsRepairedAndTakesOffAgain()
+        public void ThePlaneLandsOnTheMothershipWithItsLandingCameraIsRepairedAndTakesOffAgain()
         {
-            VehShip plane = EnterBattle();
+            CameraAnimationControl landingCamera = null;
+            VehShip plane = EnterBattle("Battle", () =>
+            {
+                var rig = new GameObject("CameraRig").AddComponent<CameraControl>();
+                rig.MoveEffects = new List<GameObject>();
+                rig.CameraObject = Camera.main.transform;
+                landingCamera = rig.gameObject.AddComponent<CameraAnimationControl>();
+                landingCamera._animator = rig.gameObject.AddComponent<Animator>();
+            }, go => go.GetComponent<VehShip>().CameraAnimarionRoot = Scene.Part<RectTransform>(go.transform, "CameraRoot"));
+            Transform camera = landingCamera.transform;
             Mothership ship = null;
             EngineHost.Build(() =>
             {
@@ -226,11 +235,17 @@ namespace Game.Tests
             plane._landingPresed = true;
             EngineHost.Step();
             Assert.True(plane.GetLanding());
+            Assert.Same(plane.CameraAnimarionRoot, camera.parent);
+            Assert.True(landingCamera._cameraControl._blockTranslate);
+            Assert.True(landingCamera._animator.GetBool("Landing"));
             Assert.True(EngineHost.StepUntil(() => plane.transform.position == ship.LandingPoint.position, 10f));
             EngineHost.Step();
             Assert.Equal(1000f, plane._fireable._health);
 
             Assert.True(EngineHost.StepUntil(() => !plane.GetLanding(), 10f));
+            Assert.Null(camera.parent);
+            Assert.False(landingCamera._cameraControl._blockTranslate);
+            Assert.False(landingCamera._animator.GetBool("Landing"));
         }
 
         [Fact]
