@@ -207,6 +207,9 @@ public class AimingHelper
             Targetable target = targets[i];
             if (!target.IsFitsInCamera)
                 continue;
+            // The local player's own plane is not its own target.
+            if (target.vehicle != null && target.vehicle._isGlobalPlayer)
+                continue;
 
             // Offset from the aim point to the nearest edge of the target's screen rectangle, zero
             // when inside.

@@ -91,6 +91,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTurretsAutoAimPullsTowardsADroneOnScreen()
+        {
+            VehShip plane = BattleTests.EnterBattle("Battle", () => BattleTests.OnScreenControls(), BattleTests.Turret);
+            Camera.main.transform.position = plane.transform.position - new Vector3(0, 0, 20);
+            Target("Drone", plane.transform.position + new Vector3(30, 0, 400));
+            Transform azimuth = plane.transform.Find("Turret/Azimuth");
+            EngineHost.Step(10);
+
+            Assert.InRange(azimuth.localEulerAngles.y, 1f, 10f);
+        }
+
+        [Fact]
         public void ThePoolsOutliveALevelLoadDroppingWhatItDestroyedAndASecondManagerGoes()
         {
             Scene.Reset();
