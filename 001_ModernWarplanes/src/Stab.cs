@@ -18,6 +18,11 @@ public class Stab : AritifitialInteligence
         _myTargetable = SafeGetComponent.GetComponentSafe<Targetable>(gameObject);
     }
 
+    /// <summary>A stationary unit carries out no move.</summary>
+    protected override void UpdateControl()
+    {
+    }
+
     /// <summary>
     /// Clears the dead flag so the same target can be killed and rewarded again.
     /// </summary>

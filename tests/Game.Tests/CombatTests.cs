@@ -235,6 +235,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHqStaysWhereItWasBuilt()
+        {
+            BattleTests.EnterBattle();
+            Stab hq = null;
+            EngineHost.Build(() =>
+            {
+                hq = new GameObject("HQ").AddComponent<Stab>();
+                hq.transform.position = new Vector3(600, 0, 900);
+            });
+            EngineHost.Step(600);
+
+            Assert.Equal(new Vector3(600, 0, 900), hq.transform.position);
+        }
+
+        [Fact]
         public void ACruiserTakesDamageByItsRpcDiesHiddenAndComesBackAfterItsRespawnTime()
         {
             BattleTests.EnterBattle();
