@@ -105,7 +105,12 @@ public abstract class AritifitialInteligence : MonoBehaviour
         }
         AritifitialInteligenceAssigmentMove move = _assigment as AritifitialInteligenceAssigmentMove;
         AritifitialInteligenceAssigmentAttackTarget attack = _assigment as AritifitialInteligenceAssigmentAttackTarget;
-        Vector3 destiny = move != null ? move.GetDestiny() : attack.GetTarget().target.transform.position;
+        MoveTowards(move != null ? move.GetDestiny() : attack.GetTarget().target.transform.position);
+    }
+
+    /// <summary>Turns and moves towards the point, keeping its height.</summary>
+    protected virtual void MoveTowards(Vector3 destiny)
+    {
         destiny.y = transform.position.y;
         if (destiny != transform.position)
         {

@@ -270,6 +270,12 @@ public class VehShip : MonoBehaviour
         {
             _forsageStage = _inputForsageStage = _input.ForsageStage;
         }
+        FlyByControls();
+    }
+
+    /// <summary>Lands, flies and fires as the controls say: each frame for the local player, or by an AI pilot.</summary>
+    public void FlyByControls()
+    {
         if (_landingOn != null)
         {
             Land();

@@ -280,6 +280,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemyPlaneTurnsAfterThePlayerAndFires()
+        {
+            VehShip plane = BattleTests.EnterBattle();
+            GameObject shell = Projectile("shell", 200f, false);
+            AircraftAritifitialInteligence enemy = null;
+            EngineHost.Build(() =>
+            {
+                enemy = new GameObject("Drone").AddComponent<AircraftAritifitialInteligence>();
+                enemy.gameObject.AddComponent<Targetable>();
+                enemy.gameObject.AddComponent<FireableObjects>();
+                VehShip ship = enemy.gameObject.AddComponent<VehShip>();
+                VehWeapon gun = Scene.Part<VehWeapon>(ship, "Gun");
+                gun.WeaponBullet = shell;
+                gun._bulletDamage = new[] { 10f, 10f };
+                ship.PrimaryWeapons = new[] { gun.gameObject };
+                enemy._team = 3;
+                enemy.transform.position = plane.transform.position + new Vector3(300, 0, 170);
+            });
+            enemy.SetupVehicle();
+            EngineHost.Step();
+
+            var attack = Assert.IsType<AritifitialInteligenceAssigmentAttackTarget>(enemy.GetCurrentAssigment());
+            Assert.Same(plane.gameObject, attack.GetTarget().target.gameObject);
+            Assert.True(EngineHost.StepUntil(() => Object.FindObjectsOfType<WeapBullet>().Any(b => b.Vehicle == enemy.GetComponent<VehShip>()), 10f));
+            Assert.True(Vector3.Angle(enemy.transform.forward, plane.transform.position - enemy.transform.position) < 15f);
+        }
+
+        [Fact]
         public void ASurvivalWaveSpawnsAfterTheCountdownAndTheNextWhenItIsCleared()
         {
             Text waveText = null;
