@@ -44,8 +44,9 @@ public static class Utilities
         return new Vector2(Screen.width / 2f, Screen.height / 2f);
     }
 
+    /// <summary>True while the main menu is loaded, also when its hangar is the active scene.</summary>
     public static bool IsMainMenu()
     {
-        return SceneManager.GetActiveScene().name == MainMenuLevelName;
+        return SceneManager.GetSceneByName(MainMenuLevelName).isLoaded;
     }
 }

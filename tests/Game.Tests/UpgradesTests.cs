@@ -23,9 +23,10 @@ namespace Game.Tests
         private static void MainMenu(int money = 0, int greens = 0)
         {
             Scene.Boot();
-            EngineHost.RegisterScene("MainMenu", () => { });
+            EngineHost.RegisterScene("MainMenu", () => new GameObject("Loader").AddComponent<HangarLoader>());
+            EngineHost.RegisterScene("Hangar", () => { });
             SceneManager.LoadScene("MainMenu");
-            EngineHost.Step();
+            EngineHost.Step(3);
             Scene.Hangar();
             Resolve<MoneyModule>().SetAmount(CurrencyType.Money, money);
             Resolve<MoneyModule>().SetAmount(CurrencyType.Greens, greens);
@@ -67,6 +68,7 @@ namespace Game.Tests
             Assert.Equal(UpgradesController.State.Completed, _controller.state);
             Assert.Equal(2, Level("item_f16"));
             Assert.True(Resolve<PropertyModule>().HasProperty("item_f16_level2"));
+            Assert.Equal("Hangar", SceneManager.GetActiveScene().name);
             Assert.Equal("2", UnityEngine.Object.FindObjectOfType<UpgradeFinishedDialog>()._level.text);
         }
 
