@@ -53,6 +53,12 @@ public class BB_Settings : MonoBehaviour
         LoadSavedPrefs();
         SetupPostFXList();
 
+        if (BB_AudioSys.instance != null)
+        {
+            BB_AudioSys.instance.EnableSound(_soundEnable);
+            BB_AudioSys.instance.EnableSoundTrack(_soundTrackEnable);
+        }
+
         var ef = SafeGetComponent.GetComponentSafe<Easyflow>(Camera.main);
         if (ef != null)
         {

@@ -205,6 +205,7 @@ namespace Game.Tests
             {
                 new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
                 new GameObject("GraphicsCamera").AddComponent<BB_GraphicsSettingsCamera>();
+                new GameObject("Audio").AddComponent<BB_AudioSys>().SoundTrack = Scene.Part<AudioSource>(Object.FindObjectOfType<Camera>(), "Music");
             });
             BB_Settings settings = null;
             UIGameSettings window = null;
@@ -226,6 +227,7 @@ namespace Game.Tests
 
             settings.ChangeVoiceState(false);
             settings.ChangeSoundState(false);
+            settings.ChangeMusicState(false);
             settings.OnGraphicsPresetChange("Normal");
             Assert.True(window._saveButton.activeSelf);
             settings.SaveOptrions();
@@ -241,6 +243,8 @@ namespace Game.Tests
 
             Assert.False(settings.GetVoiceState());
             Assert.False(settings.GetSoundState());
+            Assert.Null(BB_AudioSys.instance.Play(new AudioClip { length = 1 }, settings.transform));
+            Assert.True(BB_AudioSys.instance.SoundTrack.mute);
             Assert.Equal("Medium", settings.GetGraphicsPresetChange());
             Assert.Equal(1, QualitySettings.GetQualityLevel());
         }
