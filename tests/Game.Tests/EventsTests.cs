@@ -131,8 +131,6 @@ namespace Game.Tests
             Assert.Null(UnityEngine.Object.FindObjectOfType<IngameEventItemDetailsScreen>());
             Assert.True(BB_LodoutData.instance.inventory.HaveItem("item_f22"));
             Assert.Equal(20, Resolve<MoneyModule>().GetAmount(CurrencyType.CNYCOINS));
-
-            screen.RebuildData();
             Assert.True(Offer(PremiumRewardCategory.Ships).transform.Find("Bought").gameObject.activeSelf);
             Assert.Equal("20", Text(screen, "Coins"));
         }

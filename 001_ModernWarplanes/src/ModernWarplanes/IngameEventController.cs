@@ -62,7 +62,7 @@ namespace ModernWarplanes
 
         /// <summary>
         /// Buys the offer while the event runs: a plane as a property, a pack or premium time from
-        /// the trader.
+        /// the trader; the open event screen shows the new balance and what is bought.
         /// </summary>
         public void RequestBuyItem(IngameEventShopItem item)
         {
@@ -77,6 +77,11 @@ namespace ModernWarplanes
             else
             {
                 SharedLogicCommand.MoneyModule.TradeCurrency(item.DbItemId);
+            }
+            IngameEventScreen screen = UnityEngine.Object.FindObjectOfType<IngameEventScreen>();
+            if (screen != null)
+            {
+                screen.RebuildData();
             }
         }
     }
