@@ -251,7 +251,7 @@ namespace Game.Tests
 
             Widget(view, "Gold pack").OnPressed();
             var box = UnityEngine.Object.FindObjectOfType<GenericMessageBoxScreen>();
-            Assert.Equal("The New Year event has ended.", box.Description.text);
+            Assert.Equal("The New Year event: earn event coins in battle and spend them here on planes, gold and premium time.", box.Description.text);
             Assert.False(box.ButtonB.gameObject.activeSelf);
             Answer("NO");
             Assert.Equal(10, Resolve<MoneyModule>().GetAmount(CurrencyType.CNYCOINS));
