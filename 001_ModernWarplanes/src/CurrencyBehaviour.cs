@@ -1,5 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using DraviBex.SharedLogic.Modules;
+using DraviBex.SharedLogicClient;
 using UnityDI;
 using UnityEngine;
 
@@ -32,9 +33,10 @@ public class CurrencyBehaviour : MonoBehaviour
         return new Currency { Type = type, Value = _money.GetAmount(type) };
     }
 
+    /// <summary>Adds to the balance as a reward command, so it is saved and reaches the server.</summary>
     public void AddCurrency(CurrencyType type, int amount)
     {
-        _money.Add(type, amount);
+        SharedLogicCommand.RewardModule.GiveDailyReward(new S.RewardItemSharedLogic { currencies = { new CurrencyState { CurrencyType = type, Amount = amount } } });
     }
 
     public bool HaveMoneyForCost(CurrencyType type, int cost)

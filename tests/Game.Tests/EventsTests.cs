@@ -275,6 +275,9 @@ namespace Game.Tests
             for (int i = 0; i < 5; i++) RewardTracker.instance.EarnReward("Kill");
             Assert.Equal(4, Resolve<MoneyModule>().GetAmount(CurrencyType.CNYCOINS));
             Assert.Equal(50, Resolve<MoneyModule>().GetAmount(CurrencyType.Money));
+            var saved = DraviBex.SharedLogicBase.Serializer.Deserialize<S.UserProfile>(Convert.FromBase64String(PlayerPrefs.GetString(DraviBex.SharedLogicClient.CommandProcessor.ProfileKey)));
+            Assert.Equal(50, DraviBex.SharedLogicBase.Serializer.Deserialize<MoneyModuleState>(saved.ModuleStates["MoneyModule"]).Amounts[CurrencyType.Money]);
+            Assert.True(Scene.WaitFor(() => Scene.Server.CommandsOf(Resolve<RequestQueue>().PlayerId).Count(id => id == 932851272) == 5));
 
             EngineHost.Step(121 * 60);
             RewardTracker.instance.EarnReward("Kill");

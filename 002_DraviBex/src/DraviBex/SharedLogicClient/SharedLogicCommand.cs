@@ -58,6 +58,14 @@ namespace DraviBex.SharedLogicClient
             }
         }
 
+        public static class RewardModule
+        {
+            public static void GiveDailyReward(RewardItemSharedLogic reward)
+            {
+                Run<object, RewardModule_GiveDailyReward>(932851272, new RewardModule_GiveDailyReward { reward = reward });
+            }
+        }
+
         public static class PropertyModule
         {
             public static void BuyProperty(string propertyId)
