@@ -34,8 +34,10 @@ public class OfflineAPI : SocialAPI
         statusCallback(PaymentsDialogStatus.Failed);
     }
 
+    /// <summary>The price of the goods for offline play, from the goods database.</summary>
     public override PaymentsItemInfo GetPaymentsItemInfo(string itemId)
     {
-        return null;
+        OfflineGoodsDBItemInfo goods = GoodsDB.Instance.GetByItemId(itemId) as OfflineGoodsDBItemInfo;
+        return goods == null ? null : new PaymentsItemInfo { price = goods.price };
     }
 }

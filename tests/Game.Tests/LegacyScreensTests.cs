@@ -145,10 +145,14 @@ namespace Game.Tests
         {
             PhpVersionTest php = Web();
             BB_PlayerInfo.instance.SetMoney(20, 1);
-            UIConvertorLabel label = null;
+            UIConvertorLabel label = null, goldPack = null;
             BB_PriceMangerControl transfer = null;
             EngineHost.Build(() =>
             {
+                goldPack = new GameObject("GoldPack").AddComponent<UIConvertorLabel>();
+                goldPack._converFromLabel = Scene.Part<Text>(goldPack, "From");
+                goldPack._converToLabel = Scene.Part<Text>(goldPack, "To");
+                goldPack.GoldConvertor = true;
                 label = new GameObject("Convertor").AddComponent<UIConvertorLabel>();
                 label._converFromLabel = Scene.Part<Text>(label, "From");
                 label._converToLabel = Scene.Part<Text>(label, "To");
@@ -161,6 +165,7 @@ namespace Game.Tests
             });
             EngineHost.Step();
             Assert.Equal(new[] { "1", "150" }, new[] { label._converFromLabel.text, label._converToLabel.text });
+            Assert.Equal("10", goldPack._converToLabel.text);
 
             label.BuyGolds();
             Assert.False(BB_RequestOperator.instance.isActivate);
