@@ -27,6 +27,7 @@ public class UILeaderboard : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+		UILeaderboardPlayer.cnt = 0;
 		// The index is the place, so the array order must already be the ranking; null entries are
 		// skipped but still use up a place.
 		for (int i =0; i< Kostyl.leads_from_json.Length;i++)

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Place comes from a static counter that increases in Start and is never reset, so a rebuilt board
-/// carries on counting from the old total.
+/// Place comes from a static counter that increases in Start; the board resets it when it is
+/// built, so each board numbers its rows from 1.
 /// </summary>
 public class UILeaderboardPlayer : MonoBehaviour 
 {

@@ -218,13 +218,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLeaderboardMakesARowForEachOf51EntriesAndARowOpensThePlayersPage()
+        public void TheLeaderboardMakesARowForEachOf51EntriesNumberedFrom1AndARowOpensThePlayersPage()
         {
             Web();
             for (int i = 0; i < 51; i++)
                 Kostyl.leads_from_json[i] = new LeadsFromServer { user_id = "id" + i, nick = i == 1 ? "" : "Pilot" + i, fleet = "", frags = (100 - i).ToString(), status_vip = i == 0 ? "1" : "0" };
             UILeaderboard board = null;
-            EngineHost.Build(() =>
+            System.Action build = () => EngineHost.Build(() =>
             {
                 board = new GameObject("Leaderboard").AddComponent<UILeaderboard>();
                 board.UILeadersGrid = Scene.Part<RectTransform>(board, "Grid").gameObject;
@@ -238,10 +238,12 @@ namespace Game.Tests
                     row.Me = Scene.Part<RectTransform>(row, "Me").gameObject;
                 });
             });
-            EngineHost.Step();
+            build();
+            EngineHost.Step(2);
 
             UILeaderboardPlayer[] rows = board.UILeadersGrid.GetComponentsInChildren<UILeaderboardPlayer>();
             Assert.Equal(51, rows.Length);
+            Assert.Equal(new[] { "1", "51" }, new[] { rows[0].Place.text, rows[50].Place.text });
             Assert.Equal(new[] { "Pilot0 [VIP]", "---", "Pilot2" }, rows.Take(3).Select(r => r.Name.text));
             Assert.Equal(new[] { "100", "---" }, new[] { rows[0].Frags.text, rows[0].Fleet.text });
 
@@ -255,6 +257,11 @@ namespace Game.Tests
                 Application.isEditor = false;
             }
             Assert.Equal("http://vk.com/idid2", Application.OpenedUrls.Last());
+
+            Object.DestroyImmediate(board.gameObject);
+            build();
+            EngineHost.Step(2);
+            Assert.Equal("1", board.UILeadersGrid.GetComponentsInChildren<UILeaderboardPlayer>()[0].Place.text);
         }
 
         [Fact]
