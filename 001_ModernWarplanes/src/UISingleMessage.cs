@@ -108,8 +108,8 @@ public class UISingleMessage : UnityEngine.MonoBehaviour
 				}
 				else
                 {
-                    // The remaining time is passed as alpha, so the colour fades as the 2 seconds
-                    // run out.
+                    // Shown once, when the message becomes active: its full time is passed as
+                    // alpha, and the kill effect plays with its sound.
                     if (i.SetActiveStatus(true))
                     {
                         SetOutputLabel(i.GetLabel(0), i.GetLabel(1), i.GetTime());
