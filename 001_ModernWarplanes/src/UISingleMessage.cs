@@ -108,8 +108,8 @@ public class UISingleMessage : UnityEngine.MonoBehaviour
 				}
 				else
                 {
-                    // Shown once, when the message becomes active: its full time is passed as
-                    // alpha, and the kill effect plays with its sound.
+                    // Runs once, when the message becomes active: the time it has left then is
+                    // passed as alpha, and the kill effect plays with its sound.
                     if (i.SetActiveStatus(true))
                     {
                         SetOutputLabel(i.GetLabel(0), i.GetLabel(1), i.GetTime());
