@@ -10,6 +10,14 @@ public class AircraftAritifitialInteligence : AritifitialInteligence
     /// <summary>Degrees off the target within which the guns fire.</summary>
     public float _fireAngle = 10f;
 
+    private VehShip _vehicle;
+
+    protected override void Start()
+    {
+        base.Start();
+        _vehicle = gameObject.GetComponentSafe<VehShip>();
+    }
+
     public void SetupVehicle()
     {
         VehShip vehicle = gameObject.GetComponentSafe<VehShip>();
@@ -20,18 +28,17 @@ public class AircraftAritifitialInteligence : AritifitialInteligence
     protected override void UpdateControl()
     {
         base.UpdateControl();
-        gameObject.GetComponentSafe<VehShip>().FlyByControls();
+        _vehicle.FlyByControls();
     }
 
     /// <summary>Turns and pitches the plane towards the point, full stick at 30 degrees off.</summary>
     protected override void MoveTowards(Vector3 destiny)
     {
-        VehShip vehicle = gameObject.GetComponentSafe<VehShip>();
         Vector3 direction = destiny - transform.position;
         Quaternion wanted = Quaternion.LookRotation(direction);
-        vehicle._controlOrientX = Mathf.Clamp(Mathf.DeltaAngle(transform.eulerAngles.y, wanted.eulerAngles.y) / 30f, -1f, 1f);
-        vehicle._controlOrientY = Mathf.Clamp(Mathf.DeltaAngle(wanted.eulerAngles.x, transform.eulerAngles.x) / 30f, -1f, 1f);
-        vehicle._controlFirePrimary = GetCurrentAssigment() is AritifitialInteligenceAssigmentAttackTarget
+        _vehicle._controlOrientX = Mathf.Clamp(Mathf.DeltaAngle(transform.eulerAngles.y, wanted.eulerAngles.y) / 30f, -1f, 1f);
+        _vehicle._controlOrientY = Mathf.Clamp(Mathf.DeltaAngle(wanted.eulerAngles.x, transform.eulerAngles.x) / 30f, -1f, 1f);
+        _vehicle._controlFirePrimary = GetCurrentAssigment() is AritifitialInteligenceAssigmentAttackTarget
             && Vector3.Angle(transform.forward, direction) < _fireAngle;
     }
 
