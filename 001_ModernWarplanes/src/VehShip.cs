@@ -106,7 +106,7 @@ public class VehShip : MonoBehaviour
     private bool _landingBlock;
     private InputHandler _input;
     private bool _inputSteering;
-    private int _inputForsageStage = -1;
+    private int _controlForsageStage;
 
     public Ship _ship;
     public GameObject[] PrimaryWeapons = new GameObject[0];
@@ -258,17 +258,18 @@ public class VehShip : MonoBehaviour
         {
             return;
         }
-        // The on-screen stick steers while held and once more when let go, and the afterburner
-        // buttons act when pressed; in between, a gamepad (PlayerJoystick) drives the controls.
+        // The on-screen stick steers while held and once more when let go; in between, a gamepad
+        // (PlayerJoystick) drives the controls. The afterburner is at the on-screen stage, or higher
+        // while a gamepad asks for it.
         if (_input != null && (_input.Movement != Vector2.zero || _inputSteering))
         {
             _inputSteering = _input.Movement != Vector2.zero;
             _controlOrientX = _input.Movement.x;
             _controlOrientY = _input.Movement.y;
         }
-        if (_input != null && _input.ForsageStage != _inputForsageStage)
+        if (_input != null)
         {
-            _forsageStage = _inputForsageStage = _input.ForsageStage;
+            _forsageStage = Mathf.Max(_input.ForsageStage, _controlForsageStage);
         }
         FlyByControls();
     }
@@ -474,7 +475,7 @@ public class VehShip : MonoBehaviour
 
     public void Vehicle_Control_Forsage(int stage)
     {
-        _forsageStage = stage;
+        _forsageStage = _controlForsageStage = stage;
     }
 
     public bool GetSpecialStatus()

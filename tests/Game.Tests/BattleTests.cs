@@ -176,6 +176,9 @@ namespace Game.Tests
             EngineHost.Step(60);
 
             Assert.True(plane.transform.eulerAngles.y > 10f, plane.transform.eulerAngles.y.ToString());
+            Object.FindObjectOfType<InputHandler>().OnChangeForsageSpeed(2);
+            EngineHost.Step(180);
+            Assert.Equal(140f, plane.GetSpeed());
         }
 
         [Fact]
@@ -207,32 +210,39 @@ namespace Game.Tests
         public void ThePlaneLandsOnTheMothershipWithItsLandingCameraIsRepairedAndTakesOffAgain()
         {
             CameraAnimationControl landingCamera = null;
+            InputHandler input = null;
             VehShip plane = EnterBattle("Battle", () =>
             {
+                input = OnScreenControls();
                 var rig = new GameObject("CameraRig").AddComponent<CameraControl>();
                 rig.MoveEffects = new List<GameObject>();
                 rig.CameraObject = Camera.main.transform;
                 landingCamera = rig.gameObject.AddComponent<CameraAnimationControl>();
                 landingCamera._animator = rig.gameObject.AddComponent<Animator>();
-            }, go => go.GetComponent<VehShip>().CameraAnimarionRoot = Scene.Part<RectTransform>(go.transform, "CameraRoot"));
+            }, go =>
+            {
+                go.GetComponent<VehShip>().CameraAnimarionRoot = Scene.Part<RectTransform>(go.transform, "CameraRoot");
+                go.AddComponent<PlayerJoystick>();
+            });
             Transform camera = landingCamera.transform;
+            EngineHost.Step(120);
+            Assert.Equal(100f, plane.GetSpeed());
             Mothership ship = null;
             EngineHost.Build(() =>
             {
                 ship = new GameObject("Carrier").AddComponent<Mothership>();
                 ship.LandingPoint = Scene.Part<RectTransform>(ship, "Deck");
-                ship.LandingPoint.position = new Vector3(0, 480, 100);
+                ship.LandingPoint.position = plane.transform.position + new Vector3(0, -20, 100);
             });
             plane.NetworkDamageHim(plane.gameObject, 300f, "M4");
-            plane.Vehicle_Control_Forsage(1);
             EngineHost.Step();
-            Assert.True(plane.LandingInForsageDetected);
+            Assert.True(plane.LandingInForsageDetected, "no gamepad: the plane is at the on-screen stage 1");
             Assert.False(plane._landingDetected);
 
-            plane.Vehicle_Control_Forsage(0);
-            EngineHost.Step();
-            Assert.True(plane._landingDetected);
-            plane._landingPresed = true;
+            input.OnChangeForsageSpeed(0);
+            EngineHost.Step(2);
+            Assert.True(input.PressTolandingButton.gameObject.activeSelf);
+            input.OnLandingPressed();
             EngineHost.Step();
             Assert.True(plane.GetLanding());
             Assert.Same(plane.CameraAnimarionRoot, camera.parent);
