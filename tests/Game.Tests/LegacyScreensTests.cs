@@ -333,11 +333,14 @@ namespace Game.Tests
             Inspector("0");
             Assert.True(Scene.WaitFor(() => Object.FindObjectOfType<UncorrectVersionDialog>() != null));
 
+            Debug.Lines.Clear();
             inspector = Inspector(null);
             Assert.True(Scene.WaitFor(() => Debug.Lines.Any(l => l.Contains("404"))));
             Scene.Server.Content["/modern_warplanes/" + Application.version + ".html"] = System.Text.Encoding.UTF8.GetBytes("1");
+            float failed = Time.time;
+            EngineHost.Step(540);
             Assert.True(Scene.WaitFor(() => inspector == null));
-            Assert.True(Time.time >= 10f);
+            Assert.True(Time.time >= failed + 10f, "it asks again after 10 s");
         }
 
         [Fact]
