@@ -13,7 +13,7 @@ public static class ActionsUtil
         callback?.Invoke();
     }
 
-    public static void UnsubscribeAll(this Action callback)
+    public static void UnsubscribeAll(ref Action callback)
     {
         // A null callback throws here, unlike TryCall.
         foreach (Delegate d in callback.GetInvocationList())
@@ -43,7 +43,7 @@ public static class ActionsUtil
         callback?.Invoke(param1, param2, param3, param4);
     }
 
-    public static void UnsubscribeAll<T>(this Action<T> callback)
+    public static void UnsubscribeAll<T>(ref Action<T> callback)
     {
         foreach (Delegate d in callback.GetInvocationList())
         {

@@ -157,12 +157,12 @@ public class AimingControl : MonoBehaviour
 
     #region public api
     /// <summary>
-    /// Keeps the current world yaw and levels elevation to 0. Called from Awake, so the nodes must
+    /// Keeps the current yaw on its parent and levels elevation to 0. Called from Awake, so the nodes must
     /// be assigned in the inspector.
     /// </summary>
     public void Reset()
     {
-        Vector2 _azimuthElevation = new Vector2(_azimuthNode.eulerAngles.y, 0);
+        Vector2 _azimuthElevation = new Vector2(_azimuthNode.localEulerAngles.y, 0);
 
         _currentRotationEuler = _azimuthElevation;
         _targetRotationEuler = _azimuthElevation;

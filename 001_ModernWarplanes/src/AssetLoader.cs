@@ -72,7 +72,7 @@ public class AssetLoader : MonoBehaviour
 				}
 			}
 			yield return www;
-			if (www == null)
+			if (www == null || www.error != null)
 			{
 				Kill();
 				yield break;
@@ -108,7 +108,7 @@ public class AssetLoader : MonoBehaviour
 				}
 			}
 			yield return www;
-			if (www == null)
+			if (www == null || www.error != null)
 			{
 				Kill();
 				yield break;

@@ -125,7 +125,7 @@ public class BB_Customizer : MonoBehaviour
 	void Start()
 	{
 		// Kostyl
-		if (BB_PlayerInfo.instance._needToresetProfile)
+		if (BB_PlayerInfo.instance != null && BB_PlayerInfo.instance._needToresetProfile)
 		{
 			if (PhpVersionTest.I != null)
 			{
@@ -852,10 +852,14 @@ public class BB_Customizer : MonoBehaviour
 
 			//Теперь сортируем по стоимости (то бишь щше)
 			bool switchShip = false;
-			// Sorts in ascending order of cost, so Last() gives the most expensive owned item of
-			// that category; throws when the player owns none.
+			// Sorts in ascending order of cost, so the last is the most expensive owned item of
+			// that category; when the player owns none, the slot is left as it is.
 			sorted = sorted.OrderBy(go => go.GetComponentSafe<CurrencyOffer>().GetCostMagnitude()).ToList();
-			var item = sorted.Last();
+			var item = sorted.LastOrDefault();
+			if (item == null)
+			{
+				return;
+			}
 
 			// When the aircraft slider is showing this category, the choice goes through the
 			// slider so its selection matches the model.

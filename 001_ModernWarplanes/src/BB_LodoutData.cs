@@ -29,7 +29,7 @@ public class BB_LodoutData : MonoBehaviour {
 	public Camouflage DefaultCamouflage;
 
 
-	public Action<ItemClass> onEquipChanged { get; private set;}
+	public Action<ItemClass> onEquipChanged { get; set;}
 	public Action onEquipLoaded;
 
 	public string sceneName { get; private set; }
@@ -93,7 +93,7 @@ public class BB_LodoutData : MonoBehaviour {
 		private set {
 			_shipMaterial = value;
 			if (onEquipChanged != null) {
-				onEquipChanged (ItemClass.PRIMARYWEAPON);
+				onEquipChanged (ItemClass.COLOR);
 			}
 		}
 	}

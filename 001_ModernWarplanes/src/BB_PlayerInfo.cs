@@ -110,19 +110,19 @@ public class BB_PlayerInfo : MonoBehaviour {
 	{
 		// The count has no floor at zero, so callers check CanUseConsumables first.
 		_consumableCnt [type] -= spendcnt;
-		PhpVersionTest.I.SetConsumables (-1);
+		PhpVersionTest.I.SetConsumables (-spendcnt);
 	}
 	
 	/// <summary>
 	/// Runs every physics step. It recomputes the level from kills, and a balance of 999999 or more
-	/// in either currency flags a profile reset and loads MainMenu.
+	/// in either currency flags a profile reset and loads MainMenu once, until the reset is taken.
 	/// </summary>
 	void FixedUpdate()
 	{
 		StartScene ();
 
 		for (int i = 0; i < 2; i++) {
-			if(_money[i] >= 999999) {
+			if(_money[i] >= 999999 && !_needToresetProfile) {
 				_needToresetProfile = true;
 				Application.LoadLevel("MainMenu");
 			}
@@ -349,7 +349,7 @@ public class BB_PlayerInfo : MonoBehaviour {
 			return Kostyl.profile_from_json.smx;
 		}
 
-		return string.Empty;
+		return lastEquip;
 	}
 	
 	public GameObject GetGlobalPlayer()

@@ -65,14 +65,14 @@ public class BB_PriceMangerControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs every frame from Update. Convert.ToInt32 throws on non-numeric or out-of-range text.
-	/// Above 14316557 gold the price exceeds int range.
+	/// Runs every frame from Update. Text that is not a number in int range offers no transfer;
+	/// the price is counted in long, so more than 14316557 gold still shows its whole cost.
 	/// </summary>
 	public void OnSubmit()
 	{
-		if (!string.IsNullOrEmpty (GoldInput.text)) {
-			int gold = System.Convert.ToInt32 (GoldInput.text);
-			int priceperGold = gold * BB_PlayerInfo.instance.GetTransferPrice ();
+		int gold;
+		if (int.TryParse (GoldInput.text, out gold)) {
+			long priceperGold = (long)gold * BB_PlayerInfo.instance.GetTransferPrice ();
 			Debug.Log ("OnSubmit: " + gold);
 
 			if(TransferButton != null) {

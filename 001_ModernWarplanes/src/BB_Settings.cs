@@ -102,9 +102,8 @@ public class BB_Settings : MonoBehaviour
 
     void Update()
     {
-        // GetKey is true on every frame the key is held, so holding F8 toggles fullscreen on each
-        // of those frames.
-        if (Input.GetKey(KeyCode.F8))
+        // One press of F8 toggles fullscreen once, however long it is held.
+        if (Input.GetKeyDown(KeyCode.F8))
         {
             ToggleFullScreen();
         }

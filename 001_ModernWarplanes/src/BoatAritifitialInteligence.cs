@@ -107,14 +107,14 @@ public class BoatAritifitialInteligence : AritifitialInteligence
 
     public override void SetFireMultiplier(float mult)
     {
-        foreach (var varTurret in _turretList)
+        foreach (var varTurret in _turretList.Where(turret => turret != null))
         {
             var damageBase = varTurret._weapon._bulletDamage;
 
             for (int i = 0; i < damageBase.Length; i++)
             {
                 // Scales the damage values in place and compounds: calling with 2 twice turns a
-                // damage of 10 into 40. A turret with no weapon throws here.
+                // damage of 10 into 40. Empty slots are skipped; a turret with no weapon throws here.
                 damageBase[i] *= mult;
             }
 

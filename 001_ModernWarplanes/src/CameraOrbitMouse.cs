@@ -57,7 +57,7 @@ public class CameraOrbitMouse : MonoBehaviour
 
             if (Physics.Linecast(target.position, transform.position, out hit))
             {
-                distance -= hit.distance;
+                distance = hit.distance;
             }
 
             Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);

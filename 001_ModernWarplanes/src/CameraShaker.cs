@@ -182,7 +182,8 @@ public class CameraShaker : MonoBehaviour
         // The result feeds back as the next upper bound, so each call scales power by the
         // smoothstep of the remaining time ratio. Power falls faster than the ratio and reaches 0
         // when time runs out. At ratio 0.5, power halves on that call.
-        _shakingPower = Mathf.Clamp(Mathf.SmoothStep(0f, _shakingPower, _shakingTime / _lastSettedTime), 0f, _maxPower);
+        // A shake set with no time has nothing left to fade: its ratio is 0.
+        _shakingPower = Mathf.Clamp(Mathf.SmoothStep(0f, _shakingPower, _lastSettedTime > 0f ? _shakingTime / _lastSettedTime : 0f), 0f, _maxPower);
         if (_shakingPower > 0f)
         {
             // Adds a random rotation of up to _shakingPower degrees per axis on each call.

@@ -277,10 +277,10 @@ public class GameModeSurvival : GameModeBase
 
 			SurvivalEnemies choosedEnemy = GetEnemyNearWavePower(possiblePower, isBoat);
 
-			// If no boat fits the power, the slot falls back to a non-boat enemy.
-			if (isBoat && choosedEnemy == null)
+			// If no enemy of the slot's kind fits the power, the slot falls back to the other kind.
+			if (choosedEnemy == null)
 			{
-				choosedEnemy = GetEnemyNearWavePower(possiblePower, false);
+				choosedEnemy = GetEnemyNearWavePower(possiblePower, !isBoat);
 			}
 
 			GameObject spawn = Instantiate (choosedEnemy.EnemyGameObject.gameObject);

@@ -180,6 +180,7 @@ public class GooglePlayLogin : MonoBehaviour
         catch (Exception e)
         {
             ServerLog.LogInfo("SaveSystem", "GooglePlayLogin: something went wrong in ConflictCallback " + e.Message + " " + e.StackTrace);
+            resolver.ChooseMetadata(original);
         }
     }
 
@@ -318,6 +319,11 @@ public class GooglePlayLogin : MonoBehaviour
                     _forcedSave = false;
                 });
             });
+    }
+#else
+    // Cloud saves are Google Play Games' saved games, which only the Android build has.
+    private void LoadCloudData()
+    {
     }
 #endif
     private void SetFacebookId()

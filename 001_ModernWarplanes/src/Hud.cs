@@ -195,7 +195,8 @@ public class Hud : MonoBehaviour
             else
             {
                 // Reached when the owner is not in the room, so the team is read from the pilot.
-                if (targetVehicle.Pilot.Plyer_GetTeam() == Vehicle.Pilot.Plyer_GetTeam())
+                if (Vehicle != null && Vehicle.Pilot != null && targetVehicle.Pilot != null &&
+                    targetVehicle.Pilot.Plyer_GetTeam() == Vehicle.Pilot.Plyer_GetTeam())
                 {
                     return false;
                 }

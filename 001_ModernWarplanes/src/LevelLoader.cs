@@ -86,6 +86,9 @@ public class LevelLoader : MonoBehaviour
 
         Debug.Log("Begin loading scene " + sceneName);
         string url = AssetBundleManager.url + sceneName + levelFormat;
+        if (www != null) {
+            www.Dispose();
+        }
         if (AssetLoader.isEnableAssetCaching) {
             // The cache version is fixed at 17; cached bundles are reused until it changes.
             www = WWW.LoadFromCacheOrDownload(url, 17);
@@ -105,11 +108,14 @@ public class LevelLoader : MonoBehaviour
             Debug.LogError("Can't load scene " + url + ": " + www.error);
         } 
 
-        // Completion is reported and the scene loaded even when the download failed.
+        // Completion is reported and the scene loaded even when the download failed; only a
+        // downloaded bundle counts the level as ready.
         ActionsUtil.TryCall(OnLoadComplete);
 
         AssetBundle bundle = www.assetBundle;
-        loadedBundels[sceneName] = bundle;
+        if (bundle != null) {
+            loadedBundels[sceneName] = bundle;
+        }
 
         PhotonNetwork.LoadLevel(sceneName);
         PhotonNetwork.isMessageQueueRunning = true;

@@ -103,8 +103,8 @@ public class ObserverKillCameraBehaviour : ObserverCamera
         }
 
         // Without advancing, the stored index can exceed a list that has shrunk since the last
-        // call, which would throw.
-        VehShip choosed = r[_currentPlayerIndex];
+        // call; it then wraps round.
+        VehShip choosed = r[_currentPlayerIndex % count];
 
         Debug.Log("Observe kill camera on player: " + choosed.name);
 

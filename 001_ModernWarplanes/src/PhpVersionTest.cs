@@ -639,7 +639,10 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 			UnityEngine.Debug.Log("OnBuyItem");
 			return;
 		}
-		BB_Customizer.instance.SendMessage("OnBuyItem");
+		if (BB_Customizer.instance != null)
+		{
+			BB_Customizer.instance.SendMessage("OnBuyItem");
+		}
 	}
 	public void ConvertMoney(int money, int gold)
 	{
@@ -670,7 +673,10 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 			UnityEngine.Debug.Log("OnConvertMoney Error");
 			return;
 		}
-		BB_Customizer.instance.SendMessage("OnBuyItem");
+		if (BB_Customizer.instance != null)
+		{
+			BB_Customizer.instance.SendMessage("OnBuyItem");
+		}
 	}
 
 	public IEnumerator WaitingForResponse(UnityEngine.WWW www, RequestCallback callback, string request_name, int wait_for_this_random_id)

@@ -35,9 +35,8 @@ public class PlayerJoystick : MonoBehaviour {
 		// Negative speed is treated as no boost, so only a full positive axis value of 1 passes 1.
 		_player.Vehicle_Control_Forsage((int)Mathf.Clamp(forceState < 0f ? 0f : forceState, 0f, 1f));
 		
-		// This fires on every frame the axis is held, so a held button flips the special state
-		// each frame.
-		if (Input.GetAxis ("Fire3") > 0f)
+		// Flips the special state once a press, however long the button is held.
+		if (Input.GetButtonDown ("Fire3"))
 			_player.Vehicle_ToogleSpecial_MP (!_player.GetSpecialStatus ());
 	}
 

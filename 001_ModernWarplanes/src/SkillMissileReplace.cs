@@ -11,8 +11,8 @@ public class SkillMissileReplace : SkillBase
     string GetLocalizationBylevel(int level)
     {
         string temp = Description;
-        // Rounded up to a whole percent, so 0.3 shows as 30%.
-        temp += " <color=yellow>" + Mathf.Ceil(GetChance(level) * 100) + "%</color>";
+        // Rounded to a whole percent, so 0.3 shows as 30%.
+        temp += " <color=yellow>" + Mathf.Round(GetChance(level) * 100) + "%</color>";
         return temp;
     }
 

@@ -94,10 +94,9 @@ public class StickControl : MonoBehaviour
     private void HandleTouches()
     {
         Touch[] touches = Input.touches;
-        // Width and height are fed the max anchor positions, not sizes, so the area matches the
-        // anchors only when anchorMin is at zero.
+        // The area spans the anchors: its size is the distance between anchorMin and anchorMax.
         Rect activationArea = new Rect(_uiTransform.anchorMin.x * Screen.width, _uiTransform.anchorMin.y * Screen.height,
-                                            _uiTransform.anchorMax.x * Screen.width, _uiTransform.anchorMax.y * Screen.height);
+                                            (_uiTransform.anchorMax.x - _uiTransform.anchorMin.x) * Screen.width, (_uiTransform.anchorMax.y - _uiTransform.anchorMin.y) * Screen.height);
 
         foreach (var touch in touches)
         {

@@ -56,9 +56,9 @@ public class UIMatchLeaders : MonoBehaviour
             uiBoardPlayer.SetFrags(frags);
             // Ping is shown between 0 and 99, e.g. 250 shows as 99.
             uiBoardPlayer.SetPing(Mathf.Clamp(ping,0,99));
-			// With no deaths or no frags the K/D shows as 1 instead of dividing, e.g. 5 frags and
-			// 0 deaths gives 1.0, and 6 frags and 4 deaths gives 1.5.
-			if (deaths > 0 && frags > 0)
+			// With no deaths the K/D shows as 1 instead of dividing, e.g. 5 frags and 0 deaths gives
+			// 1.0, 6 frags and 4 deaths gives 1.5, and 0 frags and 4 deaths gives 0.
+			if (deaths > 0)
 			{
 				uiBoardPlayer.SetKD((float)(frags)/(float)deaths);
 			}

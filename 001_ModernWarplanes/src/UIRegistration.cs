@@ -37,6 +37,11 @@ public class UIRegistration : MonoBehaviour
 		FailIdenty.SetActive (false);
 		FailNoName.SetActive (false);
 		FailLen.SetActive (false);
+		if (!CheckName(Name))
+		{
+			FailWords.SetActive(true);
+			return;
+		}
 
 		Debug.Log ("registraction");
         PhpVersionTest.I.FindPlayer(Name);

@@ -280,7 +280,8 @@ using System.Linq;
 				{	child.gameObject.GetComponentSafe<Collider>().enabled = status;
 
 
-					child.gameObject.GetComponentSafe<Rigidbody>().isKinematic = !status;	}
+					if (child.gameObject.GetComponentSafe<Rigidbody>() != null)
+					{	child.gameObject.GetComponentSafe<Rigidbody>().isKinematic = !status;	}	}
 
 
 			HideVehicle(child, status);	}

@@ -33,7 +33,10 @@ public class VersionInspector : MonoBehaviour
                 else
                 {
                     int isCorrectVersion = 1;
-                    int.TryParse(www.text, out isCorrectVersion);
+                    if (!int.TryParse(www.text, out isCorrectVersion))
+                    {
+                        isCorrectVersion = 1;
+                    }
                     
                     DevLog.Log("is correct version: " + isCorrectVersion);
 

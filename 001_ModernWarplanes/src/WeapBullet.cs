@@ -140,6 +140,8 @@ public class WeapBullet : MonoBehaviour {
         _gravityVelocity = 0f;
         _lastPosition = Vector3.zero;
         target = null;
+        targetingVehicle = null;
+        targetible = null;
         _trapOffset = Vector3.zero;
     }
 
@@ -185,13 +187,13 @@ public class WeapBullet : MonoBehaviour {
         }
 
         Vector3 lookPoint = vehicleTarget.transform.position;
-        targetingVehicle = vehicleTarget.GetComponent<VehShip>();
+        VehShip aimedVehicle = vehicleTarget.GetComponent<VehShip>();
         // Lead aim: at 400 units and speed 40 the flight takes 10 s, so aim where the target will
         // be after 10 s of its current velocity.
-        if (_forvardShoot && targetingVehicle != null) {
-            float distance = Vector3.Distance(transform.position, targetingVehicle.transform.position);
+        if (_forvardShoot && aimedVehicle != null) {
+            float distance = Vector3.Distance(transform.position, aimedVehicle.transform.position);
             float flyTime = distance / _bulletSpeed;
-            Vector3 predictedPoint = targetingVehicle.transform.position + targetingVehicle.GetRealVelocity() * flyTime;
+            Vector3 predictedPoint = aimedVehicle.transform.position + aimedVehicle.GetRealVelocity() * flyTime;
             lookPoint = predictedPoint;
         }
         transform.LookAt(lookPoint);
@@ -352,9 +354,9 @@ public class WeapBullet : MonoBehaviour {
                 ownerRoot = VehicleTransform.transform.root;
             }
 
-            float stepDistance = _bulletSpeed * Time.fixedDeltaTime;
-            // Only hits within one physics step of the current position count, which discards far
-            // hits along a long segment.
+            float stepDistance = Mathf.Max(_bulletSpeed * Time.fixedDeltaTime, Vector3.Distance(_lastPosition, transform.position));
+            // Only hits within one physics step of the current position, or within the segment
+            // travelled since the last check when a slow frame made it longer, count.
             if (Vector3.Distance(transform.position, hit.point) < stepDistance) {
                 // Colliders sharing the owner's root are ignored so a bullet cannot hit its own
                 // launcher.
@@ -466,6 +468,7 @@ public class WeapBullet : MonoBehaviour {
     }
 
     public void SetProjectileInfo(Transform _VehicleTransform, VehWeapon _Weapon = null, VehicelTargetibles targetible = null, float dmg1 = 0f, float dmg2 = 0f, string weaponN = "", bool guidanceOnInit = true) {
+        Vehicle = null;
         VehicleTransform = _VehicleTransform;
         SetProjectileInfo(_Weapon, targetible, dmg1, dmg2, weaponN, guidanceOnInit);
     }

@@ -50,7 +50,7 @@ public class WeapoonPilonProjectile {
 			}
 
             if (PilonController != null && PilonController.Weapon != null) {
-                PilonController.Weapon.ProjectilesOnPilons++;
+                PilonController.Weapon.ProjectilesOnPilons += isLaunched ? -1 : 1;
             }
 
 			if (Mesh != null)

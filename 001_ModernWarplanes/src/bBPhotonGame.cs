@@ -132,7 +132,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
             InventoryItem inventoryItem1 = BB_LodoutData.instance.inventory.GetPlayerItem(shipItem.itemId);
             PlaneItemLevel = inventoryItem1 != null ? (int)inventoryItem1.level : 1;
         }
-        VehShip.ItemInfo PlaneItem = new VehShip.ItemInfo(Ship.name, shipItem.itemId, PlaneItemLevel);
+        VehShip.ItemInfo PlaneItem = new VehShip.ItemInfo(Ship.name, shipItem != null ? shipItem.itemId : null, PlaneItemLevel);
 
         BB_Item primaryWeaponItem = null;
         if (Weapons)
@@ -185,7 +185,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
             InventoryItem inventoryItem1 = BB_LodoutData.instance.inventory.GetPlayerItem(abilityItem.itemId);
             AbilityItemLevel = inventoryItem1 != null ? (int)inventoryItem1.level : 1;
         }
-        VehShip.ItemInfo AbilityItem = new VehShip.ItemInfo(Ability.name, AbilityItemId, AbilityItemLevel);
+        VehShip.ItemInfo AbilityItem = new VehShip.ItemInfo(Ability ? Ability.name : null, AbilityItemId, AbilityItemLevel);
 
         VehShip.VehShipInstantiationData data = new VehShip.VehShipInstantiationData()
         {

@@ -136,7 +136,7 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             RunDestroys();
             RunSceneLoads();
-            Input.Pressed.Clear();
+            Input.EndFrame();
         }
 
         private static void Broadcast(string method)

@@ -141,9 +141,19 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static string text { get; set; } = "";
         public static string[] JoystickNames { get; set; } = new string[0];
+        private static readonly Dictionary<string, float> _axesLastFrame = new Dictionary<string, float>();
+
+        /// <summary>Ends a frame: pressed keys are let go, and the axes are kept to tell a button's press.</summary>
+        internal static void EndFrame()
+        {
+            Pressed.Clear();
+            _axesLastFrame.Clear();
+            foreach (KeyValuePair<string, float> axis in Axes) _axesLastFrame[axis.Key] = axis.Value;
+        }
 
         internal static void Reset()
         {
+            _axesLastFrame.Clear();
             Axes.Clear();
             Held.Clear();
             Pressed.Clear();
@@ -158,6 +168,8 @@ namespace UnityEngine
         public static bool anyKeyDown { get { return Pressed.Count > 0; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static float GetAxis(string axisName) { float v; return Axes.TryGetValue(axisName, out v) ? v : 0f; }
+        /// <summary>True in the frame a button's axis is pushed from rest.</summary>
+        public static bool GetButtonDown(string buttonName) { float last; return GetAxis(buttonName) > 0f && !(_axesLastFrame.TryGetValue(buttonName, out last) && last > 0f); }
         public static bool GetKey(KeyCode key) { return Held.Contains(key) || Pressed.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return Pressed.Contains(key); }
         public static bool GetKeyDown(string name) { return Pressed.Any(k => k.ToString() == name); }

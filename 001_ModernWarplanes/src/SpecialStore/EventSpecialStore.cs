@@ -48,6 +48,11 @@ namespace SpecialStore
             foreach (SpecialStoreItem item in _eventController.storeItems)
             {
                 CurrencyState currencyState = _propertyModule.GetItemCost(item.id);
+                // An item with no cost keeps its printed price; opening it tells of the missing cost.
+                if (currencyState == null)
+                {
+                    continue;
+                }
                 item.printedCurrency = currencyState.CurrencyType;
                 item.printedCost = currencyState.Amount;
             }
