@@ -74,6 +74,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlaneWhoseShipHasNoItemAndNoAbilitySpawnsAtLevelOne()
+        {
+            VehShip plane = EnterBattle("Battle", () =>
+            {
+                BB_LodoutData.instance.SaveShip(new GameObject("item_f16"));
+                BB_LodoutData.instance.SaveAbility(null);
+            });
+
+            Assert.NotNull(plane);
+            Assert.Equal("item_f16", plane._ship.name);
+            Assert.Equal(string.Empty, plane.TrapItem.itemId);
+            Assert.Equal(1000, plane._fireable._health);
+        }
+
+        [Fact]
         public void TheTrainingLevelMakesAHiddenClosedRoomAndAnOwnedLevelSetsTheHealth()
         {
             Scene.Boot();
@@ -162,6 +177,35 @@ namespace Game.Tests
             Vector3 before = plane.transform.position;
             EngineHost.Step(180);
             Assert.True(Vector3.Distance(before, plane.transform.position) > 3 * cruise, "the afterburner adds speed");
+
+            Transform azimuth = plane.transform.Find("Turret/Azimuth");
+            float yaw = azimuth.localEulerAngles.y;
+            plane.GetComponentInChildren<AimingControl>().Reset();
+            Assert.Equal(yaw, azimuth.localEulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void AStickInTheMiddleOfTheScreenTakesOnlyTouchesBetweenItsAnchors()
+        {
+            Scene.Reset();
+            StickControl stick = null;
+            EngineHost.Build(() =>
+            {
+                var rect = new GameObject("Stick").AddComponent<RectTransform>();
+                rect.anchorMin = new Vector2(0.25f, 0.25f);
+                rect.anchorMax = new Vector2(0.5f, 0.75f);
+                stick = rect.gameObject.AddComponent<StickControl>();
+                stick._stick = Scene.Part<RectTransform>(stick, "Stick").gameObject;
+                stick._socle = Scene.Part<RectTransform>(stick, "Socle").gameObject;
+                stick._screenHeightRelativeMaxTravel = 0.2f;
+            });
+
+            Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(900, 400), phase = TouchPhase.Began } };
+            EngineHost.Step();
+            Assert.False(stick._socle.activeSelf);
+            Input.touches = new[] { new Touch { fingerId = 2, position = new Vector2(400, 300), phase = TouchPhase.Began } };
+            EngineHost.Step();
+            Assert.True(stick._socle.activeSelf);
         }
 
         [Fact]
@@ -179,6 +223,12 @@ namespace Game.Tests
             Object.FindObjectOfType<InputHandler>().OnChangeForsageSpeed(2);
             EngineHost.Step(180);
             Assert.Equal(140f, plane.GetSpeed());
+
+            Input.Axes["Fire3"] = 1f;
+            EngineHost.Step();
+            Assert.True(plane.GetSpecialStatus());
+            EngineHost.Step(3);
+            Assert.True(plane.GetSpecialStatus(), "a held button toggles once");
         }
 
         [Fact]
@@ -323,6 +373,21 @@ namespace Game.Tests
             observer.NextObserve();
             observer.NextObserve();
             Assert.Equal((first + 1) % 3, shown());
+        }
+
+        [Fact]
+        public void TheKillCameraStillFindsAPlaneAfterTheOneItFollowedIsGone()
+        {
+            Scene.Reset();
+            ObserverKillCameraBehaviour killCamera = Scene.Make<ObserverKillCameraBehaviour>();
+            VehShip[] planes = { new GameObject("A").AddComponent<VehShip>(), new GameObject("B").AddComponent<VehShip>(), new GameObject("C").AddComponent<VehShip>() };
+            killCamera._allPlayersList.AddRange(planes);
+            killCamera.NextPlayerTarget();
+            killCamera.NextPlayerTarget();
+            Assert.Same(planes[2], killCamera._currentPlayerTarger);
+
+            killCamera._allPlayersList.Remove(planes[2]);
+            Assert.True(killCamera.CanEnableKillCamera());
         }
     }
 }

@@ -143,6 +143,50 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APooledMissileFiredAgainForgetsItsLastTargetAndOwner()
+        {
+            VehShip plane = ArmedPlane(out FireableObjects target);
+            var warning = target.gameObject.AddComponent<AlertDetector>();
+            target.gameObject.AddComponent<VehShip>()._alertDetector = warning;
+            plane._controlFireSecodary = true;
+            EngineHost.Step();
+            WeapBullet missile = Object.FindObjectOfType<WeapBullet>();
+            Assert.True(EngineHost.StepUntil(() => !missile.gameObject.activeSelf, 5f));
+
+            target.transform.position = plane.transform.position - new Vector3(0, 0, 400);
+            plane._controlFireSecodary = true;
+            EngineHost.Step();
+            Assert.True(missile.gameObject.activeSelf);
+            Assert.Empty(warning.Missiles);
+            Assert.True(EngineHost.StepUntil(() => !missile.gameObject.activeSelf, 11f));
+
+            VehWeapon turret = Scene.Part<VehWeapon>(target, "Turret");
+            turret.WeaponBullet = EngineHost.GetPrefab("aim9");
+            turret.Fire(null);
+            Assert.True(missile.gameObject.activeSelf);
+            Assert.Null(missile.Vehicle);
+            Assert.Same(turret.transform, missile.VehicleTransform);
+        }
+
+        [Fact]
+        public void APilonsLaunchLowersItsCountAndItReloadsWithinTheAmmo()
+        {
+            Scene.Reset();
+            VehWeapon weapon = Scene.Make<VehWeapon>();
+            weapon._ammo = 2;
+            weapon.ProjectilesOnPilons = 2;
+            var pilon = new WeapoonPilonProjectile { Mesh = Scene.Part<RectTransform>(weapon, "Missile") };
+            pilon.Start(new WeaponPilon { Weapon = weapon }, 1f);
+
+            pilon.IsLaunched = true;
+            Assert.Equal(1, weapon.ProjectilesOnPilons);
+            EngineHost.Step(90);
+            pilon.Update();
+            Assert.False(pilon.IsLaunched);
+            Assert.Equal(2, weapon.ProjectilesOnPilons);
+        }
+
+        [Fact]
         public void RadiusDamageReachesThePlanesInsideTheRadiusAndNoneBeyond()
         {
             VehShip plane = ArmedPlane(out FireableObjects target);
@@ -262,20 +306,24 @@ namespace Game.Tests
                 cruiser.MothershipWeapons = new List<VehicleAI.MothershipTurret>();
                 cruiser.transform.position = new Vector3(600, 0, 900);
                 Scene.Part<Renderer>(cruiser, "Hull").gameObject.AddComponent<Collider>().gameObject.AddComponent<Rigidbody>();
+                Scene.Part<Collider>(cruiser, "Deck");
             });
             EngineHost.Step();
             Renderer hull = cruiser.GetComponentInChildren<Renderer>();
+            Collider deck = cruiser.transform.Find("Deck").GetComponent<Collider>();
 
             cruiser.DamageVehicle(250);
             Assert.Equal(750, cruiser.Fireable._health);
             cruiser.Death();
             Assert.True(cruiser.ISDead());
             Assert.False(hull.enabled);
+            Assert.False(deck.enabled, "a part with a collider and no rigidbody is hidden too");
             EngineHost.Step(60 * 4);
             Assert.True(cruiser.ISDead());
             EngineHost.Step(60 * 2);
             Assert.False(cruiser.ISDead());
             Assert.True(hull.enabled);
+            Assert.True(deck.enabled);
             Assert.InRange(cruiser.transform.position.y, 100, 120);
         }
 
@@ -313,7 +361,7 @@ namespace Game.Tests
             Text waveText = null;
             VehShip plane = BattleTests.EnterBattle("Survival", () =>
             {
-                GameObject boatPrefab = EngineHost.RegisterPrefab("EnemyBoat", go => Boat(go));
+                GameObject boatPrefab = EngineHost.RegisterPrefab("EnemyBoat", go => Boat(go)._turretList.Add(null));
                 GameObject planePrefab = EngineHost.RegisterPrefab("EnemyPlane", go =>
                 {
                     go.AddComponent<Targetable>();
@@ -329,7 +377,7 @@ namespace Game.Tests
                 survival.Enemies = new List<SurvivalEnemies>
                 {
                     new SurvivalEnemies { EnemyGameObject = boatPrefab, EnemyPower = 1 },
-                    new SurvivalEnemies { EnemyGameObject = planePrefab, EnemyPower = 1 }
+                    new SurvivalEnemies { EnemyGameObject = planePrefab, EnemyPower = 2 }
                 };
                 var ui = new GameObject("UiGameMode").AddComponent<UiGameMode>();
                 ui.SurvivalRoot = Scene.Part<RectTransform>(ui, "Survival");
@@ -337,14 +385,18 @@ namespace Game.Tests
                 var water = Scene.Part<SpawnPoint>(Object.FindObjectOfType<SpawnPointSystem>(), "Water");
                 water.Type = SpawnPointType.WATER;
                 water.transform.position = new Vector3(0, 0, 900);
+                var water2 = Scene.Part<SpawnPoint>(Object.FindObjectOfType<SpawnPointSystem>(), "Water2");
+                water2.Type = SpawnPointType.WATER;
+                water2.transform.position = new Vector3(300, 0, 900);
                 new GameObject("Stats").AddComponent<StatisticTracker>();
             });
 
             EngineHost.Step(6 * 60);
             Assert.Empty(Object.FindObjectsOfType<AritifitialInteligence>());
             Assert.True(EngineHost.StepUntil(() => Object.FindObjectsOfType<AritifitialInteligence>().Length == 2, 2f));
-            Assert.Equal(new Vector3(0, 0, 900), Object.FindObjectOfType<BoatAritifitialInteligence>().transform.position);
-            Assert.Single(Object.FindObjectsOfType<AircraftAritifitialInteligence>());
+            // Wave 1 has no plane of its power, so its plane's slot takes a boat; the boats' empty turret slot is skipped.
+            Assert.Equal(new[] { 0f, 300f }, Object.FindObjectsOfType<BoatAritifitialInteligence>().Select(b => b.transform.position.x).OrderBy(x => x));
+            Assert.Empty(Object.FindObjectsOfType<AircraftAritifitialInteligence>());
 
             foreach (AritifitialInteligence enemy in Object.FindObjectsOfType<AritifitialInteligence>())
             {
@@ -354,6 +406,7 @@ namespace Game.Tests
             Assert.Empty(Object.FindObjectsOfType<AritifitialInteligence>());
             Assert.Equal(2, PlayerPrefsExtended.GetInt("Survival"));
             Assert.True(EngineHost.StepUntil(() => Object.FindObjectsOfType<AritifitialInteligence>().Length == 2, 3f));
+            Assert.Single(Object.FindObjectsOfType<AircraftAritifitialInteligence>());
             Assert.True(waveText.gameObject.activeSelf);
         }
 

@@ -28,7 +28,9 @@ namespace Game.Tests
             Assert.Equal("item_su37", PlayerPrefsExtended.GetString("LASTEQUIP_TYPESHIP"));
 
             EngineHost.Build(() => { foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) Object.DestroyImmediate(go); });
-            Scene.Hangar();
+            // A hangar entered before any player info was made.
+            BB_PlayerInfo.instance = null;
+            Scene.Hangar(playerInfo: false);
             Assert.Equal("item_su37", ShownShip());
         }
 
@@ -92,16 +94,18 @@ namespace Game.Tests
         public void ABalancePastTheCapResetsTheProfileAndReturnsToTheMainMenu()
         {
             Scene.Reset();
-            EngineHost.RegisterScene("MainMenu", () => { });
+            int loads = 0;
+            EngineHost.RegisterScene("MainMenu", () => loads++);
             BB_PlayerInfo info = Scene.Make<BB_PlayerInfo>();
             info.RankList = new List<BB_Rank>();
             info.SetMoney(5000000);
             Assert.Equal(BB_PlayerInfo.BB_MAXMONEY, info.GetMoney());
 
-            EngineHost.Step();
+            EngineHost.Step(5);
 
             Assert.True(info._needToresetProfile);
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, loads);
         }
     }
 }

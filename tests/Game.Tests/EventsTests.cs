@@ -244,10 +244,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AStoreBuyWithTooLittleCurrencyOnlyExplains()
+        public void AStoreBuyWithTooLittleCurrencyOnlyExplainsAndAnItemWithNoCostIsStillShown()
         {
-            EventRunning(coins: 10);
+            var unpriced = new SpecialStoreItem();
+            Scene.Set(unpriced, "_id", "item_unpriced");
+            EventRunning(coins: 10).storeItems.Add(unpriced);
             Store(out SpecialStoreView view, out MainMenuUiBuyEffect effect);
+            Assert.NotNull(Widget(view, "item_unpriced"));
 
             Widget(view, "Gold pack").OnPressed();
             var box = UnityEngine.Object.FindObjectOfType<GenericMessageBoxScreen>();

@@ -247,6 +247,11 @@ namespace Game.Tests
             Assert.True(BB_AudioSys.instance.SoundTrack.mute);
             Assert.Equal("Medium", settings.GetGraphicsPresetChange());
             Assert.Equal(1, QualitySettings.GetQualityLevel());
+
+            Input.Pressed.Add(KeyCode.F8);
+            Input.Held.Add(KeyCode.F8);
+            EngineHost.Step(4);
+            Assert.True(Screen.fullScreen, "F8 held toggles fullscreen once");
         }
 
         private static SwapNameDialogView RenameDialog()

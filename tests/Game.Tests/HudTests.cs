@@ -78,16 +78,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATeamMateGetsNoEnemyMarker()
+        public void ATeamMateGetsNoEnemyMarkerAndAPlaneWhoseOwnerLeftGetsOne()
         {
             VehShip plane = BattleWithHud(out Hud hud);
             PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "team", 0 } });
             Targetable mate = Target("Mate", plane.transform.position + new Vector3(0, 0, 300));
-            EngineHost.Build(() => mate.gameObject.AddComponent<PhotonView>());
+            Targetable left = Target("Left", plane.transform.position + new Vector3(30, 0, 300));
+            EngineHost.Build(() =>
+            {
+                mate.gameObject.AddComponent<PhotonView>();
+                left.gameObject.AddComponent<PhotonView>().ownerId = 99;
+            });
             mate.gameObject.AddComponent<VehShip>();
+            left.gameObject.AddComponent<VehShip>();
             EngineHost.Step();
 
             Assert.Null(mate.hudMark);
+            Assert.NotNull(left.hudMark);
         }
 
         [Fact]

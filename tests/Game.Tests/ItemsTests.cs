@@ -237,6 +237,7 @@ namespace Game.Tests
             });
             follow.AssignToObject(plane.transform, false);
             plane.transform.position = new Vector3(0, 100, 50);
+            follow.CameraShaker.Shake(CameraShaker.ShakePower.low, CameraShaker.ShakeTime.none);
 
             float shake = 0f;
             for (int frame = 0; frame < 300; frame++)

@@ -187,6 +187,13 @@ namespace Game.Tests
             transfer.GoldInput.text = "30";
             EngineHost.Step();
             Assert.False(transfer.TransferButton.gameObject.activeSelf);
+
+            transfer.GoldInput.text = "99999999";
+            EngineHost.Step();
+            Assert.Equal("14999999850", transfer.Money.text);
+            transfer.GoldInput.text = "99999999999";
+            EngineHost.Step();
+            Assert.False(transfer.TransferButton.gameObject.activeSelf);
         }
 
         [Fact]

@@ -40,26 +40,34 @@ namespace Game.Tests
             server.Content["/game/bundle/level_canyon.pdf"] = new byte[] { 1, 2, 3 };
             Scene.Reset();
             EngineHost.RegisterScene("level_canyon", () => new GameObject("Canyon"));
+            EngineHost.RegisterScene("level_reef", () => new GameObject("Reef"));
             LevelLoader loader = null;
             EngineHost.Build(() =>
             {
                 loader = new GameObject("LevelLoader").AddComponent<LevelLoader>();
                 loader.assetBundleManager = loader.gameObject.AddComponent<AssetBundleManager>();
+                Object.DontDestroyOnLoad(loader.gameObject);
             });
-            bool completed = false;
-            loader.OnLoadComplete = () => completed = true;
+            int completed = 0;
+            loader.OnLoadComplete = () => completed++;
             EngineHost.Step();
 
             loader.LoadLevel("level_canyon");
 
             Assert.True(Scene.WaitFor(() => GameObject.Find("Canyon") != null));
-            Assert.True(completed);
+            Assert.Equal(1, completed);
             Assert.True(PhotonNetwork.isMessageQueueRunning);
             Assert.Equal(2, AssetBundleManager.bundleElements.Count);
+
+            loader.LoadLevel("level_reef");
+            Assert.True(Scene.WaitFor(() => completed == 2 && GameObject.Find("Reef") != null));
+            server.Content["/game/bundle/level_reef.pdf"] = new byte[] { 4 };
+            loader.LoadLevel("level_reef");
+            Assert.True(Scene.WaitFor(() => completed == 3), "a level whose download failed is fetched again");
         }
 
         [Fact]
-        public void AnIconLoadsIntoItsTargetAndAMissingOneStopsItsLoader()
+        public void AnIconLoadsIntoItsTargetAndAMissingIconOrBundleStopsItsLoader()
         {
             GameServer.Server server = Scene.Server;
             server.Content["/game/bundle/icons/item_f16.png"] = new byte[] { 1 };
@@ -69,9 +77,13 @@ namespace Game.Tests
 
             manager.LoadIcon(new IconToLoad("item_f16", icon => loaded.Add(icon.name + " " + icon.loadedTexture.name)));
             manager.LoadIcon(new IconToLoad("item_missing", icon => loaded.Add(icon.name)));
+            manager.LoadTexture(new TextureToLoad("texture_missing", texture => loaded.Add("texture")));
+            manager.LoadAssetElement(new AssetBundleElementToLoad("element_missing.unity3d", element => loaded.Add("element")));
 
             Assert.True(Scene.WaitFor(() => AssetBundleManager.loaders.Count == 0));
             Assert.Equal(new[] { "item_f16 item_f16" }, loaded);
+            Assert.False(AssetBundleManager.loadedObjects.ContainsKey("texture_missing"));
+            Assert.False(AssetBundleManager.loadedObjects.ContainsKey("element_missing.unity3d"));
         }
 
         [Fact]
