@@ -58,6 +58,8 @@ namespace Game.Tests
             Scene.Boot();
             EngineHost.RegisterScene("Battle", () => { });
             Scene.Hangar();
+            // The player owns no ability: the switch leaves that slot and the battle still starts.
+            Object.FindObjectOfType<BlackBirdPlayerInventory>()._alwaysHaveItems.Remove("ikLights");
 
             Scene.Customizer.UseItemByDBX("item_su37");
             Assert.Equal("item_su37", ShownShip());

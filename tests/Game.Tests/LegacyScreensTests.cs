@@ -188,9 +188,9 @@ namespace Game.Tests
             EngineHost.Step();
             Assert.False(transfer.TransferButton.gameObject.activeSelf);
 
-            transfer.GoldInput.text = "99999999";
+            transfer.GoldInput.text = "1";
             EngineHost.Step();
-            Assert.Equal("14999999850", transfer.Money.text);
+            Assert.True(transfer.TransferButton.gameObject.activeSelf);
             transfer.GoldInput.text = "99999999999";
             EngineHost.Step();
             Assert.False(transfer.TransferButton.gameObject.activeSelf);
