@@ -157,8 +157,8 @@ public class AimingControl : MonoBehaviour
 
     #region public api
     /// <summary>
-    /// Keeps the current yaw on its parent and levels elevation to 0. Called from Awake, so the nodes must
-    /// be assigned in the inspector.
+    /// Keeps the current yaw on its parent and levels elevation to 0. Called from Awake, so the
+    /// nodes must be assigned in the inspector.
     /// </summary>
     public void Reset()
     {

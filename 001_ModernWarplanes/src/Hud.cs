@@ -194,7 +194,8 @@ public class Hud : MonoBehaviour
             }
             else
             {
-                // Reached when the owner is not in the room, so the team is read from the pilot.
+                // Reached when the owner is not in the room, so the team is read from the pilot; a
+                // plane without a pilot counts as an enemy.
                 if (Vehicle != null && Vehicle.Pilot != null && targetVehicle.Pilot != null &&
                     targetVehicle.Pilot.Plyer_GetTeam() == Vehicle.Pilot.Plyer_GetTeam())
                 {
