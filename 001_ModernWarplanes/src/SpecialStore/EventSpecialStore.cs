@@ -17,9 +17,6 @@ namespace SpecialStore
     {
         IngameEventController _eventController;
 
-        [Dependency]
-        MoneyModule _moneyModule;
-
         public EventSpecialStore()
         {
             ContainerHolder.Container.BuildUp(this);

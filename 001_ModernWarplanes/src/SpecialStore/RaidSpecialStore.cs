@@ -16,9 +16,6 @@ namespace SpecialStore
     /// </summary>
     public class RaidSpecialStore : SpecialStore
     {
-        [Dependency]
-        MoneyModule _moneyModule;
-
         public RaidSpecialStore()
         {
             ContainerHolder.Container.BuildUp(this);

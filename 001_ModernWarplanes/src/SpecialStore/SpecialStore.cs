@@ -27,7 +27,7 @@ namespace SpecialStore
         protected string _descriptionKey = "NewYearEventDescription";
 
         [Dependency]
-        protected MoneyModule cdt;
+        protected MoneyModule _moneyModule;
 
         [Dependency]
         protected PropertyModule _propertyModule;
@@ -135,7 +135,7 @@ namespace SpecialStore
         {
             // When trading is not allowed, the player gets a single-button notice built from the
             // store's description key.
-            if (cdt.CanTradeCurrency(product.id))
+            if (_moneyModule.CanTradeCurrency(product.id))
             {
                 GenericMessageBoxScreen.Show(new GenericMessageBoxDef()
                 {
