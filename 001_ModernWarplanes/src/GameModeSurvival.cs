@@ -308,7 +308,7 @@ public class GameModeSurvival : GameModeBase
 				}
 				else if (ai.GetType() == typeof(AircraftAritifitialInteligence))
 				{
-					SafeGetComponent.GetComponentSafe<AircraftAritifitialInteligence>((Component)ai).SetupVehicle();
+					SafeGetComponent.GetComponentSafe<AircraftAritifitialInteligence>(ai).SetupVehicle();
 
 					spawnPoint = SpawnPointSystem.Instance.GetRespawnPoint(SpawnPointType.AIR);
 				}

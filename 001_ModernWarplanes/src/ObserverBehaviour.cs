@@ -131,7 +131,7 @@ public class ObserverBehaviour : MonoBehaviour {
 			throw new System.NullReferenceException ("No kill cam");
 		}
 
-		bool r = SafeGetComponent.GetComponentSafe<ObserverKillCameraBehaviour>((Component)killCam).CanEnableKillCamera ();
+		bool r = SafeGetComponent.GetComponentSafe<ObserverKillCameraBehaviour>(killCam).CanEnableKillCamera ();
 
 
 
@@ -253,7 +253,7 @@ public class ObserverBehaviour : MonoBehaviour {
 
 		if (type == ObserverCameraType.KILLCAMERA)
 		{
-			ObserverKillCameraBehaviour killCam = SafeGetComponent.GetComponentSafe<ObserverKillCameraBehaviour> ((Component)cam);
+			ObserverKillCameraBehaviour killCam = SafeGetComponent.GetComponentSafe<ObserverKillCameraBehaviour> (cam);
 			if (killCam != null)
 			{
 				// Entering the kill camera advances to the next player target straight away.
@@ -263,16 +263,16 @@ public class ObserverBehaviour : MonoBehaviour {
 
 		_currentCamera = cam;
 
-		Animator anim = SafeGetComponent.GetComponentSafe <Animator> ((Component)cam);
+		Animator anim = SafeGetComponent.GetComponentSafe <Animator> (cam);
 
 		if (anim != null) 
 		{
 			anim.SetTrigger (cam.GetAnimationTriggerName ());
 		}
 
-		if (SafeGetComponent.GetComponentSafe<Camera> ((Component)cam) != null && usesound == true) 
+		if (SafeGetComponent.GetComponentSafe<Camera> (cam) != null && usesound == true) 
 		{
-			BB_AudioSys.instance.Play (SwitchSound, SafeGetComponent.GetComponentSafe<Camera> ((Component)cam).transform, 1, 1, false);
+			BB_AudioSys.instance.Play (SwitchSound, SafeGetComponent.GetComponentSafe<Camera> (cam).transform, 1, 1, false);
 		}
 
 		CurrentObserveIndex = index;
