@@ -90,7 +90,7 @@ public class BB_PriceMangerControl : MonoBehaviour {
 		int gold = System.Convert.ToInt32 (GoldInput.text);
 		// The transfer is allowed only for a positive amount no larger than the gold balance
 		// (money type 1).
-		return BB_PlayerInfo.instance.GetMoney(1) >= gold && gold > 0;
+		return BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE) >= gold && gold > 0;
 	}
 
 	public void TransferProcess()

@@ -67,7 +67,7 @@ public class UIConvertorLabel : MonoBehaviour {
             // Converts only when currency 1 covers _convertFrom1, sending _convertTo1 to gain and
             // the negated source amount to spend.
             case "toMoney":
-                if (BB_PlayerInfo.instance.GetMoney(1) >= _convertFrom1)
+                if (BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE) >= _convertFrom1)
                 {
                     BB_RequestOperator.instance.StartOperator();
                     PhpVersionTest.I.ConvertMoney(_convertTo1, -_convertFrom1);

@@ -32,8 +32,8 @@ public class UIProfile : MonoBehaviour
 		Expiriences.text = BB_PlayerInfo.instance.GetKills ().ToString ();
 		
 
-		Money.text = BB_PlayerInfo.instance.GetMoney (0).ToString ();
-		Gold.text = BB_PlayerInfo.instance.GetMoney (1).ToString ();
+		Money.text = BB_PlayerInfo.instance.GetMoney (BB_PlayerInfo.BB_STANDARTMONEYTYPE).ToString ();
+		Gold.text = BB_PlayerInfo.instance.GetMoney (BB_PlayerInfo.BB_GOLDMONEYTYPE).ToString ();
 
 
 		Kills.text = BB_PlayerInfo.instance.GetKills ().ToString ();

@@ -12,8 +12,8 @@ public class UI_PremiumAccountMng : MonoBehaviour {
     /// currency 1 covers premiumPrice; VIP players see only the label.
     /// </summary>
     void OnEnable() {
-        PremiumButton.gameObject.SetActive((BB_PlayerInfo.instance.GetMoney(1) >= premiumPrice) && (BB_PlayerInfo.instance.GetVIPStatus() == false));
-        PremiumNoMoney.gameObject.SetActive((BB_PlayerInfo.instance.GetMoney(1) < premiumPrice) && (BB_PlayerInfo.instance.GetVIPStatus() == false));
+        PremiumButton.gameObject.SetActive((BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE) >= premiumPrice) && (BB_PlayerInfo.instance.GetVIPStatus() == false));
+        PremiumNoMoney.gameObject.SetActive((BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE) < premiumPrice) && (BB_PlayerInfo.instance.GetVIPStatus() == false));
         PremiumAccountLabel.gameObject.SetActive(BB_PlayerInfo.instance.GetVIPStatus());
     }
 
