@@ -107,14 +107,14 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		return UnityEngine.Random.Range(0, 65500);
 	}
 
-	void OnGetProfile(string response, string request_name, int real_rdn)
+	void OnGetProfile(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("RESPONSE: " + response);
 
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			return;
 		}
 
@@ -161,18 +161,18 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		else
 		{
 			UnityEngine.Debug.Log("hash ERROR! real_hash: " + realHash + ", server_hash: " + server_responceHash + " " + UnityEngine.Time.time);
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			return;
 		}
 
-		if (real_rdn == client_responceRandom)
+		if (real_rnd == client_responceRandom)
 		{
 			UnityEngine.Debug.Log("rnd OK! " + UnityEngine.Time.time);
 		}
 		else
 		{
-			UnityEngine.Debug.Log("rnd ERROR! real_rnd: " + real_rdn + ", server_rnd: " + client_responceRandom + UnityEngine.Time.time);
-			DebugResponse(response, request_name, real_rdn);
+			UnityEngine.Debug.Log("rnd ERROR! real_rnd: " + real_rnd + ", server_rnd: " + client_responceRandom + UnityEngine.Time.time);
+			DebugResponse(response, request_name, real_rnd);
 			return;
 		}
 
@@ -216,7 +216,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "leads50.php", form), OnGetLeads, "leads50.php", rnd));
 	}
 
-	void OnGetLeads(string response, string request_name, int real_rdn)
+	void OnGetLeads(string response, string request_name, int real_rnd)
 	{
 		UnityEngine.Debug.Log("OnGetLeads");
 		if (UnityEngine.Application.isEditor)
@@ -251,7 +251,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "createfleet.php", form), OnCreateFleet, "createfleet.php", rnd));
 	}
 
-	void OnCreateFleet(string response, string request_name, int real_rdn)
+	void OnCreateFleet(string response, string request_name, int real_rnd)
 	{
 		UnityEngine.Debug.Log("OnCreateFleet");
 		if (UnityEngine.Application.isEditor)
@@ -280,7 +280,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "getfleet.php", form), OnGetFleets, "getfleet.php", rnd));
 	}
 
-	void OnGetFleets(string response, string request_name, int real_rdn)
+	void OnGetFleets(string response, string request_name, int real_rnd)
 	{
 		UnityEngine.Debug.Log("OnGetFleets");
 		if (UnityEngine.Application.isEditor)
@@ -397,13 +397,13 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "setprofile_new_end3.php", form), OnSetProfile, "setprofile_new_end3.php", rnd));
 	}
 
-	void OnSetProfile(string response, string request_name, int real_rdn)
+	void OnSetProfile(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("set_pro: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnSetProfile");
 			return;
 		}
@@ -427,13 +427,13 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "setconsumable.php", form), OnSetConsumables, "setconsumable.php", rnd));
 	}
 
-	void OnSetConsumables(string response, string request_name, int real_rdn)
+	void OnSetConsumables(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("set_cons: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnSetConsumables");
 			return;
 		}
@@ -457,13 +457,13 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "banself.php", form), OnSetBan, "banself.php", rnd));
 	}
 
-	void OnSetBan(string response, string request_name, int real_rdn)
+	void OnSetBan(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("ban_self: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnSetConsumables");
 			return;
 		}
@@ -486,7 +486,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "setname.php", form), OnSetNick, "setname.php", rnd));
 	}
-	void OnSetNick(string response, string request_name, int real_rdn)
+	void OnSetNick(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("set_nick: " + response);
@@ -495,7 +495,7 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		BB_PlayerInfo.instance._needToresetProfile = true;
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnSetNick");
 			return;
 		}
@@ -523,13 +523,13 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "setpremium.php", form), OnSetPremium, "setpremium.php", rnd));
 	}
-	void OnSetPremium(string response, string request_name, int real_rdn)
+	void OnSetPremium(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("OnSetPremium: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnSetNick");
 			return;
 		}
@@ -555,10 +555,10 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		string data = uid + "-" + rnd + "-" + hashKey;
 		form.AddField("hash", Md5.Md5Sum(data));
 
-		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "seteq.php", form), OnSetSXM, "seteq.php", rnd));
+		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "seteq.php", form), OnSetSMX, "seteq.php", rnd));
 	}
 
-	void OnSetSXM(string response, string request_name, int real_rdn)
+	void OnSetSMX(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("set_nick: " + response);
@@ -566,8 +566,8 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		profile_isRegistred = true;
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
-			UnityEngine.Debug.Log("OnSetSXM");
+			DebugResponse(response, request_name, real_rnd);
+			UnityEngine.Debug.Log("OnSetSMX");
 			return;
 		}
 	}
@@ -591,14 +591,14 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "findplayer.php", form), OnFindPlayer, "findplayer.php", rnd));
 	}
-	void OnFindPlayer(string response, string request_name, int real_rdn)
+	void OnFindPlayer(string response, string request_name, int real_rnd)
 	{
 		FindResponce = response;
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("find_pro: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnSetProfile");
 			return;
 		}
@@ -629,13 +629,13 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "buyitem_new.php", form), OnBuyItem, "buyitem_new.php", rnd));
 	}
 
-	void OnBuyItem(string response, string request_name, int real_rdn)
+	void OnBuyItem(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("set_item: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnBuyItem");
 			return;
 		}
@@ -663,13 +663,13 @@ public class PhpVersionTest : UnityEngine.MonoBehaviour
 		StartCoroutine(WaitingForResponse(new UnityEngine.WWW(db_url + "convmng.php", form), OnConvertMoney, "convmng.php", rnd));
 	}
 
-	void OnConvertMoney(string response, string request_name, int real_rdn)
+	void OnConvertMoney(string response, string request_name, int real_rnd)
 	{
 		if (UnityEngine.Application.isEditor)
 			UnityEngine.Debug.Log("set_item: " + response);
 		if (response == "incorrect hash")
 		{
-			DebugResponse(response, request_name, real_rdn);
+			DebugResponse(response, request_name, real_rnd);
 			UnityEngine.Debug.Log("OnConvertMoney Error");
 			return;
 		}
