@@ -101,11 +101,11 @@ namespace DraviBex.SharedLogic
 
                 // An upgrade in progress was saved as a string under "currentUpgrade"; an empty or
                 // missing value means there is nothing to import.
-                var upgradesStateKey = playerPrefsModule.GetObscuredString("currentUpgrade", String.Empty);
-                if (!String.IsNullOrEmpty(upgradesStateKey))
+                var upgradesStateJson = playerPrefsModule.GetObscuredString("currentUpgrade", String.Empty);
+                if (!String.IsNullOrEmpty(upgradesStateJson))
                 {
                     var upgradesModule = GetModule<UpgradesModule>();
-                    upgradesModule.ImportLegacyUpgradeState(upgradesStateKey);
+                    upgradesModule.ImportLegacyUpgradeState(upgradesStateJson);
                 }
                 // Set only after every import step succeeds. An exception above leaves the version
                 // at 0, so the import runs again on the next start.
@@ -135,7 +135,7 @@ namespace DraviBex.SharedLogic
 
                 // Both sub-modules must already exist in the composite under these exact names, or
                 // the dictionary lookup throws before the version is raised.
-                var PremiumRewardsModule = dailyRewardsCompositeModule.Modules[PREMIUM_REWARDS_MODULE_NAME];
+                var premiumRewardsModule = dailyRewardsCompositeModule.Modules[PREMIUM_REWARDS_MODULE_NAME];
                 var dailyRewardsModule = dailyRewardsCompositeModule.Modules[DAILY_REWARDS_MODULE_NAME];
 
                 // "0" is the sentinel for never claimed; in that case the streak state is left
@@ -159,16 +159,16 @@ namespace DraviBex.SharedLogic
                 // The premium streak is migrated the same way from its own keys, independently of
                 // the regular streak.
                 var premiumLastRewardTimeString = playerPrefsModule.GetObscuredString(lastRewardTimeKeyPremiumOld, "0");
-                var hasTimeSetupPermium = premiumLastRewardTimeString != "0";
+                var hasTimeSetupPremium = premiumLastRewardTimeString != "0";
 
-                if (hasTimeSetupPermium)
+                if (hasTimeSetupPremium)
                 {
                     var lastClaimedDate = Convert.ToDateTime(premiumLastRewardTimeString);
                     var lastClaimedTime = lastClaimedDate.Ticks;
                     var lastClaimedDay = playerPrefsModule.GetObscuredInt(lastRewardIndexKeyPremiumOld, 0);
 
-                    PremiumRewardsModule.SetLastClaimedDay(lastClaimedDay);
-                    PremiumRewardsModule.SetLastClaimedTime(lastClaimedTime);
+                    premiumRewardsModule.SetLastClaimedDay(lastClaimedDay);
+                    premiumRewardsModule.SetLastClaimedTime(lastClaimedTime);
                 }
 
                 // From here on the profile is fully migrated; fresh profiles start at this version
