@@ -103,9 +103,9 @@ public abstract class BB_MissionObjectiveBase : MonoBehaviour {
                 // Only update the marker while the point is in front of the camera; behind it, the
                 // last position is kept.
                 if (Camera.main.transform.InverseTransformPoint(so.transform.position).z > 0) {
-                    Vector3 temp = Camera.main.WorldToScreenPoint(so.transform.position);
+                    Vector3 screenPoint = Camera.main.WorldToScreenPoint(so.transform.position);
                     // GUI coordinates start at the top, screen coordinates at the bottom.
-                    _targetPosition = new Vector2(temp.x, Screen.height - temp.y);
+                    _targetPosition = new Vector2(screenPoint.x, Screen.height - screenPoint.y);
                 }
 
                 BB_GUI.DrawElement(DebugDrawTexture, (int)_targetPosition.x, (int)_targetPosition.y, 1.0f);

@@ -20,7 +20,7 @@ public class BB_RequestOperator : MonoBehaviour
 
     float messageEchoTimer = 0.0f;
     bool messageRun = false;
-    int mwssageType = 0;
+    int messageType = 0;
     public bool isActivate = false;
 
     void Awake()
@@ -99,7 +99,7 @@ public class BB_RequestOperator : MonoBehaviour
     {
         messageEchoTimer = echotimer;
         messageRun = true;
-        mwssageType = type;
+        messageType = type;
     }
 
     void Update()
@@ -118,7 +118,7 @@ public class BB_RequestOperator : MonoBehaviour
                 //view message
                 HideMenus(true);
                 Debug.Log("MessageStart");
-                Messges[mwssageType].gameObject.SetActive(true);
+                Messges[messageType].gameObject.SetActive(true);
                 messageRun = false;
             }
         }

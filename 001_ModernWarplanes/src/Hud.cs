@@ -332,7 +332,7 @@ public class Hud : MonoBehaviour
             if (distance >= lod.DistanceMin &&
                 distance <= lod.DistanceMax)
             {
-                float aplha = 1f;
+                float alpha = 1f;
                 if (lod.AlphaDistance)
                 {
                     if (lod.DistanceMax > 0)
@@ -340,16 +340,16 @@ public class Hud : MonoBehaviour
                         // Alpha grows with distance within the LOD, snapped to 0 or 1 near the
                         // ends; e.g. 450 of max 500 with AlphaError 0.15 gives 0.9, above 0.85, so
                         // 1.
-                        float aplhaDistance = (float)distance / lod.DistanceMax;
-                        if (aplhaDistance < lod.AlphaError)
-                            aplhaDistance = 0;
-                        if (aplhaDistance > 1 - lod.AlphaError)
-                            aplhaDistance = 1;
-                        aplha = aplhaDistance;
+                        float alphaDistance = (float)distance / lod.DistanceMax;
+                        if (alphaDistance < lod.AlphaError)
+                            alphaDistance = 0;
+                        if (alphaDistance > 1 - lod.AlphaError)
+                            alphaDistance = 1;
+                        alpha = alphaDistance;
                     }
                 }
 
-                color.a = aplha;
+                color.a = alpha;
                 HudMark huddy = null;
                 // Reuses a pooled marker when one exists at this index, otherwise grows the pool
                 // by one.

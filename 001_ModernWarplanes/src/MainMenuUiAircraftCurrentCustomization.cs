@@ -93,10 +93,10 @@ public class MainMenuUiAircraftCurrentCustomization : MonoBehaviour
 
         // The blur overlay is shown only for items flagged with a hidden effect that the player
         // does not own.
-        var item_ = Vehicle._ship.GetBbItem();
-        if (item_ != null)
+        var bbItem = Vehicle._ship.GetBbItem();
+        if (bbItem != null)
         {
-            _aircraftHidder.EnableHidder(item_._hiddenEffect && !_inventory.HaveItem(item_.itemId));
+            _aircraftHidder.EnableHidder(bbItem._hiddenEffect && !_inventory.HaveItem(bbItem.itemId));
         }
     }
     

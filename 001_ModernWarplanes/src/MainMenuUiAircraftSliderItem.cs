@@ -48,10 +48,9 @@ public class MainMenuUiAircraftSliderItem : MainMenuUiScrollViewItem
     {
         set
         {
-            var temp_nation_ = value;
-            if (temp_nation_ != null)
+            if (value != null)
             {
-                _nationImage.sprite = temp_nation_.NationIco;
+                _nationImage.sprite = value.NationIco;
             }
         }
     }

@@ -81,9 +81,9 @@ public class UIRegistration : MonoBehaviour
 	/// </summary>
 	private bool CheckName(string name)
 	{
-		string tmp = name.Trim();
-		for (int i = 0; i < tmp.Length; i++)
-			if (!CheckSymbol(tmp[i].ToString()))
+		string trimmed = name.Trim();
+		for (int i = 0; i < trimmed.Length; i++)
+			if (!CheckSymbol(trimmed[i].ToString()))
 				return false;
 		return true;
 	}
