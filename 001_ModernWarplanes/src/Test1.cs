@@ -3,65 +3,65 @@ using UnityEngine;
 
 public class Test1 : MonoBehaviour
 {
-    private string s1;
-    private int[] a;
+    private string _log;
+    private int[] _numbers;
 
     void Start()
     {
-        a = new int[10];
+        _numbers = new int[10];
         // The array is filled in place, and CheckSort then compares it against a sorted copy of
         // itself.
-        Randomize(a);
-        CheckSort(a);
-        Debugs(a);
+        Randomize(_numbers);
+        CheckSort(_numbers);
+        Debugs(_numbers);
     }
 
-    void Randomize(int[] mass)
+    void Randomize(int[] numbers)
     {
-        for (int i = 0; i < mass.Length; i++)
+        for (int i = 0; i < numbers.Length; i++)
         {
             // The integer overload excludes the upper bound, so values fall in -100..99.
-            mass[i] = UnityEngine.Random.Range(-100, 100);
+            numbers[i] = UnityEngine.Random.Range(-100, 100);
         }
     }
 
-    void Sort(int[] mass)
+    void Sort(int[] numbers)
     {
         Debug.Log("SORTING ENABLED!");
-        for (int i = 0; i < mass.Length; i++)
+        for (int i = 0; i < numbers.Length; i++)
         {
-            for (int j = 0; j < mass.Length; j++)
+            for (int j = 0; j < numbers.Length; j++)
             {
-                if (mass[i] < mass[j])
+                if (numbers[i] < numbers[j])
                 {
-                    int tmp = mass[i];
-                    mass[i] = mass[j];
-                    mass[j] = tmp;
+                    int tmp = numbers[i];
+                    numbers[i] = numbers[j];
+                    numbers[j] = tmp;
                 }
             }
         }
     }
-    void Debugs(int[] mass)
+    void Debugs(int[] numbers)
     {
-        for (int i = 0; i < mass.Length; i++)
+        for (int i = 0; i < numbers.Length; i++)
         {
-            // s1 starts as null, which concatenates as empty, so the log reads like "5_-3_" with a
+            // _log starts as null, which concatenates as empty, so the log reads like "5_-3_" with a
             // trailing underscore.
-            s1 += mass[i] + "_";
+            _log += numbers[i] + "_";
         }
-        Debug.Log(s1);
+        Debug.Log(_log);
     }
 
-    void CheckSort(int[] mass)
+    void CheckSort(int[] numbers)
     {
         // Sort works in place, so it runs on a copy and the original stays available for
         // comparison.
-        int[] n = new int[mass.Length];
-        Copy(n, mass);
-        Sort(n);
-        for (int i = 0; i < mass.Length; i++)
+        int[] sorted = new int[numbers.Length];
+        Copy(sorted, numbers);
+        Sort(sorted);
+        for (int i = 0; i < numbers.Length; i++)
         {
-            if (mass[i] != n[i])
+            if (numbers[i] != sorted[i])
             {
                 Debug.Log("Error, is not sorted");
                 return;
@@ -70,11 +70,11 @@ public class Test1 : MonoBehaviour
         Debug.Log("Yes, is sorted");
     }
 
-    void Copy(int[] mass, int[] mass2)
+    void Copy(int[] destination, int[] source)
     {
-        for (int i = 0; i < mass.Length; i++)
+        for (int i = 0; i < destination.Length; i++)
         {
-            mass[i] = mass2[i];
+            destination[i] = source[i];
         }
     }
 }
