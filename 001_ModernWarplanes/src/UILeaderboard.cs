@@ -101,7 +101,7 @@ public class UILeaderboard : MonoBehaviour
 
         Debug.Log(vip);
         LeadersList.Add(gm);
-		// The local player is matched by uid only in SelteTra mode; in other modes no row is
+		// The local player is matched by uid only in ONLINE mode; in other modes no row is
 		// marked and the method returns false.
 		if (GlobalSettings.DatabaseMode == DatabaseMode.ONLINE) {
 			if (uid == Kostyl.profile_from_json.uid.ToString ()) {
