@@ -70,7 +70,7 @@ public class BB_Customizer : MonoBehaviour
     public string lastItemBuyIdx;
 
     /// <summary>
-    /// Indicspective flag of whether the vehicle loading finished or not.
+    /// Flag of whether the vehicle loading finished or not.
     /// </summary>
     private bool vehicleLoaded = false;
 

@@ -238,12 +238,9 @@ public class BB_PlayerInfo : MonoBehaviour {
 	
 	public Sprite GetRankIconSprite(int rank)
 	{
-		Sprite returnres;
 		// Loads Resources/RankIco/Rank<rank>, for example Rank2. The result is null when no such
 		// sprite exists.
-		returnres = Resources.Load<Sprite> ("RankIco/Rank" + rank);
-			
-			return returnres;
+		return Resources.Load<Sprite> ("RankIco/Rank" + rank);
 	}
 	
 	public string GetRankDesc(int rank)

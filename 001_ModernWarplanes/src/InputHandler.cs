@@ -45,7 +45,7 @@ public class InputHandler : MonoBehaviour
 
 
     #region private methods
-    VehShip _vehice;
+    VehShip _vehicle;
 
     [SerializeField]
     GameObject _forsageLanding;
@@ -67,7 +67,7 @@ public class InputHandler : MonoBehaviour
     #region public API
     public void SetupVehicle(VehShip vehicle)
     {
-        _vehice = vehicle;
+        _vehicle = vehicle;
     }
 
     public bool IsEnabled
@@ -88,23 +88,23 @@ public class InputHandler : MonoBehaviour
 
     public void OnMissilesFire()
     {
-        if (_vehice != null)
+        if (_vehicle != null)
         {
-            _vehice._controlFireSecodary = true;
+            _vehicle._controlFireSecodary = true;
         }
     }
     public void OnFlaresFire()
     {
-        if (_vehice != null)
+        if (_vehicle != null)
         {
-            _vehice._controlAbilityUse = true;
+            _vehicle._controlAbilityUse = true;
         }
     }
     public void OnBackupFire()
     {
-        if (_vehice != null)
+        if (_vehicle != null)
         {
-            _vehice._controlRollStates = 2;
+            _vehicle._controlRollStates = 2;
         }
     }
 
@@ -128,17 +128,17 @@ public class InputHandler : MonoBehaviour
         // Only aiming is scaled by sensitivity; movement passes through raw.
         Aiming *= _aimingSensivity * 1f;
 
-        if (_vehice != null)
+        if (_vehicle != null)
         {
             // Set only on change to avoid toggling the button every frame.
-            if (PressTolandingButton.gameObject.activeSelf != _vehice._landingDetected)
+            if (PressTolandingButton.gameObject.activeSelf != _vehicle._landingDetected)
             {
-                PressTolandingButton.gameObject.SetActive(_vehice._landingDetected);
+                PressTolandingButton.gameObject.SetActive(_vehicle._landingDetected);
             }
 
-            if (_forsageLanding.activeSelf != _vehice.LandingInForsageDetected)
+            if (_forsageLanding.activeSelf != _vehicle.LandingInForsageDetected)
             {
-                _forsageLanding.SetActive(_vehice.LandingInForsageDetected);
+                _forsageLanding.SetActive(_vehicle.LandingInForsageDetected);
             }
         }
     }
@@ -163,9 +163,9 @@ public class InputHandler : MonoBehaviour
 
     public void OnLandingPressed()
     {
-        if (_vehice != null)
+        if (_vehicle != null)
         {
-            _vehice._landingPresed = true;
+            _vehicle._landingPresed = true;
         }
     }
 }
