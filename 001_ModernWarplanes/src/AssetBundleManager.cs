@@ -47,7 +47,7 @@ public class AssetBundleManager : MonoBehaviour {
         // Items, textures and icons share this one dictionary, so an item and a texture with the
         // same name get the same loader.
         if (loaders.ContainsKey(element.name) == false) {
-            loader = this.gameObject.AddComponent<AssetLoader>() as AssetLoader;
+            loader = this.gameObject.AddComponent<AssetLoader>();
             loaders.Add(element.name, loader);
             loader.StartCoroutine(loader.LoadElementFromBundle(element));
         } else {
@@ -63,7 +63,7 @@ public class AssetBundleManager : MonoBehaviour {
 
         if (loaders.ContainsKey(texture.name) == false)
         {
-            loader = this.gameObject.AddComponent<AssetLoader>() as AssetLoader;
+            loader = this.gameObject.AddComponent<AssetLoader>();
             loaders.Add(texture.name, loader);
         } else {
             loader = loaders[texture.name];
@@ -81,7 +81,7 @@ public class AssetBundleManager : MonoBehaviour {
 
         if (loaders.ContainsKey(icon.name) == false)
         {
-            loader = this.gameObject.AddComponent<AssetLoader>() as AssetLoader;
+            loader = this.gameObject.AddComponent<AssetLoader>();
             loaders.Add(icon.name, loader);
         } else {
             loader = loaders[icon.name];

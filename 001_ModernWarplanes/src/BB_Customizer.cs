@@ -616,7 +616,7 @@ public class BB_Customizer : MonoBehaviour
         GameObject[] items = BB_LodoutData.instance.Items;
         for (int i = 0; i < items.Length; i++)
         {
-			var go = items[i] as GameObject;
+			var go = items[i];
 			var item = go.GetComponentSafe<BB_Item>();
 			if (item != null && go.name == name)
             {

@@ -31,7 +31,7 @@ public class UIKillBox : MonoBehaviour {
         // parented to the scene root.
         if (UIKillerGrid != null)
         {
-            GameObject gm = (GameObject)Instantiate(UIKillerPrefab, Vector3.zero, Quaternion.identity);
+            GameObject gm = Instantiate(UIKillerPrefab, Vector3.zero, Quaternion.identity);
 
 			// Reset local position and scale after reparenting so the row lays out at the grid's
 			// origin and scale of 1.

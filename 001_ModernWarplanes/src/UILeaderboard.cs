@@ -77,7 +77,7 @@ public class UILeaderboard : MonoBehaviour
 
 	public bool AddPlayerToBoard(string uid,string name, string fleet, int frags, int vip)
 	{
-		GameObject gm = (GameObject)Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
+		GameObject gm = Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
 
 		gm.transform.parent					= UILeadersGrid.gameObject.transform;
 		gm.transform.localPosition	= new Vector3 (0, 0, 0);

@@ -37,11 +37,11 @@ public class UIMatchLeaders : MonoBehaviour
 		switch ( GameMode.instance.GetCurrentMode() )
 		{
             case GameModeDM.DM:
-                gm = Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                gm = Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
                 gm.transform.parent = UILeadersGrid.gameObject.transform;
                 break;
             case GameModeDM.TDM:
-                gm = Instantiate(UITDMLeadersPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                gm = Instantiate(UITDMLeadersPrefab, Vector3.zero, Quaternion.identity);
                 gm.transform.parent = UITDMLeadersGrid[team].gameObject.transform;
                 break;
 		}

@@ -244,7 +244,7 @@ using System.Linq;
 
 			if (Chunks != null) {
 			
-				GameObject go = (GameObject)Instantiate(Chunks, 
+				GameObject go = Instantiate(Chunks, 
 				                                        transform.position, 
 				                                        transform.rotation);
 
@@ -401,7 +401,7 @@ using System.Linq;
 						target = Firepoint.transform;
 				}
 
-				GameObject wpn = (GameObject)GameObject.Instantiate (Weapon, 
+				GameObject wpn = GameObject.Instantiate (Weapon, 
 						target.transform.position, target.transform.rotation);
 				
 				if (wpn == null) {
