@@ -79,7 +79,6 @@ public class BB_Settings : MonoBehaviour
         // so the indexes read in OnPostFxPresetChange keep pointing at the entries added first.
         _CmpPostFXList.Clear();
 
-        var pf1 = SafeGetComponent.GetComponentSafe<AntialiasingAsPostEffect>(Camera.main);
         RegisterPostFX(SafeGetComponent.GetComponentSafe<AntialiasingAsPostEffect>(Camera.main));
         RegisterPostFX(SafeGetComponent.GetComponentSafe<SunShafts>(Camera.main));
         RegisterPostFX(SafeGetComponent.GetComponentSafe<ContrastStretchEffect>(Camera.main));
@@ -281,7 +280,6 @@ public class BB_Settings : MonoBehaviour
         var vg = SafeGetComponent.GetComponentSafe<Vignetting>(Camera.main);
         var tm = SafeGetComponent.GetComponentSafe<Tonemapping>(Camera.main);
         var ba = SafeGetComponent.GetComponentSafe<BloomAndLensFlares>(Camera.main);
-        var df = SafeGetComponent.GetComponentSafe<DepthOfFieldScatter>(Camera.main);
 
         switch (preset)
         {
